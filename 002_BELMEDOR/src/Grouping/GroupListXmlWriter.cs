@@ -1,0 +1,4 @@
+namespace BELMEDOR.Grouping
+{
+    // See XmlGroupWriter.cs
+}
