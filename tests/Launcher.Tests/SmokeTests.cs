@@ -1,0 +1,10 @@
+using Xunit;
+
+public class SmokeTests
+{
+	[Fact]
+	public void Runs()
+	{
+		Assert.Equal(1, 1);
+	}
+}
