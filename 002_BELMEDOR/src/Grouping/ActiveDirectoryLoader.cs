@@ -495,12 +495,12 @@ namespace BELMEDOR.Grouping
 		private void ProcessNode(GroupEntry parent, ADTypeEnum subType, SearchResult node)
 		{
 			// 0000 0010
-			int groupType = GroupTypeEnum.ACTIVE_DIRECTORY;
+			int groupType = (int)GroupTypeEnum.ACTIVE_DIRECTORY;
 			if (subType == ADTypeEnum.AD_DC)
 			{
 				// 0000 0000 0010 0000 0000 0000 0000 0000
 				// DOMAIN  AD_DC - 0000 0000 0010 0000 0000 0000 0000 0010
-				groupType |= GroupTypeEnum.DOMAIN;
+				groupType |= (int)GroupTypeEnum.DOMAIN;
 			}
 			
 			string name = (string) node.Properties["name"][0];
@@ -541,12 +541,12 @@ namespace BELMEDOR.Grouping
 		private void ProcessNode2(GroupEntry parent, ADTypeEnum subType, Hashtable props)
 		{
 			// 0000 0010
-			int groupType = GroupTypeEnum.ACTIVE_DIRECTORY;
+			int groupType = (int)GroupTypeEnum.ACTIVE_DIRECTORY;
 			if (subType == ADTypeEnum.AD_DC)
 			{
 				// 0000 0000 0010 0000 0000 0000 0000 0000
 				// DOMAIN  AD_DC - 0000 0000 0010 0000 0000 0000 0000 0010
-				groupType |= GroupTypeEnum.DOMAIN;
+				groupType |= (int)GroupTypeEnum.DOMAIN;
 			}
 			
 			string name = (string) props["name"];

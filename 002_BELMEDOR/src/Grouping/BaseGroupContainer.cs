@@ -1044,14 +1044,14 @@ namespace BELMEDOR.Grouping
 			int numSelected = 0;
 			IsAnySelected(ref numMachines, ref numSelected, entry, featureNum, source, findOne);
 
-			// The order of tests matters: zero selected is UNCHECKED even with machines present,
-			// fewer selected than counted is GRAYED, and only equal non-zero counts give CHECKED.
-			// A subtree with no machines is UNCHECKED.
+			// The order of tests matters: zero selected is NONE even with machines present,
+			// fewer selected than counted is SOME, and only equal non-zero counts give ALL.
+			// A subtree with no machines is NONE.
 			TriStateEnum selectedState = 
-				numSelected == 0 ? TriStateEnum.UNCHECKED :
-				numSelected < numMachines ? TriStateEnum.GRAYED :
-				numMachines == 0 ? TriStateEnum.UNCHECKED :
-				TriStateEnum.CHECKED;
+				numSelected == 0 ? TriStateEnum.NONE :
+				numSelected < numMachines ? TriStateEnum.SOME :
+				numMachines == 0 ? TriStateEnum.NONE :
+				TriStateEnum.ALL;
 
 			return selectedState;
 		}

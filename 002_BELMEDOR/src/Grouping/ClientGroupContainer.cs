@@ -1,6 +1,5 @@
 using System;
 using System.Data.SqlClient;
-using BELMEDOR.Logging;
 
 namespace BELMEDOR.Grouping
 {
@@ -52,9 +51,9 @@ namespace BELMEDOR.Grouping
 			int parentID = parent.GroupID;
 
 			// Each flag must be tested as a bit because loadType may combine LOAD_FROM_DATASTORE
-			// and LOAD_FROM_LIVE.
+			// and LOAD_LIVE.
 			bool loadMachinesFromDB = ((int)loadType & (int)LoadTypeEnum.LOAD_FROM_DATASTORE) > 0;
-			bool loadGroupsFromLive = ((int)loadType & (int)LoadTypeEnum.LOAD_FROM_LIVE) > 0;
+			bool loadGroupsFromLive = ((int)loadType & (int)LoadTypeEnum.LOAD_LIVE) > 0;
 
 			bool loadFromDB = false;
 			bool loadFromLive = false;
@@ -117,7 +116,7 @@ namespace BELMEDOR.Grouping
 			// Get a subtree containing nodes that have been modified
 			// get out the xml and ids of the modified nodes
 			GroupXmlWriter groupXmlWriter = new GroupTreeXmlWriter( _rootParent, XML_BUFFER_TRANSFER_SIZE, true, false, true, true );
-			int dataStateFilter = (int)(DataStateEnum.MODIFIED | DataStateEnum.NEW | DataStateEnum.DEAD );
+			int dataStateFilter = (int)(DataStateEnum.MODIFIED | DataStateEnum.NEW | DataStateEnum.DELETED );
 			groupXmlWriter.SetDataStateFilter( dataStateFilter );
 			foreach ( string origID in groupXmlWriter )
 			{

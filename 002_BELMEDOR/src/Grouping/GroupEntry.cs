@@ -995,7 +995,7 @@ namespace BELMEDOR.Grouping
                     mChildren = null;
                 }
                 mProperties = null;
-                mGroupState = (int)GroupStateEnum.MARKED_FOR_DELETE;
+                mGroupState = (int)GroupStateEnum.DISPOSED;
             }
         }
 

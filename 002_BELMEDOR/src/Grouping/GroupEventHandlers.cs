@@ -1,6 +1,5 @@
 using System.Data.SqlClient;
 using BELMEDOR.Grouping.Data;
-using BELMEDOR.Grouping.Utility;
 
 namespace BELMEDOR.Grouping{
 

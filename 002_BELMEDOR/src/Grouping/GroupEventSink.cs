@@ -1,5 +1,4 @@
 using System;
-using BELMEDOR.Logging;
 
 namespace BELMEDOR.Grouping
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using BELMEDOR.Util;
 
 namespace BELMEDOR.Grouping
 {

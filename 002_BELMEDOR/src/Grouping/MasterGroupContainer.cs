@@ -5,15 +5,10 @@ using System.Threading;
 using BELMEDOR.Grouping.Data;
 using BELMEDOR.Grouping.Exception;
 using BELMEDOR.Grouping.Share.Threading;
-using BELMEDOR.Grouping.Share.Threading.Synchronization;
-using BELMEDOR.Grouping.Utility;
 using BELMEDOR.Net;
 using BELMEDOR.Share;
 using BELMEDOR.Share.Data;
-using BELMEDOR.Share.Diagnostics;
-using BELMEDOR.WinAPI.Service;
 using BELMEDOR.WinAPI;
-using NBTstat=BELMEDOR.Net.Statistics;
 
 namespace BELMEDOR.Grouping {
 	/// <summary>

@@ -8,10 +8,8 @@ using Microsoft.Win32;
 
 using BELMEDOR.Grouping.Exception;
 using BELMEDOR.Share;
-using BELMEDOR.WinAPI.Service;
 using BELMEDOR.WinAPI;
 using BELMEDOR.Net;
-using NBTstat=BELMEDOR.Net.Statistics;
 
 namespace BELMEDOR.Grouping {
 	/// <summary>

@@ -2,8 +2,6 @@ using System.Data.SqlClient;
 
 using BELMEDOR.Grouping.Data;
 using BELMEDOR.Grouping.Exception;
-using BELMEDOR.Grouping.Utility;
-using BELMEDOR.Share.Threading.ReaderWriterLocking;
 
 namespace BELMEDOR.Grouping {
 	/// <summary>

@@ -275,7 +275,7 @@ namespace BELMEDOR.Grouping
                     {
                         _xmlw.Close();
                     }
-                    catch (Exception)
+                    catch (System.Exception)
                     {
                     }
                     _xmlw = null;

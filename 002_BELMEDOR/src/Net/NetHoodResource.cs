@@ -12,7 +12,7 @@ namespace BELMEDOR.Net
 	/// </summary>
 	public class NetHoodResource
 	{
-		private ResourceTypeEnum mResourceType = ResourceTypeEnum.ANY;
+		private ResourceTypeEnum mResourceType = ResourceTypeEnum.ALL;
 		private string mResourceName = null;
 		private string mParentPath = null;
 

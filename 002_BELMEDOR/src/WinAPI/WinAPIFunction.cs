@@ -18,6 +18,10 @@ namespace BELMEDOR.WinAPI
 		/// </summary>
 		public static int WKSTA_INFO_101_SIZE = Marshal.SizeOf(typeof(NETRESOURCE));
 		public static int SECURITY_ATTRIBUTES_SIZE = Marshal.SizeOf(typeof(SECURITY_ATTRIBUTES));
+		public const uint RESOURCE_GLOBALNET = (uint)NetworkScopeEnum.RESOURCE_GLOBALNET;
+		public const int NO_ERROR = (int)SystemErrorCode.NO_ERROR;
+		public const int ERROR_MORE_DATA = (int)SystemErrorCode.ERROR_MORE_DATA;
+		public const int ERROR_NO_MORE_ITEMS = (int)SystemErrorCode.ERROR_NO_MORE_ITEMS;
 
 		[DllImport("kernel32.dll",CharSet=CharSet.Auto)]
 		public static extern uint GetComputerNameEx(

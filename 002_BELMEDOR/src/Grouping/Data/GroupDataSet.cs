@@ -333,9 +333,9 @@ namespace BELMEDOR.Grouping.Data
 					string key = (string) row[(int) PropertyDataTable.ColumnEnum.PropKey];
 					// Only the first character of DataType is used; an empty string would throw
 					// here.
-					char dataType = ((string) row[(int) PropertyDataTable.ColumnEnum.DataType])[0];
-					int attrib = (int) row[(int) PropertyDataTable.ColumnEnum.Attrib];
-					string data = (string) row[(int) PropertyDataTable.ColumnEnum.PropVal];
+					char dataType = ((string) row[(int) PropertyDataTable.ColumnEnum.PropType])[0];
+					int attrib = (int) row[(int) PropertyDataTable.ColumnEnum.PropAttrib];
+					string data = (string) row[(int) PropertyDataTable.ColumnEnum.PropValue];
 
 					object objVal = ConvertToObject(data, dataType);
 
@@ -452,9 +452,9 @@ namespace BELMEDOR.Grouping.Data
 			}
 
 			groupRow[(int) GroupTreeDataTable.ColumnEnum.Depth] = entry.Depth;
-			// Pos is the entry's index among its parent's children, for example 2 for the third
+			// SeqNum is the entry's index among its parent's children, for example 2 for the third
 			// child.
-			groupRow[(int) GroupTreeDataTable.ColumnEnum.Pos] = entry.Parent.Children.IndexOf(entry);
+			groupRow[(int) GroupTreeDataTable.ColumnEnum.SeqNum] = entry.Parent.Children.IndexOf(entry);
 
 		}
 		private void StoreGroupProperties(GroupEntry entry)
@@ -526,9 +526,9 @@ namespace BELMEDOR.Grouping.Data
 				mPropertyTable.Rows.Add(propRow);
 			}
 
-			propRow[(int) PropertyDataTable.ColumnEnum.DataType] = dataType;
-			propRow[(int) PropertyDataTable.ColumnEnum.Attrib] = attrib;
-			propRow[(int) PropertyDataTable.ColumnEnum.PropVal] = val;
+			propRow[(int) PropertyDataTable.ColumnEnum.PropType] = dataType;
+			propRow[(int) PropertyDataTable.ColumnEnum.PropAttrib] = attrib;
+			propRow[(int) PropertyDataTable.ColumnEnum.PropValue] = val;
 
 			propRows.Add(propRow);
 		}
@@ -625,14 +625,14 @@ namespace BELMEDOR.Grouping.Data
 
             if (machine == null)
             {
-                machine = new Machine(machineID, (string)row[(int)MachineDataTable.ColumnEnum.MachineName], (string)row[(int)MachineDataTable.ColumnEnum.MachineDomain]);
+                machine = new Machine(machineID, (string)row[(int)MachineDataTable.ColumnEnum.MachineName], (string)row[(int)MachineDataTable.ColumnEnum.DomainName]);
             }
             else
             {
                 machine.MachineID = machineID;
                 
                 machine.Name = (string)row[(int)MachineDataTable.ColumnEnum.MachineName];
-                machine.Domain = (string)row[(int)MachineDataTable.ColumnEnum.MachineDomain];
+                machine.Domain = (string)row[(int)MachineDataTable.ColumnEnum.DomainName];
             }
         
 
@@ -650,19 +650,19 @@ namespace BELMEDOR.Grouping.Data
             key = (int)MachineDataTable.ColumnEnum.OSServicePack;
             machine.OSServicePack = row.IsNull(key) ? 0 : (int)row[key];
 
-            key = (int)MachineDataTable.ColumnEnum.OSServicePackDescription;
+            key = (int)MachineDataTable.ColumnEnum.OSServicePackDesc;
             machine.OSServicePackDescription = row.IsNull(key) ? null : (string)row[key];
 
-            key = (int)MachineDataTable.ColumnEnum.OSVersionBuild;
+            key = (int)MachineDataTable.ColumnEnum.OSVerBuild;
             machine.OSVersionBuild = row.IsNull(key) ? 0 : (int)row[key];
 
-            key = (int)MachineDataTable.ColumnEnum.OSVersionInfo;
+            key = (int)MachineDataTable.ColumnEnum.OSVerInfo;
             machine.OSVersionInfo = row.IsNull(key) ? null : (string)row[key];
 
-            key = (int)MachineDataTable.ColumnEnum.OSVersionMajor;
+            key = (int)MachineDataTable.ColumnEnum.OSVerMajor;
             machine.OSVersionMajor = row.IsNull(key) ? 0 : (int)row[key];
 
-            key = (int)MachineDataTable.ColumnEnum.OSVersionMinor;
+            key = (int)MachineDataTable.ColumnEnum.OSVerMinor;
             machine.OSVersionMinor = row.IsNull(key) ? 0 : (int)row[key];
 
 
@@ -689,17 +689,17 @@ namespace BELMEDOR.Grouping.Data
 
 			machineRow[(int) MachineDataTable.ColumnEnum.MachineID] = machine.MachineID;
 			machineRow[(int) MachineDataTable.ColumnEnum.MachineName] = machine.Name;
-			machineRow[(int) MachineDataTable.ColumnEnum.MachineDomain] = machine.Domain;
+			machineRow[(int) MachineDataTable.ColumnEnum.DomainName] = machine.Domain;
 			machineRow[(int) MachineDataTable.ColumnEnum.Flags] = machine.Flags;
 			machineRow[(int) MachineDataTable.ColumnEnum.DnsHostName] = machine.DnsHostName;
 			machineRow[(int) MachineDataTable.ColumnEnum.AssociatedFeatures] = (int) machine.AssociatedFeatures;
 			machineRow[(int) MachineDataTable.ColumnEnum.EnabledFeatures] = (int) machine.EnabledFeatures;
 			machineRow[(int) MachineDataTable.ColumnEnum.OSServicePack] = machine.OSServicePack;
-			machineRow[(int) MachineDataTable.ColumnEnum.OSServicePackDescription] = machine.OSServicePackDescription;
-			machineRow[(int) MachineDataTable.ColumnEnum.OSVersionBuild] = machine.OSVersionBuild;
-			machineRow[(int) MachineDataTable.ColumnEnum.OSVersionInfo] = machine.OSVersionInfo;
-			machineRow[(int) MachineDataTable.ColumnEnum.OSVersionMajor] = machine.OSVersionMajor;
-			machineRow[(int) MachineDataTable.ColumnEnum.OSVersionMinor] = machine.OSVersionMinor;
+			machineRow[(int) MachineDataTable.ColumnEnum.OSServicePackDesc] = machine.OSServicePackDescription;
+			machineRow[(int) MachineDataTable.ColumnEnum.OSVerBuild] = machine.OSVersionBuild;
+			machineRow[(int) MachineDataTable.ColumnEnum.OSVerInfo] = machine.OSVersionInfo;
+			machineRow[(int) MachineDataTable.ColumnEnum.OSVerMajor] = machine.OSVersionMajor;
+			machineRow[(int) MachineDataTable.ColumnEnum.OSVerMinor] = machine.OSVersionMinor;
 
 
 			// Saving resets the baseline, so only later changes to features count as changed.

@@ -7,7 +7,7 @@ namespace BELMEDOR.Grouping.Exception
     /// Grouping Service.
     /// </summary>
     [Serializable]
-    public class GroupException : Share.Exception.BaseException
+    public class GroupException : BELMEDOR.Share.Exception.BaseException
     {
 		/// <summary>
 		/// Initializes a new instance of the <see cref="GroupException"/> class.

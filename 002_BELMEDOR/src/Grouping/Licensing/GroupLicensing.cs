@@ -156,7 +156,7 @@ namespace BELMEDOR.Grouping.Licensing
 				
 				tran.Commit();
 			}
-			catch (Exception e)
+			catch (System.Exception e)
 			{
 				tran.Rollback();
 				throw e;

@@ -36,7 +36,7 @@ namespace BELMEDOR.Share.Data
                     throw new RowNotFoundException(cmd.CommandText);
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 throw e;
             }
