@@ -93,7 +93,7 @@ namespace BELMEDOR.CommHandler
 		/// </summary>
 		public virtual void Start()
 		{
-			_configFileStandard = System.Environment.GetEnvironmentVariable("TEMP") + "\\" + System.Guid.NewGuid() + ".config";
+			_configFileStandard = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid() + ".config");
 			GenerateConfigFile();
 			RemotingConfiguration.Configure( _configFileStandard );
 			FileInfo fileInfo = new FileInfo(_configFileStandard);
@@ -210,7 +210,7 @@ namespace BELMEDOR.CommHandler
 		{
 			FileInfo executingFileInfo = new FileInfo( Assembly.GetExecutingAssembly().Location );
 
-			return executingFileInfo.DirectoryName + "\\" + strFile;
+			return Path.Combine(executingFileInfo.DirectoryName, strFile);
 			
 		}
 

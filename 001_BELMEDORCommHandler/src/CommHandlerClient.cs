@@ -378,8 +378,7 @@ namespace BELMEDOR.CommHandler
 					_xmlWriter.WriteStartElement("wellknown");
 					_xmlWriter.WriteAttributeString("type", remObject.TypeName + ", " +
 						remObject.Assembly);
-					// The object URI is appended after a backslash.
-					_xmlWriter.WriteAttributeString("url", remoteObjectUrl + "\\" +
+					_xmlWriter.WriteAttributeString("url", remoteObjectUrl + "/" +
 						remObject.TypeUri);
 					_xmlWriter.WriteEndElement();
 				}

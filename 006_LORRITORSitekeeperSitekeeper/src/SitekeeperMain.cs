@@ -48,7 +48,7 @@ namespace LORRITOR.Sitekeeper.Sitekeeper
                     Module mod = Assembly.GetExecutingAssembly().GetModules()[0];
                     string strPath = mod.FullyQualifiedName;
 
-                    string backslashString = "\\";
+                    string backslashString = "\\" + Path.DirectorySeparatorChar;
                     char[] backslashChar = backslashString.ToCharArray();
 
                     int index = strPath.LastIndexOfAny(backslashChar);
