@@ -35,6 +35,13 @@ namespace LORRITOR.Sitekeeper.ManagedInterface
 		public static extern uint SetRemoteMachineConfig(int nGroupId,[MarshalAs(UnmanagedType.LPWStr)]string szConfig);
 
 		/// <summary>
+		/// Hands one task of a due job to the engine for one machine; 0 means the engine carried
+		/// it out, anything else is its error code.
+		/// </summary>
+		[DllImport("SKCore.dll")]
+		public static extern uint RunTask(uint nJobId, uint nTaskId, uint nTaskType, [MarshalAs(UnmanagedType.LPWStr)]string szDomainName, [MarshalAs(UnmanagedType.LPWStr)]string szMachineName, [MarshalAs(UnmanagedType.LPWStr)]string szTaskData);
+
+		/// <summary>
 		/// nSize must match the StringBuilder capacity so the native side knows how much it may
 		/// write.
 		/// </summary>
