@@ -4,8 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 
 using LORRITOR.Sitekeeper.SKDefs;
-using LORRITOR.Sitekeeper.SKUtils;
-using LORRITOR.Sitekeeper.TaskLogging;
 
 namespace LORRITOR.Sitekeeper.Reports
 {

@@ -1,7 +1,5 @@
 using System.Xml;
 
-using LORRITOR.Sitekeeper.SKUtils;
-using LORRITOR.Sitekeeper.TaskLogging;
 
 namespace LORRITOR.Sitekeeper.Reports
 {

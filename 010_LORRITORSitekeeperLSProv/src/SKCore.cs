@@ -20,7 +20,7 @@ namespace LORRITOR.Sitekeeper.LSProv
         public static extern UInt32 GetBuyURL(ref int TryBuy, [Out, MarshalAs(UnmanagedType.LPWStr)] System.Text.StringBuilder buyURL);
 
         [DllImport("SKCore.dll", EntryPoint = "GetUpdateURL")]
-        public static extern UInt32 GetUpdateURL([Out, MarshalAs(UnmanagedType.LPWStr)] System.Text.StringBuilder updateURL);
+        public static extern UInt32 GetUpdateURL(ref int TryBuy, [Out, MarshalAs(UnmanagedType.LPWStr)] System.Text.StringBuilder updateURL);
 
     }
 }

@@ -79,7 +79,7 @@ namespace LORRITOR.Sitekeeper.LSProv
 
             switch (type)
             {
-                case MessageType.MSG_TRIAL_WELCOME:
+                case MessageType.TrialWelcome:
                     // Welcome, stop and buy messages always show; warnings show only on the marked
                     // hours or when the caller forces them.
                     bForceDisplay = true;
@@ -91,7 +91,7 @@ namespace LORRITOR.Sitekeeper.LSProv
 
                     break;
 
-                case MessageType.MSG_TRIAL_WARNING:
+                case MessageType.TrialWarning:
 
                     if (bshowWarning)
                     {
@@ -105,7 +105,7 @@ namespace LORRITOR.Sitekeeper.LSProv
 
                     break;
 
-                case MessageType.MSG_TRIAL_STOP:
+                case MessageType.TrialStop:
                     bForceDisplay = true;
                     if (_resources != null)
                     {
@@ -119,7 +119,7 @@ namespace LORRITOR.Sitekeeper.LSProv
                     bTrynBay = true;
                     break;
 
-                case MessageType.MSG_TRIAL_STOP_WARNING:
+                case MessageType.TrialStopWarning:
                     bForceDisplay = true;
                     if(_resources != null)
                     {
@@ -129,7 +129,7 @@ namespace LORRITOR.Sitekeeper.LSProv
                     bTrynBay = true;
                     break;
 
-                case MessageType.MSG_TRYBUY_WELCOME:
+                case MessageType.TryBuyWelcome:
                     bForceDisplay = true;
 
                     if (_resources != null)
@@ -139,7 +139,7 @@ namespace LORRITOR.Sitekeeper.LSProv
 
                     break;
 
-                case MessageType.MSG_TRYBUY_WARNING:
+                case MessageType.TryBuyWarning:
 
                     if (bshowWarning)
                     {
@@ -153,7 +153,7 @@ namespace LORRITOR.Sitekeeper.LSProv
 
                     break;
 
-                case MessageType.MSG_TRYBUY_STOP:
+                case MessageType.TryBuyStop:
                     bForceDisplay = true;
                     if (_resources != null)
                     {
@@ -166,7 +166,7 @@ namespace LORRITOR.Sitekeeper.LSProv
 
                     break;
 
-                case MessageType.MSG_TRYBUY_PARTIAL_BUY:
+                case MessageType.TryBuyPartialBuy:
                     bForceDisplay = true;
                     if (_resources != null)
                     {
@@ -179,7 +179,7 @@ namespace LORRITOR.Sitekeeper.LSProv
 
                     break;
 
-                case MessageType.MSG_TRYBUY_BUY:
+                case MessageType.TryBuyBuy:
                     bForceDisplay = true;
                     if (_resources != null)
                     {
@@ -217,7 +217,7 @@ namespace LORRITOR.Sitekeeper.LSProv
 
                 // The same buffer is reused for the update URL; the buy URL has already been
                 // copied to a string.
-                SKCore.GetUpdateURL(urlBuy);
+                SKCore.GetUpdateURL(ref btbFlag, urlBuy);
                 trynBuy.UpdateURL = urlBuy.ToString();
 
                 // Modal, so this call blocks until the user closes the dialog.
