@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using BELMEDOR.Net;
 using BELMEDOR.Grouping;
 using Xunit;
 
@@ -22,5 +25,32 @@ public class IPScanTests
 		}
 		Assert.NotNull(range.GetChild("127.0.0.2"));
 		Assert.True(container.IsIPNetworkAvailable());
+	}
+
+	// With a netmask the network and broadcast addresses are left out of the scan.
+	[Fact]
+	public void NetmaskScanSkipsNetworkAndBroadcast()
+	{
+		IPScanLoader loader = new IPScanLoader("WORKGROUP", "127.0.0.0", "255.255.255.252", true);
+		loader.SetMachineTable(new MachineTable());
+		GroupEntry range = loader.CreateRoot();
+		Assert.Equal("Y", range.GetString("netmask"));
+		Assert.Equal(2, loader.LoadLive(range));
+		Assert.NotNull(range.GetChild("127.0.0.2"));
+		Assert.Null(range.GetChild("127.0.0.3"));
+	}
+
+	// A network that does not fit its netmask is refused; the error keeps its code when it is
+	// serialized, as it is when it crosses remoting to the console.
+	[Fact]
+	public void NetworkOutsideNetmaskIsRefused()
+	{
+		IPNetScanException e = Assert.Throws<IPNetScanException>(delegate { new IPNetworkScan("127.0.0.1", "255.255.255.0", true); });
+		MemoryStream stream = new MemoryStream();
+		new BinaryFormatter().Serialize(stream, e);
+		stream.Position = 0;
+		IPNetScanException copy = (IPNetScanException)new BinaryFormatter().Deserialize(stream);
+		Assert.Contains("INVALID_NETMASK_FOR_NETWORK (0x", copy.ToString());
+		Assert.Equal("127.0.0.1:255.255.255.0", copy.Message);
 	}
 }
