@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using BELMEDOR.UI.Common.Controls;
-using BELMEDOR.UI.Common.Utilities;
 using Syncfusion.Windows.Forms.Tools;
 
 namespace BELMEDOR.UI.Common.AppPageComponents

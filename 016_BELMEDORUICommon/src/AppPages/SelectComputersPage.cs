@@ -227,9 +227,9 @@ namespace BELMEDOR.UI.Common.AppPages
 			{
 				GroupEntry defaultCustomGroup  = _groupContainer.AddIPNetwork();
 				
-				if (!defaultCustomGroup.IsGroupState(GroupStateEnum.IsLoaded))
+				if (!defaultCustomGroup.IsGroupState(GroupStateEnum.CHILDREN_LOADED_FROM_LIVE))
 				{
-					_groupContainer.Load(defaultCustomGroup, false, false, LoadTypeEnum.LiveScan);
+					_groupContainer.Load(defaultCustomGroup, false, false, LoadTypeEnum.LOAD_LIVE);
 				}
 
 				this.selectComputers.ActiveDirectoryTaskItemEnabled = _groupContainer.IsADAvailable();

@@ -13,7 +13,7 @@ namespace BELMEDOR.UI.Common.AppPages
 	{
 		protected AppPageWizardPanel _pageWizardPanel;
 		protected AppPageContentPanel _contentPanel;
-		protected AppPageComponents.ScheduleControl _scheduleControl;
+		protected Controls.AppPageComponents.ScheduleControl _scheduleControl;
 
 		/// <summary>
 		/// Required designer variable.
@@ -61,7 +61,7 @@ namespace BELMEDOR.UI.Common.AppPages
 		{
 			this._pageWizardPanel = new AppPageWizardPanel();
 			this._contentPanel = new AppPageContentPanel();
-			this._scheduleControl = new AppPageComponents.ScheduleControl();
+			this._scheduleControl = new Controls.AppPageComponents.ScheduleControl();
 			this._pageWizardPanel.SuspendLayout();
 			this.SuspendLayout();
 			//

@@ -8,13 +8,7 @@ using Syncfusion.Windows.Forms.Grid;
 
 using BELMEDOR;
 using BELMEDOR.CommHandler;
-using BELMEDOR.Util;
 using BELMEDOR.Grouping;
-using BELMEDOR.JobManagement;
-using BELMEDOR.PermissionControl;
-using BELMEDOR.Licensing;
-using BELMEDOR.SmartSoftware;
-using BELMEDOR.NetCapture;
 using BELMEDOR.UI.Common;
 using BELMEDOR.UI.Common.Controls;
 
@@ -39,7 +33,8 @@ namespace BELMEDOR.UI.Common.Controls
 	{
 		Critical = 0,
 		Warning = 1,
-		Information = 2
+		Information = 2,
+		Error = 3
 	}
 
 	/// <summary>
@@ -103,19 +98,4 @@ namespace BELMEDOR.UI.Common.Controls
 		All = 7
 	}
 
-	/// <summary>
-	/// Public fields are set once in the constructor; the previous row lets handlers undo or
-	/// compare a selection.
-	/// </summary>
-	public class GridRowSelectionChangedEventArgs : EventArgs
-	{
-		public int CurrentRow;
-		public int PreviousRow;		
-
-		public GridRowSelectionChangedEventArgs(int currentRow, int previousRow) : base()
-		{
-			this.CurrentRow = currentRow;
-			this.PreviousRow = previousRow;
-		}
-	}
 }

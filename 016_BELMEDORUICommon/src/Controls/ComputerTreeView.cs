@@ -9,7 +9,6 @@ namespace BELMEDOR.UI.Common.Controls
 	using BELMEDOR.Grouping.Exception;
 	using BELMEDOR.UI.Base.Tree;
 	using BELMEDOR.Share.Exception;
-	using BELMEDOR.Share.Debug;
 
 	/// <summary>
 	/// Summary description for ComputerTreeView.
@@ -142,11 +141,11 @@ namespace BELMEDOR.UI.Common.Controls
 			_groupContainerChangeEventHandler = new GroupContainerChangeEvent(ComputerTreeView_EventGroupContainerChange);
 			// Changes in the group container only set a flag. The tree is rebuilt when RefreshTree
 			// is called.
-			_groupContainer.eGroupContainerChange += _groupContainerChangeEventHandler;
+			((BaseGroupContainer)_groupContainer).eGroupContainerChange += _groupContainerChangeEventHandler;
 			_groupDataStoreChangeEventHandler = new GroupDataStoreChangeEvent(ComputerTreeView_EventGroupDataStoreChange);
-			_groupContainer.eGroupDataStoreChange += _groupDataStoreChangeEventHandler;
+			((BaseGroupContainer)_groupContainer).eGroupDataStoreChange += _groupDataStoreChangeEventHandler;
 			_groupMachineDataStoreChangeEventHandler = new MachineDataStoreChangeEvent(ComputerTreeView_EventMachineDataStoreChange);
-			_groupContainer.eMachineDataStoreChange += _groupMachineDataStoreChangeEventHandler;
+			((BaseGroupContainer)_groupContainer).eMachineDataStoreChange += _groupMachineDataStoreChangeEventHandler;
 
 			LabelEdit = true;
 			Initialize();
@@ -387,13 +386,13 @@ namespace BELMEDOR.UI.Common.Controls
 				}
 
 				// it's not a group
-				if (!targetNode.GroupEntry.IsGroupType(GroupTypeEnum.Group))
+				if (!targetNode.GroupEntry.IsGroupType(GroupTypeEnum.GROUPING))
 				{
 					return;
 				}
 
 				// computer select
-				if (targetNode.GroupEntry.IsGroupType(GroupTypeEnum.Computer))
+				if (targetNode.GroupEntry.IsGroupType(GroupTypeEnum.MACHINE))
 				{
 					targetNode = (ComputerTreeNode)targetNode.Parent;
 				}
@@ -411,7 +410,7 @@ namespace BELMEDOR.UI.Common.Controls
 				}
 				else // create it, if it does not exist
 				{
-					dragChildEntry = _groupContainer.CopyGroup(dragNode.GroupEntry, targetNode.GroupEntry, true, GroupSourceEnum.All) ;
+					dragChildEntry = _groupContainer.CopyGroup(dragNode.GroupEntry, targetNode.GroupEntry, true, GroupSourceEnum.ALL) ;
 					if (dragChildEntry == null)
 					{
 						return;
@@ -729,7 +728,7 @@ namespace BELMEDOR.UI.Common.Controls
 			}
 
 			// Computers have no children to load. Only the containers beneath are recursed into.
-			if (!node.GroupEntry.IsGroupType(GroupTypeEnum.Computer))
+			if (!node.GroupEntry.IsGroupType(GroupTypeEnum.MACHINE))
 			{
 				this.Cursor = Cursors.WaitCursor;
 				ShowNodeChildren(node, false);
@@ -740,7 +739,7 @@ namespace BELMEDOR.UI.Common.Controls
 			{
 				ComputerTreeNode computerNode = childNode as ComputerTreeNode;
 
-				if (!computerNode.GroupEntry.IsGroupType(GroupTypeEnum.Computer))
+				if (!computerNode.GroupEntry.IsGroupType(GroupTypeEnum.MACHINE))
 				{
 					ExpandNode(computerNode, checkState);
 				}
@@ -773,7 +772,7 @@ namespace BELMEDOR.UI.Common.Controls
 
 			// Selection is stored first, for the clicked entry under _selectionNumber, and then
 			// pushed down to child nodes.
-			if (GetNodeState(node) == NodeState.Unchecked)
+			if (GetNodeState(node) == NodeState.EMPTY_STATE)
 			{
 				_groupContainer.SetSelected(node.GroupEntry, _selectionNumber, false);
 			}
@@ -784,9 +783,9 @@ namespace BELMEDOR.UI.Common.Controls
 			}
 
 			// no children, will never clear...
-			if (node.GroupEntry.IsGroupType(GroupTypeEnum.Computer))
+			if (node.GroupEntry.IsGroupType(GroupTypeEnum.MACHINE))
 			{
-				if (GetNodeState(node) == NodeState.Unchecked)
+				if (GetNodeState(node) == NodeState.EMPTY_STATE)
 				{
 					SetNodeCheckState(e.Node, false);
 				}
@@ -798,7 +797,7 @@ namespace BELMEDOR.UI.Common.Controls
 
 			// if not a computer, initialize selection
 			// select all children, if parent selected
-			if (!node.GroupEntry.IsGroupType(GroupTypeEnum.Computer))
+			if (!node.GroupEntry.IsGroupType(GroupTypeEnum.MACHINE))
 			{
 				this.Cursor = Cursors.WaitCursor;
 
@@ -807,7 +806,7 @@ namespace BELMEDOR.UI.Common.Controls
 				// get selected.
 				if (IsNodeChecked(node))
 				{
-					if (node.GroupEntry.IsGroupType(GroupTypeEnum.Domain))
+					if (node.GroupEntry.IsGroupType(GroupTypeEnum.DOMAIN))
 					{
 						ComputerTreeNode domainTreeNode = node;
 						ExpandNode(domainTreeNode, true);
@@ -846,7 +845,7 @@ namespace BELMEDOR.UI.Common.Controls
 			//if grouping is selected then check
 			if (_groupingRootNode != null)
 			{
-				if (GetNodeState( _groupingRootNode) != NodeState.Unchecked)
+				if (GetNodeState( _groupingRootNode) != NodeState.EMPTY_STATE)
 				{
 					return true;
 				}
@@ -854,7 +853,7 @@ namespace BELMEDOR.UI.Common.Controls
 			//if network is selected then check
 			if (_netNbHoodRootNode != null)
 			{
-				if (GetNodeState( _netNbHoodRootNode) != NodeState.Unchecked) 
+				if (GetNodeState( _netNbHoodRootNode) != NodeState.EMPTY_STATE) 
 				{
 					return true;
 				}
@@ -862,7 +861,7 @@ namespace BELMEDOR.UI.Common.Controls
 			//if AD is selected then check
 			if( _activeDirRootNode != null)
 			{
-				if (GetNodeState( _activeDirRootNode) != NodeState.Unchecked)
+				if (GetNodeState( _activeDirRootNode) != NodeState.EMPTY_STATE)
 				{
 					return true;
 				}
@@ -870,7 +869,7 @@ namespace BELMEDOR.UI.Common.Controls
 			// if IP network is selected then check
 			if( _ipNetworkRootNode != null)
 			{
-				if (GetNodeState( _ipNetworkRootNode) != NodeState.Unchecked)
+				if (GetNodeState( _ipNetworkRootNode) != NodeState.EMPTY_STATE)
 				{
 					return true;
 				}
@@ -889,7 +888,7 @@ namespace BELMEDOR.UI.Common.Controls
 			GroupEntry nodeEntry = node.GroupEntry;
 
 			// live net & AD, renaming not allowed
-			if (!nodeEntry.IsGroupState(GroupStateEnum.Customized) && nodeEntry.IsGroupType(GroupTypeEnum.Computer))
+			if (!nodeEntry.IsGroupState(GroupStateEnum.ORIGIN_MANUAL) && nodeEntry.IsGroupType(GroupTypeEnum.MACHINE))
 			{
 				e.CancelEdit = true;
 				return;
@@ -897,14 +896,14 @@ namespace BELMEDOR.UI.Common.Controls
 			
 
 			// root node.....................................
-			if (nodeEntry.IsGroupType(GroupTypeEnum.UserDefined))
+			if (nodeEntry.IsGroupType(GroupTypeEnum.ROOT))
 				e.CancelEdit = true;
 			
 			// grouping sub-node.....................................
-			if (nodeEntry.IsGroupType(GroupTypeEnum.Group) || nodeEntry.IsGroupState(GroupStateEnum.Customized))
+			if (nodeEntry.IsGroupType(GroupTypeEnum.GROUPING) || nodeEntry.IsGroupState(GroupStateEnum.ORIGIN_MANUAL))
 				return;
 			// custom IP network sub-node, edit allowed........
-			if (nodeEntry.IsGroupType(GroupTypeEnum.Network) && nodeEntry.IsGroupType(GroupTypeEnum.Custom))
+			if (nodeEntry.IsGroupType(GroupTypeEnum.IP_NETWORK) && nodeEntry.IsGroupType(GroupTypeEnum.DO_NOT_REFRESH))
 				return;
 
 			// cancel, node changes not reflected otherwise
@@ -935,7 +934,7 @@ namespace BELMEDOR.UI.Common.Controls
 			if(SelectedNode != null)
 			{
 				parentNode = (ComputerTreeNode)SelectedNode;
-				if(parentNode.GroupEntry.IsGroupType(GroupTypeEnum.Computer))
+				if(parentNode.GroupEntry.IsGroupType(GroupTypeEnum.MACHINE))
 					parentNode = (ComputerTreeNode)parentNode.Parent;
 			}
 			else
@@ -1009,19 +1008,19 @@ namespace BELMEDOR.UI.Common.Controls
 
 			// selected node must be member of network, so it is placed below network
 
-			if (!node.GroupEntry.IsGroupType(GroupTypeEnum.NetworkNeighborhood))
+			if (!node.GroupEntry.IsGroupType(GroupTypeEnum.NETWORK_NEIGHBORHOOD))
 			{
 				return null;
 			}
-			else if (node.GroupEntry.IsGroupType(GroupTypeEnum.Computer))
+			else if (node.GroupEntry.IsGroupType(GroupTypeEnum.MACHINE))
 			{
 				return (ComputerTreeNode)node.Parent.Parent;
 			}
-			else if (node.GroupEntry.IsGroupType(GroupTypeEnum.Domain))
+			else if (node.GroupEntry.IsGroupType(GroupTypeEnum.DOMAIN))
 			{
 				return (ComputerTreeNode)node.Parent;
 			}
-			else if (!node.GroupEntry.IsGroupType(GroupTypeEnum.UserDefined))
+			else if (!node.GroupEntry.IsGroupType(GroupTypeEnum.ROOT))
 			{
 				return node;			
 			}
@@ -1072,15 +1071,15 @@ namespace BELMEDOR.UI.Common.Controls
 
 			// must be below domain
 
-			if (!node.GroupEntry.IsGroupType(GroupTypeEnum.NetworkNeighborhood))
+			if (!node.GroupEntry.IsGroupType(GroupTypeEnum.NETWORK_NEIGHBORHOOD))
 			{
 				return null;
 			}
-			if (node.GroupEntry.IsGroupType(GroupTypeEnum.Computer))
+			if (node.GroupEntry.IsGroupType(GroupTypeEnum.MACHINE))
 			{
 				return (ComputerTreeNode)node.Parent;
 			}
-			if (node.GroupEntry.IsGroupType(GroupTypeEnum.Domain))
+			if (node.GroupEntry.IsGroupType(GroupTypeEnum.DOMAIN))
 			{
 				return node;
 			}
@@ -1159,7 +1158,7 @@ namespace BELMEDOR.UI.Common.Controls
 
 			// In Licensing State, if entry was Detected, was already licensed
 			// soequire state must be set to false....
-			if (_isLiveView && entry.IsGroupType(GroupTypeEnum.Computer) && !_groupContainer.IsAlreadyLicensed(entry, _featureNumber))
+			if (_isLiveView && entry.IsGroupType(GroupTypeEnum.MACHINE) && !_groupContainer.IsAlreadyLicensed(entry, _featureNumber))
 			{
 				_groupContainer.SetForSave(entry, _featureNumber, checkState, false);
 				SetNodeIcon((ComputerTreeNode)node, entry);
@@ -1226,7 +1225,7 @@ namespace BELMEDOR.UI.Common.Controls
 
 				if (node != null && node.GroupEntry != null)
 				{
-					if (!node.GroupEntry.IsGroupState(GroupStateEnum.Pendingdelete) )
+					if (!node.GroupEntry.IsGroupState(GroupStateEnum.DELETE) )
 					{
 						UpdateTreeNode(node, node.GroupEntry);
 						UpdateView(node.Nodes);
@@ -1331,7 +1330,7 @@ namespace BELMEDOR.UI.Common.Controls
 			{
 				// The root's children are loaded before the node is built. _loadingRootNode stops
 				// AfterSelect from loading again while nodes are added.
-				_groupContainer.Load(entry,true, false, LoadTypeEnum.Children);
+				_groupContainer.Load(entry,true, false, LoadTypeEnum.LOAD_ALL);
 				_loadingRootNode = true;
 
 				BeginUpdate();
@@ -1380,12 +1379,12 @@ namespace BELMEDOR.UI.Common.Controls
 
 				// Children are reloaded unless the entry is in the splitting state and already has
 				// child nodes. Existing child nodes are cleared and rebuilt from the entry.
-				if ((!node.GroupEntry.IsGroupState(GroupStateEnum.Splitting)) ||
+				if ((!node.GroupEntry.IsGroupState(GroupStateEnum.CHILDREN_LOADED_FROM_LIVE)) ||
 					(node.Nodes.Count == 0))
 				{
 
 					// no children known, so must force and find out...
-					_groupContainer.Load(node.GroupEntry,true, false, LoadTypeEnum.Children);
+					_groupContainer.Load(node.GroupEntry,true, false, LoadTypeEnum.LOAD_ALL);
 
 					BeginUpdate();
 					node.Nodes.Clear();
@@ -1496,7 +1495,7 @@ namespace BELMEDOR.UI.Common.Controls
 				return null;
 			}
 
-			if (entry.IsGroupType(GroupTypeEnum.Element))
+			if (entry.IsGroupType(GroupTypeEnum.SYSTEM))
 			{
 				return null;
 			}
@@ -1505,7 +1504,7 @@ namespace BELMEDOR.UI.Common.Controls
 			// _machineFlags must be set on the machine, so flags 0x6 pass a machine with 0x7 but
 			// not one with 0x4. A zero mask passes every machine. Otherwise only computers already
 			// licensed for the feature are shown.
-			if ( (!_isLiveView) && (entry.IsGroupType(GroupTypeEnum.Computer)))
+			if ( (!_isLiveView) && (entry.IsGroupType(GroupTypeEnum.MACHINE)))
 			{
 				if (_machineFilterMode)
 				{
@@ -1524,8 +1523,8 @@ namespace BELMEDOR.UI.Common.Controls
 			}
 			
 			// if disabled at this level, then don't add it
-			if (entry.IsGroupType(GroupTypeEnum.Group) && 
-				!entry.IsGroupType(GroupTypeEnum.UserDefined) && 
+			if (entry.IsGroupType(GroupTypeEnum.GROUPING) && 
+				!entry.IsGroupType(GroupTypeEnum.ROOT) && 
 				(!_groupContainer.IsEnabledFeature(entry, _featureNumber)))
 				return null;
 
@@ -1533,13 +1532,13 @@ namespace BELMEDOR.UI.Common.Controls
 
 
 			// put discovery node in correct place in grouping or netNbhood view
-			if (entry.IsGroupType(GroupTypeEnum.UserDefined))
+			if (entry.IsGroupType(GroupTypeEnum.ROOT))
 			{
-				if (entry.IsGroupType(GroupTypeEnum.Group))
+				if (entry.IsGroupType(GroupTypeEnum.GROUPING))
 				{
 					nodes.Insert(0, rootNode);
 				}
-				else if (entry.IsGroupType(GroupTypeEnum.NetworkNeighborhood))
+				else if (entry.IsGroupType(GroupTypeEnum.NETWORK_NEIGHBORHOOD))
 				{
 					if (_groupingRootNode == null)
 					{
@@ -1551,7 +1550,7 @@ namespace BELMEDOR.UI.Common.Controls
 					}
 
 				}
-				else if (entry.IsGroupType(GroupTypeEnum.ActiveDirectory))
+				else if (entry.IsGroupType(GroupTypeEnum.ACTIVE_DIRECTORY))
 				{
 					if ((_groupingRootNode == null) && (_netNbHoodRootNode == null))
 					{
@@ -1602,7 +1601,7 @@ namespace BELMEDOR.UI.Common.Controls
 			if (_loadCheckState)
 			{
 				// live view forces selection of past selection
-				if (entry.IsGroupType(GroupTypeEnum.Computer))
+				if (entry.IsGroupType(GroupTypeEnum.MACHINE))
 				{
 					bool nodeIsSelected = entry.IsSelected(_selectionNumber) && (isFeatureEnabled);
 					SetNodeCheckState(node, nodeIsSelected);
@@ -1614,7 +1613,7 @@ namespace BELMEDOR.UI.Common.Controls
 			// null return.
 			if (!_isLiveView)
 			{
-				if (!entry.IsGroupType(GroupTypeEnum.UserDefined) && !isFeatureEnabled)
+				if (!entry.IsGroupType(GroupTypeEnum.ROOT) && !isFeatureEnabled)
 				{
 					node.GroupEntry = null;
 					node.Remove();
@@ -1627,29 +1626,29 @@ namespace BELMEDOR.UI.Common.Controls
 
 		private void SetNodeIcon(ComputerTreeNode node, GroupEntry entry)
 		{
-			if (entry.IsGroupType(GroupTypeEnum.Computer))
+			if (entry.IsGroupType(GroupTypeEnum.MACHINE))
 			{
 				node.ImageIndex = (_groupContainer.IsEnabledFeature(entry, _featureNumber)) ? 
 					((int)ImageType.LicensedComputer) : 
 					((int) ImageType.UnlicensedComputer);
 			}
-			else if (entry.IsGroupType(GroupTypeEnum.Group))
+			else if (entry.IsGroupType(GroupTypeEnum.GROUPING))
 			{
 				node.ImageIndex = (int)ImageType.Grouping;
 			}				
-			else if (entry.IsGroupType(GroupTypeEnum.Domain))
+			else if (entry.IsGroupType(GroupTypeEnum.DOMAIN))
 			{
 				node.ImageIndex = (int)ImageType.Domain;
 			}
-			else if (entry.IsGroupType(GroupTypeEnum.NetworkNeighborhood))
+			else if (entry.IsGroupType(GroupTypeEnum.NETWORK_NEIGHBORHOOD))
 			{
 				node.ImageIndex = (int)ImageType.NetworkNeighborhood;
 			}
-			else if (entry.IsGroupType(GroupTypeEnum.ActiveDirectory))
+			else if (entry.IsGroupType(GroupTypeEnum.ACTIVE_DIRECTORY))
 			{
 				node.ImageIndex = (int)ImageType.ActiveDirectory;
 			}
-			else if (entry.IsGroupType(GroupTypeEnum.Network))
+			else if (entry.IsGroupType(GroupTypeEnum.IP_NETWORK))
 			{
 				node.ImageIndex = (int)ImageType.IPNetwork;
 			}
@@ -1758,7 +1757,7 @@ namespace BELMEDOR.UI.Common.Controls
 				// the last argument set to true, and then removed along with its subtree.
 				// Otherwise its children are visited last to first, because removals change the
 				// collection.
-				if ((GetNodeState(node) == NodeState.Checked) && (!node.GroupEntry.IsGroupType(GroupTypeEnum.UserDefined)))
+				if ((GetNodeState(node) == NodeState.CHECKED_STATE) && (!node.GroupEntry.IsGroupType(GroupTypeEnum.ROOT)))
 				{
 					_groupContainer.SetForSave(node.GroupEntry, _featureNumber, false, true);
 					node.GroupEntry = null;
@@ -1796,9 +1795,9 @@ namespace BELMEDOR.UI.Common.Controls
 				
 				// The handlers are detached so that the group container, which outlives this
 				// control, does not keep the disposed tree alive or call into it.
-				_groupContainer.eGroupContainerChange -= _groupContainerChangeEventHandler;
-				_groupContainer.eGroupDataStoreChange -= _groupDataStoreChangeEventHandler;
-				_groupContainer.eMachineDataStoreChange -= _groupMachineDataStoreChangeEventHandler;
+				((BaseGroupContainer)_groupContainer).eGroupContainerChange -= _groupContainerChangeEventHandler;
+				((BaseGroupContainer)_groupContainer).eGroupDataStoreChange -= _groupDataStoreChangeEventHandler;
+				((BaseGroupContainer)_groupContainer).eMachineDataStoreChange -= _groupMachineDataStoreChangeEventHandler;
 
 
 

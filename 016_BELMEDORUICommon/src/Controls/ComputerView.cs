@@ -4,12 +4,9 @@ using System.ComponentModel.Design.Serialization;
 using System.Windows.Forms;
 
 using BELMEDOR;
-using BELMEDOR.ComputerExceptions;
-using BELMEDOR.Session;
 using BELMEDOR.Grouping;
 using BELMEDOR.CommHandler;
 using BELMEDOR.UI.Common.Controls.DataGrids;
-using BELMEDOR.UI.Common.FormManager;
 
 namespace BELMEDOR.UI.Common.Controls
 {

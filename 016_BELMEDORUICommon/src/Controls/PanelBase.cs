@@ -3,7 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
-using BELMEDOR.Framework;
 
 namespace BELMEDOR.UI.Common.Controls 
 {

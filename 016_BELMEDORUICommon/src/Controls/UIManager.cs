@@ -43,6 +43,8 @@ namespace BELMEDOR.UI.Common.Controls
 				case PartType.TaskBarPanel		: 
 				case PartType.TaskItem: DrawTaskBarPanelBackground (control, g, state, rect); break;
 				case PartType.TaskBarTitle		: DrawTaskBarTitleBackground (control, g, state, rect); break;
+				case PartType.ControlInnerBackground	: DrawAppPageDialogPanelBackground (control, g, state, rect); break;
+				case PartType.ControlBottomBackground	: DrawAppButtonPanelBackground (control, g, state, rect); break;
 			}
 		}
 
@@ -459,6 +461,8 @@ namespace BELMEDOR.UI.Common.Controls
 			TaskBarPanel,
 			TaskBarTitle,
 			TaskItem,
+			ControlInnerBackground,
+			ControlBottomBackground,
 		}
 
 		public enum StateType

@@ -3,8 +3,6 @@ using System.Windows.Forms;
 
 using BELMEDOR;
 using BELMEDOR.UI.Common.AppPageComponents;
-using BELMEDOR.UI.Common.AppPageComponents.PropertiesForm;
-using BELMEDOR.UI.Common.Managers;
 using Syncfusion.Windows.Forms.Tools;
 
 namespace BELMEDOR.UI.Common.Controls.AppPageComponents {

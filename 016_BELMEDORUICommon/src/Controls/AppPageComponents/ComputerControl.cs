@@ -2,9 +2,6 @@ using System.Collections;
 using System.Windows.Forms;
 
 using BELMEDOR;
-using BELMEDOR.UI.Common.AppPageComponents.PropertiesForm;
-using BELMEDOR.UI.Common.Managers;
-using BELMEDOR.UI.Common.Utilities;
 using Syncfusion.Windows.Forms.Tools;
 
 namespace BELMEDOR.UI.Common.Controls.AppPageComponents {

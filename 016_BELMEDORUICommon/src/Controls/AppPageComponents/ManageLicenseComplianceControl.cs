@@ -8,7 +8,6 @@ using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Grid;
 using Syncfusion.Windows.Forms.Grid.Grouping;
 using BELMEDOR.UI.Common.Controls.DataGrids;
-using BELMEDOR.UI.Base.Authentication;
 using BELMEDOR.UI.Base.Grid;
 using BELMEDOR.UI.Base.Print;
 

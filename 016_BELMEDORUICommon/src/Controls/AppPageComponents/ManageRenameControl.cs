@@ -6,7 +6,6 @@ namespace BELMEDOR.UI.Common.Controls.AppPageComponents
 	using System.ComponentModel;
 	using System.Windows.Forms;
 	using BELMEDOR.UI.Base;
-	using BELMEDOR.UI.Common.Controls.Interfaces;
 	using BELMEDOR.UI.Common.Controls.DataGrids;
 	using BELMEDOR.UI.Base.Print;
 	using BELMEDOR.UI.Base.Grid;

@@ -1,9 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Grouping;
 using Syncfusion.Windows.Forms.Grid.Grouping;
-using BELMEDOR.UI.Common.Controllers;
 
 namespace BELMEDOR.UI.Common.Controls.AppPageComponents
 {
@@ -1328,12 +1326,12 @@ namespace BELMEDOR.UI.Common.Controls.AppPageComponents
 			this._runMonthlySpecifyWeekday.Text = (string) this._runMonthlySpecifyWeekday.Items[0];
 			this.Dock = DockStyle.Fill;
 
-			this.DockPadding.Left = BELMEDOR.UIManager.Measurement.WorkAreaPaddingLeft;
-			this.DockPadding.Right = BELMEDOR.UIManager.Measurement.WorkAreaPaddingRight;
-			this.DockPadding.Top = BELMEDOR.UIManager.Measurement.WorkAreaPaddingTop;
+			this.DockPadding.Left = BELMEDOR.UI.Common.Controls.UIManager.Measurement.WorkAreaPaddingLeft;
+			this.DockPadding.Right = BELMEDOR.UI.Common.Controls.UIManager.Measurement.WorkAreaPaddingRight;
+			this.DockPadding.Top = BELMEDOR.UI.Common.Controls.UIManager.Measurement.WorkAreaPaddingTop;
 
-			this._startDatePicker.CalendarTitleBackColor = BELMEDOR.UIManager.Color.AppTitle1;
-			this._startDatePicker.CalendarTitleForeColor = BELMEDOR.UIManager.Color.AppTitleText;
+			this._startDatePicker.CalendarTitleBackColor = BELMEDOR.UI.Common.Controls.UIManager.Color.AppTitle1;
+			this._startDatePicker.CalendarTitleForeColor = BELMEDOR.UI.Common.Controls.UIManager.Color.AppTitleText;
 
 			// Brings the layout into line with the designer defaults, which are run now, run once
 			// and daily.
@@ -1379,7 +1377,7 @@ namespace BELMEDOR.UI.Common.Controls.AppPageComponents
 				}		
 			}
 
-			this._runLaterPanel.Height = totalHeight + BELMEDOR.UIManager.Measurement.WorkAreaPaddingBottom;
+			this._runLaterPanel.Height = totalHeight + BELMEDOR.UI.Common.Controls.UIManager.Measurement.WorkAreaPaddingBottom;
 		}
 
 		/// <summary>

@@ -657,14 +657,14 @@ namespace BELMEDOR.UI.Common.Controls.AppPageComponents
 		
 			// New domains are only allowed under a domain group that is neither built-in nor the
 			// licensed-machines group and whose SubType is 2.
-			_createNewDomainTaskItem.Enabled = (groupEntry.IsGroupType(GroupTypeEnum.Domain) && !groupEntry.IsGroupType(GroupTypeEnum.BuiltInDomain)
-				&& !groupEntry.IsGroupType(GroupTypeEnum.LicensedMachines) && (groupEntry.SubType == 2));
+			_createNewDomainTaskItem.Enabled = (groupEntry.IsGroupType(GroupTypeEnum.DOMAIN) && !groupEntry.IsGroupState(GroupStateEnum.ORIGIN_MANUAL)
+				&& !groupEntry.IsGroupType(GroupTypeEnum.MACHINE_GROUP) && (groupEntry.SubType == 2));
 
 			// New computers are only allowed under a group that is both a domain and a built-in
 			// domain.
-			_createNewComputerTaskItem.Enabled = groupEntry.IsGroupType(GroupTypeEnum.Domain) && groupEntry.IsGroupType(GroupTypeEnum.BuiltInDomain);
+			_createNewComputerTaskItem.Enabled = groupEntry.IsGroupType(GroupTypeEnum.DOMAIN) && groupEntry.IsGroupState(GroupStateEnum.ORIGIN_MANUAL);
 
-			_addIPAddressTaskItem.Enabled = groupEntry.IsGroupType(GroupTypeEnum.IpAddresses);
+			_addIPAddressTaskItem.Enabled = groupEntry.IsGroupType(GroupTypeEnum.IP_NETWORK);
 
 		}
 

@@ -6,11 +6,8 @@ using Syncfusion.Windows.Forms;
 using Syncfusion.Windows.Forms.Grid;
 using Syncfusion.Windows.Forms.Tools;
 
-using BELMEDOR.UCCShare;
 using BELMEDOR.Grouping;
 using BELMEDOR.UI.Common;
-using BELMEDOR.UI.Common.BackgroundTasks;
-using BELMEDOR.UI.Common.BackgroundTasks.Database;
 using Syncfusion.Windows.Forms.Grid.Grouping;
 
 namespace BELMEDOR.UI.Common.Controls.AppPageComponents

@@ -160,7 +160,7 @@ namespace BELMEDOR.UI.Common.Controls.AppPageComponents
 			this._newScanNameLabel = new System.Windows.Forms.Label();
 			this._useLiveDataRadioButton = new System.Windows.Forms.RadioButton();
 			this._useExistingDataRadioButton = new System.Windows.Forms.RadioButton();
-			this._contentTaskPanel = new BELMEDOR.UI.Common.Controls.AppPageComponents.AppPageContentTaskPanel();
+			this._contentTaskPanel = new BELMEDOR.UI.Common.Controls.AppPageContentTaskPanel();
 			this.panel2.SuspendLayout();
 			this.panel1.SuspendLayout();
 			this.SuspendLayout();

@@ -3,9 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Syncfusion.Windows.Forms.Tools;
-using UCC.LanguageManager;
-using UAL.Client.Controls;
-using UCCAPI.UCCBASE;
 
 namespace BELMEDOR.UI.Common.Controls.AppPageComponents
 {
@@ -122,11 +119,11 @@ namespace BELMEDOR.UI.Common.Controls.AppPageComponents
             System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(SelectSKInstallScheduleControl));
             this._selectSchedulePanel = new System.Windows.Forms.Panel();
             this._nowRadioButton = new System.Windows.Forms.RadioButton();
-            this._selectScheduleLinePanel = new UAL.Client.Controls.LinePanel();
+            this._selectScheduleLinePanel = new BELMEDOR.UI.Common.Controls.LinePanel();
             this._selectScheduleLabel = new System.Windows.Forms.Label();
             this._laterRadioButton = new System.Windows.Forms.RadioButton();
             this._beginPanel = new System.Windows.Forms.Panel();
-            this._beginLinePanel = new UAL.Client.Controls.LinePanel();
+            this._beginLinePanel = new BELMEDOR.UI.Common.Controls.LinePanel();
             this._beginLabel = new System.Windows.Forms.Label();
             this._endPanel = new System.Windows.Forms.Panel();
             this.pictureBox2 = new System.Windows.Forms.PictureBox();
@@ -135,7 +132,7 @@ namespace BELMEDOR.UI.Common.Controls.AppPageComponents
             this._endDate = new Syncfusion.Windows.Forms.Tools.DateTimePickerExt();
             this._endTime = new Syncfusion.Windows.Forms.Tools.DateTimePickerExt();
             this._endTimeLabel = new System.Windows.Forms.Label();
-            this._endLinePanel = new UAL.Client.Controls.LinePanel();
+            this._endLinePanel = new BELMEDOR.UI.Common.Controls.LinePanel();
             this._endLabel = new System.Windows.Forms.Label();
             this._RemoteCheckBox = new System.Windows.Forms.CheckBox();
             _selectSchedulePanel.SuspendLayout();
@@ -173,8 +170,8 @@ namespace BELMEDOR.UI.Common.Controls.AppPageComponents
             // _selectScheduleLinePanel
             // 
             this._selectScheduleLinePanel.Dock = System.Windows.Forms.DockStyle.Top;
-            this._selectScheduleLinePanel.LineAlignment = UAL.Client.Controls.LineAlignment.Middle;
-            this._selectScheduleLinePanel.LineType = UAL.Client.Controls.LineType.Horizontal;
+            this._selectScheduleLinePanel.LineAlignment = BELMEDOR.UI.Common.Controls.LineAlignment.Middle;
+            this._selectScheduleLinePanel.LineType = BELMEDOR.UI.Common.Controls.LineType.Horizontal;
             this._selectScheduleLinePanel.LineWidth = 1;
             this._selectScheduleLinePanel.Location = new System.Drawing.Point(20, 36);
             this._selectScheduleLinePanel.Name = "_selectScheduleLinePanel";
@@ -215,8 +212,8 @@ namespace BELMEDOR.UI.Common.Controls.AppPageComponents
             // _beginLinePanel
             // 
             this._beginLinePanel.Dock = System.Windows.Forms.DockStyle.Top;
-            this._beginLinePanel.LineAlignment = UAL.Client.Controls.LineAlignment.Middle;
-            this._beginLinePanel.LineType = UAL.Client.Controls.LineType.Horizontal;
+            this._beginLinePanel.LineAlignment = BELMEDOR.UI.Common.Controls.LineAlignment.Middle;
+            this._beginLinePanel.LineType = BELMEDOR.UI.Common.Controls.LineType.Horizontal;
             this._beginLinePanel.LineWidth = 1;
             this._beginLinePanel.Location = new System.Drawing.Point(20, 16);
             this._beginLinePanel.Name = "_beginLinePanel";
@@ -423,8 +420,8 @@ namespace BELMEDOR.UI.Common.Controls.AppPageComponents
             // _endLinePanel
             // 
             this._endLinePanel.Dock = System.Windows.Forms.DockStyle.Top;
-            this._endLinePanel.LineAlignment = UAL.Client.Controls.LineAlignment.Middle;
-            this._endLinePanel.LineType = UAL.Client.Controls.LineType.Horizontal;
+            this._endLinePanel.LineAlignment = BELMEDOR.UI.Common.Controls.LineAlignment.Middle;
+            this._endLinePanel.LineType = BELMEDOR.UI.Common.Controls.LineType.Horizontal;
             this._endLinePanel.LineWidth = 1;
             this._endLinePanel.Location = new System.Drawing.Point(20, 16);
             this._endLinePanel.Name = "_endLinePanel";

@@ -232,8 +232,8 @@ namespace BELMEDOR.UI.Common.Controls.AppPageComponents
 			// _selectScheduleLinePanel
 			// 
 			this._selectScheduleLinePanel.Dock = System.Windows.Forms.DockStyle.Top;
-			this._selectScheduleLinePanel.LineAlignment = BELMEDOR.UI.Common.Controls.AppPageComponents.LineAlignment.Middle;
-			this._selectScheduleLinePanel.LineType = BELMEDOR.UI.Common.Controls.AppPageComponents.LineType.Horizontal;
+			this._selectScheduleLinePanel.LineAlignment = BELMEDOR.UI.Common.Controls.LineAlignment.Middle;
+			this._selectScheduleLinePanel.LineType = BELMEDOR.UI.Common.Controls.LineType.Horizontal;
 			this._selectScheduleLinePanel.LineWidth = 1;
 			this._selectScheduleLinePanel.Location = new System.Drawing.Point(20, 36);
 			this._selectScheduleLinePanel.Name = "_selectScheduleLinePanel";
@@ -287,8 +287,8 @@ namespace BELMEDOR.UI.Common.Controls.AppPageComponents
 			// _beginLinePanel
 			// 
 			this._beginLinePanel.Dock = System.Windows.Forms.DockStyle.Top;
-			this._beginLinePanel.LineAlignment = BELMEDOR.UI.Common.Controls.AppPageComponents.LineAlignment.Middle;
-			this._beginLinePanel.LineType = BELMEDOR.UI.Common.Controls.AppPageComponents.LineType.Horizontal;
+			this._beginLinePanel.LineAlignment = BELMEDOR.UI.Common.Controls.LineAlignment.Middle;
+			this._beginLinePanel.LineType = BELMEDOR.UI.Common.Controls.LineType.Horizontal;
 			this._beginLinePanel.LineWidth = 1;
 			this._beginLinePanel.Location = new System.Drawing.Point(20, 16);
 			this._beginLinePanel.Name = "_beginLinePanel";
@@ -622,8 +622,8 @@ namespace BELMEDOR.UI.Common.Controls.AppPageComponents
 			// _endLinePanel
 			// 
 			this._endLinePanel.Dock = System.Windows.Forms.DockStyle.Top;
-			this._endLinePanel.LineAlignment = BELMEDOR.UI.Common.Controls.AppPageComponents.LineAlignment.Middle;
-			this._endLinePanel.LineType = BELMEDOR.UI.Common.Controls.AppPageComponents.LineType.Horizontal;
+			this._endLinePanel.LineAlignment = BELMEDOR.UI.Common.Controls.LineAlignment.Middle;
+			this._endLinePanel.LineType = BELMEDOR.UI.Common.Controls.LineType.Horizontal;
 			this._endLinePanel.LineWidth = 1;
 			this._endLinePanel.Location = new System.Drawing.Point(20, 16);
 			this._endLinePanel.Name = "_endLinePanel";

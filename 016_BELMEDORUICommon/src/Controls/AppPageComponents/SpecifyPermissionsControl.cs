@@ -1,11 +1,9 @@
 using System;
 using System.Data;
 using System.ComponentModel;
-using BELMEDOR.Framework;
 using BELMEDOR.Share;
 using BELMEDOR.UI;
 using BELMEDOR.UI.Common.Controls.DataGrids;
-using BELMEDOR.UI.Common.Onscreen;
 namespace BELMEDOR.UI.Common.Controls.AppPageComponents
 {
 	/// <remarks>

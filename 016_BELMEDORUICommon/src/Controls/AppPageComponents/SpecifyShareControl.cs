@@ -4,7 +4,6 @@ using BELMEDOR.UI;
 
 using Microsoft.Win32;
 using BELMEDOR.Share;
-using BELMEDOR.UI.Common.Onscreen;
 using BELMEDOR.UI.Common.Controls;
 
 namespace BELMEDOR.UI.Common.Controls.AppPageComponents

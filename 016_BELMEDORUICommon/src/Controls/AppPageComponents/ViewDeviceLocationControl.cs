@@ -3,9 +3,7 @@ using BELMEDOR.Share;
 using System.Data;
 using System.ComponentModel;
 using Syncfusion.Windows.Forms.Grid;
-using BELMEDOR.UI.Common.Tools;
 using BELMEDOR.UI.Common.Controls.DataGrids;
-using BELMEDOR.UI.Common.Onscreen;
 namespace BELMEDOR.UI.Common.Controls.AppPageComponents
 {
 	/// <summary>

@@ -1,10 +1,7 @@
 using System;
 using System.ComponentModel;
-using BELMEDOR.Framework;
 using BELMEDOR.Share;
 using BELMEDOR.UI.Common.Controls.DataGrids;
-using BELMEDOR.UI.Common.Onscreen;
-using BELMEDOR.UI.Common.Tools;
 namespace BELMEDOR.UI.Common.Controls.AppPageComponents
 {
 	/// <summary>

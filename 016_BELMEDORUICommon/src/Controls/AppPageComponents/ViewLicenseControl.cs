@@ -3,9 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 using Syncfusion.Windows.Forms.Grid.Grouping;
 using Syncfusion.Windows.Forms.Tools;
-using Grouping;
-using UCCAPI;
-using UUIBase;
 using System.ComponentModel;
 using BELMEDOR.UI.Common.Controls.DataGrids;
 namespace BELMEDOR.UI.Common.Controls.AppPageComponents

@@ -10,7 +10,6 @@ using BELMEDOR;
 using BELMEDOR.CommHandler;
 using BELMEDOR.UI.Common;
 using BELMEDOR.UI.Common.Controls;
-using BELMEDOR.UI.Common.Controls.AppPagePanes;
 using BELMEDOR.UI.Common.Controls.AppPageComponents;
 
 

@@ -1,6 +1,5 @@
 using System.Xml;
 using Syncfusion.Windows.Forms.Grid;
-using BELMEDOR.UI.Common.Controls.Helpers;
 
 namespace BELMEDOR.UI.Common.Controls.DataGrids
 {

@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using System.Collections.Specialized;
 using Syncfusion.Windows.Forms.Grid;
-using BELMEDOR.UI.Common.Controls.Helpers;
 
 namespace BELMEDOR.UI.Common.Controls.DataGrids
 {

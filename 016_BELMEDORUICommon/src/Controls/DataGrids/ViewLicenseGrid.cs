@@ -13,7 +13,7 @@ namespace BELMEDOR.UI.Common.Controls.DataGrids
 	/// <summary>
 	/// Grid listing the available licenses.
 	/// </summary>
-	public partial class ViewLicenseGrid : Syncfusion.Windows.Forms.Grid.GridControl
+	public partial class ViewLicenseGrid : GridControl
 	{
 
 		#region  Global declaration

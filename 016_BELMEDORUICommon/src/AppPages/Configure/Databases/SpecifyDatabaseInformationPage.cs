@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using BELMEDOR.UI.Common;
 using BELMEDOR.UI.Common.Controls;
-using BELMEDOR.UI.Common.Managers;
-using BELMEDOR.Framework;
 
 namespace BELMEDOR.UI.Common.AppPages.Configure.Databases
 {

@@ -2,7 +2,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using BELMEDOR.UI.Common.Controls;
-using BELMEDOR.UI.Common.Resources;
 
 namespace BELMEDOR.UI.Common.AppPages.Configure.Databases
 {

@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using BELMEDOR.UI.Common.BaseClasses;
 using BELMEDOR.UI.Common.Controls;
 
 namespace BELMEDOR.UI.Common.AppPages.Configure.Databases

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
-using BELMEDOR.UI.Common.BaseClasses;
 using BELMEDOR.UI.Common.Controls;
 
 namespace BELMEDOR.UI.Common.AppPages.Configure.Databases
