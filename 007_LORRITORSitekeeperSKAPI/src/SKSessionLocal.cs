@@ -101,9 +101,10 @@ namespace LORRITOR.Sitekeeper.SKAPI
 				// The base name is assigned before the database call. If CreateNewUser fails, the
 				// exception is thrown with the new name already set.
 				base.UserName = value;
-				// CreateNewUser writes the user's id into _UserID through the ref argument.
-				if(LORRITOR.Sitekeeper.ManagedInterface.SKDB.CreateNewUser(value, ref _UserID) == false)
-					throw new LORRITOR.Sitekeeper.SKException("Created user failed.");
+				// CreateNewUser writes the user's id into _UserID through the out argument; 0 means
+				// success.
+				if(LORRITOR.Sitekeeper.ManagedInterface.SKDB.CreateNewUser(value, out _UserID) != 0)
+					throw new LORRITOR.Sitekeeper.Share.SKException("Created user failed.");
 			}
 		}
 		// Methods for Creating Objects. A session is the parent for all created objects. The session manages these
@@ -212,7 +213,7 @@ namespace LORRITOR.Sitekeeper.SKAPI
 			return trigger;
 		}
 
-		public LORRITOR.Sitekeeper.Scheduler.TriggerMonthlyDOW TriggerMonthlyDOW()
+		public LORRITOR.Sitekeeper.Scheduler.TriggerMonthlyDOW NewTriggerMonthlyDOW()
 		{
 			LORRITOR.Sitekeeper.Scheduler.TriggerMonthlyDOW trigger = new LORRITOR.Sitekeeper.Scheduler.TriggerMonthlyDOW();
 			base.AddObject(trigger);
@@ -487,30 +488,36 @@ namespace LORRITOR.Sitekeeper.SKAPI
 		}
 	}
 
-	public class TriggerOnce: Sitekeeper.Scheduler.TriggerOnce
+	// The trigger wrappers derive from the ScheduleTrigger wrapper, so each is a ScheduleTrigger
+	// of both namespaces; the constructor sets the kind.
+	public class TriggerOnce: ScheduleTrigger
 	{
 		public TriggerOnce(): base()
 		{
+			_triggerType = LORRITOR.Sitekeeper.Scheduler.TriggerType.Once;
 		}
 	}
-	public class TriggerDaily: Sitekeeper.Scheduler.TriggerDaily
+	public class TriggerDaily: ScheduleTrigger
 	{
 		public TriggerDaily(): base()
 		{
+			_triggerType = LORRITOR.Sitekeeper.Scheduler.TriggerType.Daily;
 		}
 	}
 	
-	public class TriggerMonthly: LORRITOR.Sitekeeper.Scheduler.TriggerMonthly
+	public class TriggerMonthly: ScheduleTrigger
 	{
 		public TriggerMonthly(): base()
 		{
+			_triggerType = LORRITOR.Sitekeeper.Scheduler.TriggerType.MonthlyDate;
 		}
 	}
 
-	public class TriggerMonthlyDOW: LORRITOR.Sitekeeper.Scheduler.TriggerMonthlyDOW
+	public class TriggerMonthlyDOW: ScheduleTrigger
 	{
 		public TriggerMonthlyDOW(): base()
 		{
+			_triggerType = LORRITOR.Sitekeeper.Scheduler.TriggerType.MonthlyDOW;
 		}
 	}
 

@@ -35,6 +35,8 @@ namespace LORRITOR.Sitekeeper.SKDefs
 	{
 		Domain = 0x0,
 		Workgroup = 0x1,
+		Personal = 0x2,
+		SharePoint = 0x3,
 	}
 
 	public enum ProductId
@@ -82,6 +84,22 @@ namespace LORRITOR.Sitekeeper.SKDefs
 		/// field.
 		/// </summary>
 		AgentUpgrade	= 1073741824,
+	}
+
+	/// <summary>
+	/// Bits of Software.Flags that the software catalogue sets; the same bits as the Inventory
+	/// and ProductFlags constants. Entries added in the console are updateable (push-installable)
+	/// and deletable; only such entries may be changed or deleted there.
+	/// </summary>
+	[Flags]
+	public enum SK_SW_FLAG
+	{
+		UPDATEABLE					= (int)Inventory.PUSH_INSTALL,
+		DELETABLE					= (int)Inventory.CAN_DELETE,
+		MODIFIABLE					= UPDATEABLE | DELETABLE,
+		INSTALL_REBOOT_REQUIRED		= (int)Inventory.INSTALL_REBOOT_REQUIRED,
+		UNINSTALL_REBOOT_REQUIRED	= (int)Inventory.UNINSTALL_REBOOT_REQUIRED,
+		MODIFIED_DISPLAY_NAME		= (int)ProductFlags.ProductRenamed,
 	}
 
 	public class RegKey

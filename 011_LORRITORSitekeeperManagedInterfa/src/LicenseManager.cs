@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Text;
-using LORRITOR.Sitekeeper.Scheduler;
 using LORRITOR.Sitekeeper.Share;
 
 namespace LORRITOR.Sitekeeper.ManagedInterface

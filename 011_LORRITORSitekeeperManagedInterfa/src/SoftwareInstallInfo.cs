@@ -236,7 +236,7 @@ namespace LORRITOR.Sitekeeper.ManagedInterface
 				{
 					ret = _sharePath;
 				}
-				else if (_softwareId == ((int) SKDefs.SK_APP_SW_ID.SK_AGENT_SW_ID))
+				else if (_softwareId == ((int) SKDefs.ProductId.AgentSoftwareId))
 				{
 					ret = GetSkAgentSharePath();
 				}

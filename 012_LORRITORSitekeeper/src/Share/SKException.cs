@@ -29,6 +29,24 @@ namespace LORRITOR.Sitekeeper.Share {
 			SOFTWAREINFO_SAVE_FAILED,			//儲存產品資訊
 			SOFTWAREINFO_DELETE_FAILED,		//刪除產品資訊
 			UNKNOWN,							//未知原因的錯誤
+			InvalidInput,
+			SoftwareGroupDeletionFailed,
+			// Names the server objects use for the codes above.
+			ErrorUpdateRegistry						= SAVE_SETTING_FAILED,
+			ErrorCannotBrowserDB					= SQL_LOAD_DBLIST_FAILED,
+			ErrorMSDENotInstalled					= SERVICES_BROWSE_FAILED,
+			ErrorFailCreateDB						= CREATE_DB_FAILED,
+			ErrorCannotMigrateDatabase				= MIGRATE_DB_FAILED,
+			ErrorUnableLoadFromRegistry				= SQL_LOAD_MULTIDB_FAILED,
+			ErrorUnableSaveToRegistry				= SQL_SAVE_MULTIDB_FAILED,
+			ErrorDBSettingsNotLoaded				= REG_LOAD_DBSETTING_FAILED,
+			ErrorCannotLogonToDB					= PERMISSION_LOAD_FAILED,
+			LoadDomainCredentailByUserNameFailed	= PERMISSION_LOAD_FAILED,
+			AddDomainCredentialFailed				= PERMISSION_ADD_FAILED,
+			SaveLicenseError						= LICESNSE_SAVE_FAILED,
+			E_DB_FAILED								= SOFTWAREINFO_SAVE_FAILED,
+			E_INTERNAL_ERROR						= SOFTWAREINFO_DELETE_FAILED,
+			E_FAIL									= UNKNOWN,
 		}
 		#endregion
 		public					SKException(Error error, string message) : base( message, (int)error, error.ToString() ) { }			
