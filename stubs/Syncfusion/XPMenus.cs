@@ -144,13 +144,9 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
 
 		protected void Attach(ToolStripItem stripItem, bool inMenu, BarManager manager)
 		{
-			// The manager's image list is kept with the strip item; menus show no images.
+			// The manager's image list is kept with the strip item; menus show no images. Tool bar
+			// buttons show image and text (the image before the text: Mono draws no image above it).
 			stripItem.Tag = inMenu ? null : manager;
-			if (!inMenu)
-			{
-				stripItem.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
-				stripItem.TextImageRelation = TextImageRelation.ImageAboveText;
-			}
 			stripItem.Click += new EventHandler(OnStripItemClick);
 			_stripItems.Add(stripItem);
 			Apply(stripItem);
