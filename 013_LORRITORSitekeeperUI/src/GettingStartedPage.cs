@@ -8,7 +8,6 @@ namespace LORRITOR.Sitekeeper.UI
 	using BELMEDOR.UI.Common;
 	using BELMEDOR.UI.Common.Controls;
 	using BELMEDOR.UI.Common.Controls.AppPageComponents;
-	using BELMEDOR.UI.Common.Controls.Interface;
 
 	using LORRITOR.Sitekeeper.SKAPI;
 

@@ -150,7 +150,7 @@ namespace LORRITOR.Sitekeeper.UI
 					GroupContainer = null;
 				}
 				GroupContainer = new SKGroupContainerMaster();
-				GroupContainer.Load(null, true, false, LoadTypeEnum.CONTAINERONLY);
+				GroupContainer.Load(null, true, false, LoadTypeEnum.LOAD_FROM_DATASTORE);
 
 			}
 			catch (System.Net.Sockets.SocketException ex)

@@ -3,8 +3,6 @@ using System.Windows.Forms;
 using System.Text;
 
 using LORRITOR.Sitekeeper.ManagedInterface;
-using LORRITOR.Sitekeeper.ComHandler;
-using LORRITOR.Sitekeeper.UI.Common.Controls.AppPageComponents;
 using BELMEDOR.UI.Common;
 using BELMEDOR.UI.Common.Controls;
 using BELMEDOR.UI.Common.Controls.AppPageComponents;

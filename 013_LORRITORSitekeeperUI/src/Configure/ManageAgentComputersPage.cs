@@ -2,17 +2,11 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using SKTypes;
-using SK2000Tasks.AgentRollout;
 using LORRITOR.Sitekeeper.ManagedInterface;
-using LORRITOR.Sitekeeper.ComHandler;
 using LORRITOR.Sitekeeper.SKAPI;
-using LORRITOR.Sitekeeper.UI.Common;
-using LORRITOR.Sitekeeper.UI.Common.Controls.AppPageComponents;
 using BELMEDOR.UI.Common;
 using BELMEDOR.UI.Common.Controls;
 using BELMEDOR.UI.Common.Controls.AppPageComponents;
-using LORRITOR.Sitekeeper.UI.Common.AgentRollout;
 
 using BELMEDOR.Grouping;
 
@@ -90,9 +84,9 @@ namespace LORRITOR.Sitekeeper.UI.Configure
 				// Directory is available. Any failure is reported as a system error, and the AD
 				// task item keeps its previous state.
 				GroupEntry ADEntry = _groupContainer.AddIPNetwork();
-				if (!ADEntry.IsGroupState(GroupStateEnum.Loaded))
+				if (!ADEntry.IsGroupState(GroupStateEnum.CHILDREN_LOADED_FROM_DB))
 				{
-					_groupContainer.Load(ADEntry, false, false, LoadTypeEnum.LoadByName);
+					_groupContainer.Load(ADEntry, false, false, LoadTypeEnum.LOAD_FROM_DATASTORE);
 				}
 				_manageLicensedComputersControl.ActiveDirectoryTaskItemEnabled = _groupContainer.IsADAvailable();
 			}
@@ -116,9 +110,9 @@ namespace LORRITOR.Sitekeeper.UI.Configure
 			this.UpdateComputerViewTaskItems();
 			// Selects each view in turn, ending on IPSubnet. The tree is then rebuilt once, after
 			// all three have been selected.
-			_manageLicensedComputersControl.SelectComputerView(ComputerViewType.NTDomain);
-			_manageLicensedComputersControl.SelectComputerView(ComputerViewType.WorkGroup);
-			_manageLicensedComputersControl.SelectComputerView(ComputerViewType.IPSubnet);
+			_manageLicensedComputersControl.SelectComputerView(ComputerViewType.ActiveDirectory);
+			_manageLicensedComputersControl.SelectComputerView(ComputerViewType.NetworkNeighborhood);
+			_manageLicensedComputersControl.SelectComputerView(ComputerViewType.IPNetwork);
 			_manageLicensedComputersControl.ComputerTreeView.RefreshTree();
 		}
 		private void parentApp_AppChanged(object sender, EventArgs e)

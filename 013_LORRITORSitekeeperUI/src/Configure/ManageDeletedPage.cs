@@ -2,15 +2,11 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using SKDefs;
 using LORRITOR.Sitekeeper.ManagedInterface;
-using LORRITOR.Sitekeeper.ComHandler;
 using LORRITOR.Sitekeeper.SKAPI;
-using LORRITOR.Sitekeeper.UI.Common.Controls.AppPageComponents;
 using BELMEDOR.UI.Common;
 using BELMEDOR.UI.Common.Controls;
 using BELMEDOR.UI.Common.Controls.AppPageComponents;
-using BELMEDOR.Reporting;
 
 namespace LORRITOR.Sitekeeper.UI.Configure
 {

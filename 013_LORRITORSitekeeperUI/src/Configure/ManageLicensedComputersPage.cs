@@ -3,8 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using LORRITOR.Sitekeeper.ManagedInterface;
-using LORRITOR.Sitekeeper.ComHandler;
-using LORRITOR.Sitekeeper.UI.Common.Controls.AppPageComponents;
 using BELMEDOR.UI.Common;
 using BELMEDOR.UI.Common.Controls;
 using BELMEDOR.UI.Common.Controls.AppPageComponents;
@@ -99,9 +97,9 @@ namespace LORRITOR.Sitekeeper.UI.Configure
 			{
 			
 				GroupEntry ADEntry = _groupContainer.AddIPNetwork();
-				if (!ADEntry.IsGroupState(GroupStateEnum.Loaded))
+				if (!ADEntry.IsGroupState(GroupStateEnum.CHILDREN_LOADED_FROM_DB))
 				{
-					_groupContainer.Load(ADEntry, false, false, LoadTypeEnum.LoadByName);
+					_groupContainer.Load(ADEntry, false, false, LoadTypeEnum.LOAD_FROM_DATASTORE);
 				}
 				_manageLicensedComputersControl.ActiveDirectoryTaskItemEnabled = _groupContainer.IsADAvailable();
 			}
@@ -123,9 +121,9 @@ namespace LORRITOR.Sitekeeper.UI.Configure
 		{
 			this.Refresh();
 			this.UpdateComputerViewTaskItems();
-			_manageLicensedComputersControl.SelectComputerView(ComputerViewType.NTDomain);
-			_manageLicensedComputersControl.SelectComputerView(ComputerViewType.WorkGroup);
-			_manageLicensedComputersControl.SelectComputerView(ComputerViewType.IPSubnet);
+			_manageLicensedComputersControl.SelectComputerView(ComputerViewType.ActiveDirectory);
+			_manageLicensedComputersControl.SelectComputerView(ComputerViewType.NetworkNeighborhood);
+			_manageLicensedComputersControl.SelectComputerView(ComputerViewType.IPNetwork);
 			// Sets the Remove Licence state for the initial selection before the tree is rebuilt.
 			UpdateControls();
 			_manageLicensedComputersControl.ComputerTreeView.RefreshTree();

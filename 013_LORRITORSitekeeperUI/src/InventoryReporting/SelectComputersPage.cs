@@ -15,9 +15,9 @@ namespace LORRITOR.Sitekeeper.UI.InventoryReporting
 		/// The feature and selection mode passed to the base are set again on the control below, so
 		/// both carry the same values.
 		/// </summary>
-		public SelectComputersPage() : base (SKApp.GroupContainer,  (int)SKDefs.Feature.Inventory, (int)SelectComputerControl.SelectionMode.ReadWrite)
+		public SelectComputersPage() : base (SKApp.GroupContainer,  (int)SKDefs.Features.Inventory, (int)SelectComputerControl.SelectionMode.ReadWrite)
 		{
-			this.selectComputers.Feature = (int)SKDefs.Feature.Inventory;
+			this.selectComputers.Feature = (int)SKDefs.Features.Inventory;
 			this.selectComputers.SelectionNumber = (int)SelectComputerControl.SelectionMode.ReadWrite;
 			this.TitleText= LocalizableResources.GetString("string.CreateReport");
 			this.pageWizardPanel.ActionButtonText = LocalizableResources.GetString("string.CreateReport.ButtonText");
@@ -138,7 +138,7 @@ namespace LORRITOR.Sitekeeper.UI.InventoryReporting
 			bool needUpdate = false;
 			try
 			{
-				PermissionManager  mrg = (PermissionManager)SKApp.SKSession.NewPermissionManager((int)SKDefs.Feature.Inventory);
+				PermissionManager  mrg = (PermissionManager)SKApp.SKSession.NewPermissionManager((int)SKDefs.Features.Inventory);
 				needUpdate = mrg.NeedUpdatePermission();
 				// Skipped if the query throws, leaving the manager object undeleted.
 				SKApp.SKSession.DeleteObject(mrg);

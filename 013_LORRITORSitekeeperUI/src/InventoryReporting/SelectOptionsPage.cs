@@ -303,7 +303,7 @@ namespace LORRITOR.Sitekeeper.UI.InventoryReporting
 			bool needUpdate = false;
 			try
 			{
-				PermissionManager  mrg = (PermissionManager)SKApp.SKSession.NewPermissionManager((int)SKDefs.Feature.Inventory);
+				PermissionManager  mrg = (PermissionManager)SKApp.SKSession.NewPermissionManager((int)SKDefs.Features.Inventory);
 				needUpdate = mrg.NeedUpdatePermission();
 				
 			}

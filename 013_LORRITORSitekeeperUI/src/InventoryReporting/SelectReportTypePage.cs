@@ -4,18 +4,11 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Text;
 using BELMEDOR.CommHandler;
-using BELMEDOR.CommHandler.Query;
 using BELMEDOR.UI.Common;
 using BELMEDOR.UI.Common.Controls;
-using BELMEDOR.UI.Common.Data;
 
-using LORRITOR.Sitekeeper.Common;
-using LORRITOR.Sitekeeper.UI.GroupManagement;
-using LORRITOR.Sitekeeper.SKSM;
-using LORRITOR.Sitekeeper.SKSK;
 using LORRITOR.Sitekeeper.ManagedInterface;
 using LORRITOR.Sitekeeper.SKAPI;
-using LORRITOR.Sitekeeper.UI.UCC;
 
 
 using ReportLib = LORRITOR.Sitekeeper.Reports;
@@ -154,7 +147,7 @@ namespace LORRITOR.Sitekeeper.UI.InventoryReporting
 			line1.Dock = System.Windows.Forms.DockStyle.Top;
 			line1.ForeColor = System.Drawing.Color.DarkGray;
 			line1.Height = 15;
-			line1.LineAlignment = BELMEDOR.UI.Common.Controls.LineAlignment.Buttom;
+			line1.LineAlignment = BELMEDOR.UI.Common.Controls.LineAlignment.Bottom;
 			// 
 			// reportTypePanel
 			//
@@ -252,7 +245,7 @@ namespace LORRITOR.Sitekeeper.UI.InventoryReporting
 			line2.Dock = System.Windows.Forms.DockStyle.Top;
 			line2.ForeColor = System.Drawing.Color.DarkGray;
 			line2.Height = 15;
-			line2.LineAlignment = BELMEDOR.UI.Common.Controls.LineAlignment.Buttom;
+			line2.LineAlignment = BELMEDOR.UI.Common.Controls.LineAlignment.Bottom;
 			// 
 			// reportNamePanel
 			//

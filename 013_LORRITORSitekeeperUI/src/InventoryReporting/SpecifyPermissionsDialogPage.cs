@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using Syncfusion.Windows.Forms.Grid;
 
-using LORRITOR.Reports;
 using LORRITOR.Sitekeeper.Reports;
 using LORRITOR.Sitekeeper.ManagedInterface;
 using LORRITOR.Sitekeeper.SKAPI;
@@ -14,6 +13,7 @@ using LORRITOR.Sitekeeper.SKDefs;
 
 using BELMEDOR.UI.Common.AppPages;
 using BELMEDOR.UI.Common.Controls.DataGrids;
+using PermissionManager = LORRITOR.Sitekeeper.SKAPI.PermissionManager;
 
 namespace LORRITOR.Sitekeeper.UI.InventoryReporting
 {
@@ -193,16 +193,16 @@ namespace LORRITOR.Sitekeeper.UI.InventoryReporting
                         // otherwise the stored one stays.
                         _permManager.Credentials[strDomain].Password = strPassword;
                     }
-                    // Only the exact text "Workgroup" gives CREDTYPE_STANDARD; every other text,
+                    // Only the exact text "Workgroup" gives Workgroup; every other text,
                     // the enum names from the choice list among them, gives
-                    // CREDTYPE_NTAUTHENTICATION.
+                    // Domain.
                     if ( permGrid[i,3].Text == "Workgroup" ) 
                     {
-                        _permManager.Credentials[strDomain].Type = Sitekeeper.SKDefs.CredentialType.CREDTYPE_STANDARD; 
+                        _permManager.Credentials[strDomain].Type = Sitekeeper.SKDefs.CredentialType.Workgroup; 
                     }
                     else 
                     {
-                        _permManager.Credentials[strDomain].Type = Sitekeeper.SKDefs.CredentialType.CREDTYPE_NTAUTHENTICATION;
+                        _permManager.Credentials[strDomain].Type = Sitekeeper.SKDefs.CredentialType.Domain;
                     }
                     _permManager.Credentials[strDomain].UserName = strUsername;
                     // Save runs once for each row, so rows saved before a failure stay saved.

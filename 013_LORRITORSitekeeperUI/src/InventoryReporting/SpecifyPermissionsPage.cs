@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using Syncfusion.Windows.Forms.Grid;
 
-using LORRITOR.Reports;
 using LORRITOR.Sitekeeper.Reports;
 using LORRITOR.Sitekeeper.ManagedInterface;
 using LORRITOR.Sitekeeper.SKAPI;
@@ -14,6 +13,7 @@ using LORRITOR.Sitekeeper.SKDefs;
 
 using BELMEDOR.UI.Common.AppPages;
 using BELMEDOR.UI.Common.Controls.DataGrids;
+using PermissionManager = LORRITOR.Sitekeeper.SKAPI.PermissionManager;
 
 namespace LORRITOR.Sitekeeper.UI.InventoryReporting
 {
@@ -199,15 +199,15 @@ namespace LORRITOR.Sitekeeper.UI.InventoryReporting
                         // left alone keeps its old password.
                         _permManager.Credentials[strDomain].Password = strPassword;
                     }
-                    // Only the exact text "Workgroup" gives CREDTYPE_STANDARD; every other value
-                    // gives CREDTYPE_NTAUTHENTICATION.
+                    // Only the exact text "Workgroup" gives Workgroup; every other value
+                    // gives Domain.
                     if ( permGrid[i,3].Text == "Workgroup" ) 
                     {
-                        _permManager.Credentials[strDomain].Type = Sitekeeper.SKDefs.CredentialType.CREDTYPE_STANDARD; 
+                        _permManager.Credentials[strDomain].Type = Sitekeeper.SKDefs.CredentialType.Workgroup; 
                     }
                     else 
                     {
-                        _permManager.Credentials[strDomain].Type = Sitekeeper.SKDefs.CredentialType.CREDTYPE_NTAUTHENTICATION;
+                        _permManager.Credentials[strDomain].Type = Sitekeeper.SKDefs.CredentialType.Domain;
                     }
                     _permManager.Credentials[strDomain].UserName = strUsername;
                     // Each row is saved on its own, so a later failure leaves the earlier rows

@@ -5,7 +5,6 @@ using System;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
-using BELMEDOR.CommHandler.Net;
 using BELMEDOR.UI.Common;
 using BELMEDOR.UI.Common.Controls;
 using BELMEDOR.UI.Common.Controls.AppPageComponents;

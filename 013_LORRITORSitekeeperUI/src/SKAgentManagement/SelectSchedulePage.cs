@@ -2,16 +2,11 @@ using System;
 using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
-using BELMEDOR.Gateway;
-using BELMEDOR.TaskManagement;
-using BELMEDOR.DataAccess;
 using BELMEDOR.CommHandler;
 using BELMEDOR.UI.Common;
 using BELMEDOR.UI.Common.Controls;
 using BELMEDOR.UI.Common.Controls.AppPageComponents;
-using BELMEDOR.UI.Common.Resources;
 using LORRITOR.Sitekeeper.SKAPI;
-using LORRITOR.Sitekeeper.SKShare;
 using LORRITOR.Sitekeeper.ManagedInterface;
 using LORRITOR.Sitekeeper.UI.SoftwareDeployment.InstallSoftware;
 

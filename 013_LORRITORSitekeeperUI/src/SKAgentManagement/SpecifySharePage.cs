@@ -4,12 +4,10 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 
-using BELMEDOR.Gateway;
 using BELMEDOR.UI.Common;
 using BELMEDOR.UI.Common.Controls;
 using BELMEDOR.UI.Common.Controls.DataGrids;
 using BELMEDOR.UI.Common.Controls.AppPageComponents;
-using BELMEDOR.UI.Common.Resources;
 
 using LORRITOR.Sitekeeper.SKAPI;
 using LORRITOR.Sitekeeper.ManagedInterface;

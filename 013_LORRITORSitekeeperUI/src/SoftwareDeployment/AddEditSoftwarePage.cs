@@ -12,7 +12,7 @@ using BELMEDOR.UI.Common.Controls.AppPageComponents;
 using BELMEDOR.UI.Common.Controls.DataGrids;
 
 
-using LocalizableResources = LORRITOR.Sitekeeper.UI.ResourceHandling.LocalizableResources;
+using LocalizableResources = LORRITOR.Sitekeeper.UI.LocalizableResources;
 
 namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment
 {

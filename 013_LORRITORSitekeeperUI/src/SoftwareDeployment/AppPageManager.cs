@@ -12,17 +12,16 @@ using BELMEDOR.UI.Common.Controls;
 using BELMEDOR.UI.Common.Controls.DataGrids;
 
 using LORRITOR.Sitekeeper.SKAPI;
-using LORRITOR.Sitekeeper.Scheduler;
-using LORRITOR.Sitekeeper.Task;
+using ScheduleTrigger = LORRITOR.Sitekeeper.Scheduler.ScheduleTrigger;
 using LORRITOR.Sitekeeper.UI.SoftwareDeployment;
-using LocalizableResources = LORRITOR.Sitekeeper.UI.ResourceHandling.LocalizableResources;
+using LocalizableResources = LORRITOR.Sitekeeper.UI.LocalizableResources;
 
 namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment
 {
 	/// <summary>
 	/// Summary description for AppPageManager.
 	/// </summary>
-	public class AppPageManager : UCC.UI.Common.Controls.AppPageManager
+	public class AppPageManager : BELMEDOR.UI.Common.Controls.AppPageManager
 	{
 		protected bool _bInstall;
 		protected SKSession _session;

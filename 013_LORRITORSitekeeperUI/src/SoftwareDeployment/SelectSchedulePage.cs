@@ -1,23 +1,11 @@
 using System;
 using System.Drawing;
-using SKDefs;
-using SKAPI;
+using LORRITOR.Sitekeeper.SKAPI;
 using BELMEDOR.UI.Common;
 using BELMEDOR.UI.Common.Controls;
-using LORRITOR.SiteKitBase.WMI;
-using LSMAPI;
-using SKTasks;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using BELMEDOR.BaseDefs;
-using BELMEDOR.BaseHandler;
-using BELMEDOR.DatabaseAccess;
-using BELMEDOR.DatabaseAccess.Collection;
-using BELMEDOR.DatabaseAccess.Item;
-using BELMEDOR.DataHandler;
-using BELMEDOR.StringTable;
 using BELMEDOR.CommHandler;
-using BELMEDOR.DataAccessAPI;
 using BELMEDOR.UI.Common.Controls.AppPageComponents;
 using LORRITOR.Sitekeeper.UI.SoftwareDeployment.InstallSoftware;
 

@@ -126,9 +126,9 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment
 					_permManager.Credentials[domainName].Password = password;
 				// Any type other than "Workgroup" is saved as corporate.
 				if(grid[row, 3].Text =="Workgroup")
-					_permManager.Credentials[domainName].Type = CredentialType.eWorkgroup;
+					_permManager.Credentials[domainName].Type = CredentialType.Workgroup;
 				else
-					_permManager.Credentials[domainName].Type = CredentialType.eCorporate;
+					_permManager.Credentials[domainName].Type = CredentialType.Domain;
 
 				_permManager.Credentials[domainName].UserName = userName;
 				// Saves after each row; this dialog has no catch, so an unknown domain throws out

@@ -143,9 +143,9 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment
 					if(password != DefaultInternalPassword)
 						_permManager.Credentials[domainName].Password = password;
 					if(grid[row, 3].Text =="Workgroup")
-						_permManager.Credentials[domainName].Type = CredentialType.eWorkgroup;
+						_permManager.Credentials[domainName].Type = CredentialType.Workgroup;
 					else
-						_permManager.Credentials[domainName].Type = CredentialType.eCorporate;
+						_permManager.Credentials[domainName].Type = CredentialType.Domain;
 
 					_permManager.Credentials[domainName].UserName = userName;
 					_permManager.Save();

@@ -5,14 +5,7 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment
 	using System.Windows.Forms;
 	using BELMEDOR.UI.Common;
 	using BELMEDOR.UI.Common.Controls;
-	using BELMEDOR.UI.Common.Controls.TaskPanes;
-	using BELMEDOR.UI.Common.Controls.DataTables;
 	using BELMEDOR.UI.Common.Controls.DataGrids;
-	using BELMEDOR.UI.Common.Controls.ListViews;
-	using BELMEDOR.UI.Common.Controls.TreeViews;
-	using BELMEDOR.UI.Common.Layouts;
-	using BELMEDOR.UI.Common.Models;
-	using BELMEDOR.UI.Common.AppPages.Validators;
 	using BELMEDOR.UI.Common.Controls.AppPageComponents;
 	using BELMEDOR.CommHandler;
 	using LORRITOR.Sitekeeper.SKAPI;

@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 using BELMEDOR.CommHandler;
-using BELMEDOR.BaseClasses;
-using BELMEDOR.UI.Base.MVC;
 using BELMEDOR.UI.Common;
 using BELMEDOR.UI.Common.Controls;
 using BELMEDOR.UI.Common.Controls.DataGrids;

@@ -3,7 +3,6 @@ using BELMEDOR;
 using BELMEDOR.UI;
 using BELMEDOR.API;
 using BELMEDOR.CommHandler;
-using BELMEDOR.Shared;
 using BELMEDOR.UI.Common.Controls;
 using BELMEDOR.UI.Common.AppPages;
 using LORRITOR.Sitekeeper.Share;
@@ -43,7 +42,7 @@ namespace LORRITOR.Sitekeeper.UI.Configure.Databases
 		private void MyInitialization()
 		{
 			// Initialize all the customized variables and objects
-			if ( LORRITOR.Sitekeeper.SKAPI.SKApp.SKSession == null )
+			if ( LORRITOR.Sitekeeper.UI.SKApp.SKSession == null )
 			{
 				// With no session, both fields stay null, and each page's null check on DBConfig
 				// then stops its handlers early.

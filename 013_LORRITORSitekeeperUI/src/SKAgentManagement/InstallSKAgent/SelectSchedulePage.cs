@@ -1,9 +1,7 @@
-using BELMEDOR.Gateway;
 
 using BELMEDOR.UI.Common;
 using BELMEDOR.UI.Common.Controls;
 using BELMEDOR.UI.Common.Controls.AppPageComponents;
-using BELMEDOR.UI.Common.Resources;
 
 namespace LORRITOR.Sitekeeper.UI.SKAgentManagement.InstallSKAgent
 {

@@ -1,7 +1,5 @@
-using BELMEDOR.Gateway;
 using BELMEDOR.UI.Common;
 using BELMEDOR.UI.Common.Controls;
-using BELMEDOR.UI.Common.Resources;
 
 namespace LORRITOR.Sitekeeper.UI.SKAgentManagement.InstallSKAgent
 {

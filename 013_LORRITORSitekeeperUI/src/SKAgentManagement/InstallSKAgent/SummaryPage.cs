@@ -10,7 +10,7 @@ using BELMEDOR.UI.Common.Controls;
 using BELMEDOR.UI.Common.Controls.AppPageComponents;
 using BELMEDOR.UI.Common.Controls.DataGrids;
 using LORRITOR.Sitekeeper.UI.SKAgentManagement;
-using LocalizableResources = LORRITOR.Sitekeeper.UI.ResourceHandling.LocalizableResources;
+using LocalizableResources = LORRITOR.Sitekeeper.UI.LocalizableResources;
 
 
 namespace LORRITOR.Sitekeeper.UI.SKAgentManagement.InstallSKAgent

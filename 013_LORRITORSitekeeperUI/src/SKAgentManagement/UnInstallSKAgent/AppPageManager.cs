@@ -11,7 +11,7 @@ using LORRITOR.Sitekeeper.Scheduler;
 using LORRITOR.Sitekeeper.Task;
 using LORRITOR.Sitekeeper.UI.SoftwareDeployment;
 using LORRITOR.Sitekeeper.UI.SKAgentManagement;
-using LocalizableResources = LORRITOR.Sitekeeper.UI.ResourceHandling.LocalizableResources;
+using LocalizableResources = LORRITOR.Sitekeeper.UI.LocalizableResources;
 
 namespace LORRITOR.Sitekeeper.UI.SKAgentManagement.UnInstallSKAgent
 {

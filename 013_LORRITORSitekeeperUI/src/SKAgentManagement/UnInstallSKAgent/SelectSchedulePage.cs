@@ -7,7 +7,7 @@ using BELMEDOR.Grouping;
 using BELMEDOR.UI.Common;
 using BELMEDOR.UI.Common.Controls;
 using BELMEDOR.UI.Common.Controls.AppPageComponents;
-using LocalizableResources = LORRITOR.Sitekeeper.UI.ResourceHandling.LocalizableResources;
+using LocalizableResources = LORRITOR.Sitekeeper.UI.LocalizableResources;
 using LORRITOR.Sitekeeper.UI.SKAgentManagement;
 
 namespace LORRITOR.Sitekeeper.UI.SKAgentManagement.UnInstallSKAgent

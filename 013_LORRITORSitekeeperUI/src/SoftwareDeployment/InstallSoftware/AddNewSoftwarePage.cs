@@ -11,7 +11,7 @@ using LORRITOR.Sitekeeper.SKAPI;
 using LORRITOR.Sitekeeper.Scheduler;
 using LORRITOR.Sitekeeper.Task;
 using LORRITOR.Sitekeeper.UI.SoftwareDeployment;
-using LocalizableResources = LORRITOR.Sitekeeper.UI.ResourceHandling.LocalizableResources;
+using LocalizableResources = LORRITOR.Sitekeeper.UI.LocalizableResources;
 
 namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment.InstallSoftware
 {

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 using BELMEDOR.UI.Common.AppPages;
 
-using LocalizableResources = LORRITOR.Sitekeeper.UI.ResourceHandling.LocalizableResources;
+using LocalizableResources = LORRITOR.Sitekeeper.UI.LocalizableResources;
 using BELMEDOR.UI.Common;
 using BELMEDOR.UI.Common.Controls;
 using BELMEDOR.Grouping;
@@ -14,7 +14,7 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment.InstallSoftware
 	/// <summary>
 	/// Summary description for AddRemoveComputersPage.
 	/// </summary>
-	public class AddRemoveComputersPage : UCC.UI.Common.AppPages.AddRemoveComputersPage
+	public class AddRemoveComputersPage : BELMEDOR.UI.Common.AppPages.AddRemoveComputersPage
 	{				
 		#region Constructor, Destructor, Initialization
 

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using BELMEDOR.UI.Common.AppPages;
-using LocalizableResources = LORRITOR.Sitekeeper.UI.ResourceHandling.LocalizableResources;
+using LocalizableResources = LORRITOR.Sitekeeper.UI.LocalizableResources;
 using BELMEDOR.UI.Common;
 using BELMEDOR.UI.Common.Controls;
 using BELMEDOR.Grouping;
@@ -13,7 +13,7 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment.InstallSoftware
 	/// <summary>
 	/// Page to manage the computer groups.
 	/// </summary>
-    public class ManageGroupsPage : UCC.UI.Common.AppPages.ManageGroupsPage
+    public class ManageGroupsPage : BELMEDOR.UI.Common.AppPages.ManageGroupsPage
     {
 		/// <summary>
 		/// Lists support groups and temporary groups from the shared container.

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.Data.SqlClient;
 
-using BELMEDOR.Logging;
 using BELMEDOR.UI.Common;
 using BELMEDOR.UI.Common.Controls;
 using BELMEDOR.UI.Common.Controls.DataGrids;

@@ -7,13 +7,7 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment.UninstallSoftware
 	using BELMEDOR.CommHandler;
 	using BELMEDOR.UI.Common;
 	using BELMEDOR.UI.Common.Controls;
-	using BELMEDOR.UI.Common.Controls.TaskPanes;
-	using BELMEDOR.UI.Common.Controls.DataTables;
 	using BELMEDOR.UI.Common.Controls.DataGrids;
-	using BELMEDOR.UI.Common.Controls.ListViews;
-	using BELMEDOR.UI.Common.Models;
-	using BELMEDOR.UI.Common.Controls.TreeViews;
-	using BELMEDOR.UI.Common.Graphics;
 
 	using LORRITOR.Sitekeeper.SKAPI;
 	/// <summary>
@@ -28,7 +22,7 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment.UninstallSoftware
 	/// Subclass of the UninstallSoftware version of the
 	/// AddRemoveComputersPage class.
 	/// </summary>
-	public class AddRemoveComputersPage : UCC.UI.Common.AppPages.AddRemoveComputersPage
+	public class AddRemoveComputersPage : BELMEDOR.UI.Common.AppPages.AddRemoveComputersPage
 	{		
 		/// <summary>
 		/// The 2 passed here matches the PermissionManager argument used on the share pages, but
@@ -100,7 +94,7 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment.UninstallSoftware
 	/// <summary>
 	/// Subclass of the UninstallSoftware version of the ManageGroupsPage
 	/// </summary>
-	public class ManageGroupsPage : UCC.UI.Common.AppPages.ManageGroupsPage
+	public class ManageGroupsPage : BELMEDOR.UI.Common.AppPages.ManageGroupsPage
 	{
 		public ManageGroupsPage() : base(SKApp.GroupContainer, 2, 4)
 		{}
@@ -234,7 +228,7 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment
 	/// <summary>
 	/// Common derived classes for test to master testing
 	/// </summary>
-	public class AddIPAddressPage : UCC.UI.Common.AppPages.AddIPAddressPage
+	public class AddIPAddressPage : BELMEDOR.UI.Common.AppPages.AddIPAddressPage
 	{
 		public AddIPAddressPage() : base(SKApp.GroupContainer, 1)
 		{}
