@@ -321,14 +321,6 @@ namespace Syncfusion.Windows.Forms.Tools
 			return index;
 		}
 
-		protected virtual void OnMaskCustomValidate(MaskCustomValidateArgs e)
-		{
-			if (MaskCustomValidate != null)
-			{
-				MaskCustomValidate(this, e);
-			}
-		}
-
 		protected override void OnKeyPress(KeyPressEventArgs e)
 		{
 			base.OnKeyPress(e);
@@ -385,7 +377,10 @@ namespace Syncfusion.Windows.Forms.Tools
 				return;
 			}
 			MaskCustomValidateArgs args = new MaskCustomValidateArgs(place, c);
-			OnMaskCustomValidate(args);
+			if (MaskCustomValidate != null)
+			{
+				MaskCustomValidate(this, args);
+			}
 			if (args._handled && !args._accepted)
 			{
 				return;
