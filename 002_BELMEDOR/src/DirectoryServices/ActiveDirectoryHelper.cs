@@ -45,13 +45,38 @@ namespace BELMEDOR.DirectoryServices
 		// Return the root distinguished name of the current user's AD domain
 		public static string GetADRootDomain()
 		{
-			return GetRootDomain("LDAP://rootDSE", null, null);
+			return GetRootDomain(GetRootDSEPath(null), null, null);
 		}
 
 		public static string GetADRootDomain(string domain, string user, string password)
 		{
-			return GetRootDomain("LDAP://" + domain + "/rootDSE", user, password);
+			return GetRootDomain(GetRootDSEPath(domain), user, password);
 		}	
+
+		// The setting naming the directory server ("host:port") that LDAP paths bind to.
+		private const string SERVER_SETTING = "BELMEDOR.DirectoryServices.ActiveDirectoryHelper_Server";
+
+		// Return the server an LDAP path names for a domain: the domain itself, which Windows
+		// resolves to a domain controller, unless the setting names the server.
+		public static string GetServer(string domain)
+		{
+			string server = System.Configuration.ConfigurationSettings.AppSettings[SERVER_SETTING];
+			return (server != null && server.Length > 0) ? server : domain;
+		}
+
+		// Return the path of the root DSE: "LDAP://rootDSE" (the current domain's controller) or
+		// "LDAP://<domain>/rootDSE". A server named by the setting is read at the empty DN, the
+		// root DSE's name in LDAP, which Mono's DirectoryEntry reads where it does not know
+		// "rootDSE".
+		private static string GetRootDSEPath(string domain)
+		{
+			string server = System.Configuration.ConfigurationSettings.AppSettings[SERVER_SETTING];
+			if (server != null && server.Length > 0)
+			{
+				return "LDAP://" + server + "/";
+			}
+			return (domain == null) ? "LDAP://rootDSE" : "LDAP://" + domain + "/rootDSE";
+		}
 
 		private static string GetRootDomain(string path, string user, string password)
 		{
@@ -93,7 +118,7 @@ namespace BELMEDOR.DirectoryServices
                 throw new ActiveDirectoryException(ErrorCodeEnum.AD_DOMAIN_CONTROLLER_NOT_FOUND, (string)gcEntry.Properties["distinguishedName"].Value);
             }
 
-			return ("LDAP://" + domain + "/" + (string)gcEntry.Properties["distinguishedName"].Value);
+			return ("LDAP://" + GetServer(domain) + "/" + (string)gcEntry.Properties["distinguishedName"].Value);
         }
 
 		// Take a DistinguishName and converts it into a hierarchical domain name like:

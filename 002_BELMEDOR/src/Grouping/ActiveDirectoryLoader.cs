@@ -108,7 +108,7 @@ namespace BELMEDOR.Grouping
 				throw new ActiveDirectoryException(ErrorCodeEnum.FAILED_TO_CONNECT_TO_AD_DOMAIN, domain);
 			}
 
-			string path = "LDAP://" + domain + '/' + "CN=Partitions,CN=Configuration," +
+			string path = "LDAP://" + ActiveDirectoryHelper.GetServer(domain) + '/' + "CN=Partitions,CN=Configuration," +
 				domainContext;
 			ArrayList arrayList = new ArrayList(3);
 
@@ -226,7 +226,7 @@ namespace BELMEDOR.Grouping
 			}
 			catch(System.Exception e)
 			{
-				path = "LDAP://" + domain + '/' + domainContext;
+				path = "LDAP://" + ActiveDirectoryHelper.GetServer(domain) + '/' + domainContext;
 				dirEntry = new DirectoryEntry(path, user, password);
 				name = (dirEntry.Name.IndexOf("DC=") == 0)?
 					dirEntry.Name.Substring(3):dirEntry.Name;
@@ -281,7 +281,7 @@ namespace BELMEDOR.Grouping
 			}
 			else
 			{
-				path = "LDAP://" + _domain + '/' + distName;
+				path = "LDAP://" + ActiveDirectoryHelper.GetServer(_domain) + '/' + distName;
 			}
 			return new DirectoryEntry(path, _user, _password);
 		}
@@ -309,7 +309,7 @@ namespace BELMEDOR.Grouping
 				}
 				else
 				{
-					path = "LDAP://" + _domain + '/' + entry.GetString("distName");
+					path = "LDAP://" + ActiveDirectoryHelper.GetServer(_domain) + '/' + entry.GetString("distName");
 				}
 			}
 
@@ -369,6 +369,7 @@ namespace BELMEDOR.Grouping
 					filter.Append(")");
 
 					adSearcher.SearchScope = SearchScope.Subtree;
+					adSearcher.SearchRoot = GetDirectoryEntry(_domainContext);
 					adSearcher.Filter = filter.ToString();
 					adSearcher.PropertiesToLoad.Add("name");
 					adSearcher.PropertiesToLoad.Add("distinguishedName");
@@ -387,8 +388,8 @@ namespace BELMEDOR.Grouping
 					filter.Append(GROUP_FILTER);
 					filter.Append(')');
 
-					// Without a SearchRoot the group search starts from the searcher's default
-					// root, while container searches stay under adEntry.
+					// The member search starts from the domain's root, while container searches
+					// stay under adEntry.
 					adSearcher.SearchScope = SearchScope.OneLevel;
 					adSearcher.SearchRoot = adEntry;
 					adSearcher.PropertiesToLoad.Add("name");
