@@ -47,9 +47,6 @@ namespace LORRITOR.Sitekeeper.UI.InventoryReporting
 		/// </summary>
 		public void PerformCreateReport()
 		{
-			if(!AreAllRequirementsCompleted)
-				return;
-
 			try
 			{
 				SelectComputersPage selectComputersPage = (SelectComputersPage)ShareData["SelectComputerPage"];
@@ -82,7 +79,7 @@ namespace LORRITOR.Sitekeeper.UI.InventoryReporting
 				{
 					ShowReport(reportData, (int)jobID);
 				}
-				else
+				else if(_parentApp != null)
 				{
 					TaskItem queueTaskItem = _parentApp.TaskNavigator.GetTaskItem("InventoryReporting.ViewReportJobQueue");
 					if(queueTaskItem != null)
@@ -218,6 +215,9 @@ namespace LORRITOR.Sitekeeper.UI.InventoryReporting
 		/// </summary>
 		private void ShowReport(ReportData reportData, int jobID)
 		{
+			if(_parentApp == null)
+				return;
+
 			TaskItem reportsTaskItem = _parentApp.TaskNavigator.GetTaskItem("InventoryReporting.ViewReports");
 			if(reportsTaskItem == null)
 				return;
