@@ -58,6 +58,44 @@ namespace BELMEDOR.UI.Common.Controls
 		protected AnimationHelper animator;
 		protected Panel innerPanel;
 
+		/// <summary>
+		/// Sets the defaults the properties declare, builds the designer components and the inner
+		/// panel that holds the child controls.
+		/// </summary>
+		public PanelBase()
+		{
+			titleText = "";
+			titleHeight = 26;
+			titleXOffset = 4;
+			titleBorderWidth = 1;
+			titleVisible = true;
+			titleNorgeVisible = true;
+			titleNorgeSize = new Size(9, 9);
+			titleBorderColor = SystemColors.ControlDark;
+			titleTextColor = SystemColors.ControlText;
+			titleStartingColor = SystemColors.Control;
+			titleMiddleColor = SystemColors.Control;
+			titleEndingColor = SystemColors.ControlLightLight;
+			titleTextFont = this.Font;
+			titleBorderStyle = TitleBorderStyle.BothTopBottom;
+			titleBackgroundType = TitleBackgroundType.GradientHorizontal;
+			panelBorderWidth = 0;
+			panelExpandedHeight = -1;
+			allowPanelResize = true;
+			allowDragResize = true;
+			panel3DBorderLightColor = SystemColors.ControlLightLight;
+			panel3DBorderDarkColor = SystemColors.ControlDark;
+			panelBackColor = Color.White;
+			panelBorderColor = SystemColors.ControlDark;
+			inactivePanelColor = SystemColors.Control;
+			panelHSplitMinimumHeight = 2;
+			animator = new AnimationHelper();
+
+			InitializeComponent();
+			Panelize();
+			this.EnabledChanged += new System.EventHandler(this.PanelBase_EnabledChanged);
+		}
+
 		[ DefaultValue( "" )]
 		public string TitleText
 		{
