@@ -65,13 +65,12 @@ namespace BELMEDOR.DirectoryServices
 		}
 
 		// Return the path of the root DSE: "LDAP://rootDSE" (the current domain's controller) or
-		// "LDAP://<domain>/rootDSE". A server named by the setting is read at the empty DN, the
-		// root DSE's name in LDAP, which Mono's DirectoryEntry reads where it does not know
-		// "rootDSE".
+		// "LDAP://<domain>/rootDSE". On a server named by the setting it is read at the empty DN,
+		// the root DSE in LDAP terms, since Mono's DirectoryEntry does not know the name rootDSE.
 		private static string GetRootDSEPath(string domain)
 		{
-			string server = System.Configuration.ConfigurationSettings.AppSettings[SERVER_SETTING];
-			if (server != null && server.Length > 0)
+			string server = GetServer(null);
+			if (server != null)
 			{
 				return "LDAP://" + server + "/";
 			}
