@@ -390,13 +390,13 @@ static uint32_t sql_run(DBPROCESS *p, const char *stmt, const char *decl, const 
 	if (found)
 		*found = 0;
 	if (dbrpcinit(p, "sp_executesql", 0) == FAIL
-		|| dbrpcparam(p, "@stmt", 0, SYBNVARCHAR, -1, (DBINT)strlen(stmt), (BYTE *)stmt) == FAIL
-		|| dbrpcparam(p, "@params", 0, SYBNVARCHAR, -1, (DBINT)strlen(decl), (BYTE *)decl) == FAIL)
+		|| dbrpcparam(p, "@stmt", 0, SYBVARCHAR, -1, (DBINT)strlen(stmt), (BYTE *)stmt) == FAIL
+		|| dbrpcparam(p, "@params", 0, SYBVARCHAR, -1, (DBINT)strlen(decl), (BYTE *)decl) == FAIL)
 		return ERROR_DATABASE_FAILURE;
 	for (i = 0; i < count; i++)
 	{
 		if (params[i].text != NULL)
-			rc = dbrpcparam(p, params[i].name, 0, SYBNVARCHAR, -1, (DBINT)strlen(params[i].text), (BYTE *)params[i].text);
+			rc = dbrpcparam(p, params[i].name, 0, SYBVARCHAR, -1, (DBINT)strlen(params[i].text), (BYTE *)params[i].text);
 		else
 			rc = dbrpcparam(p, params[i].name, 0, SYBINT4, -1, -1, (BYTE *)&params[i].number);
 		if (rc == FAIL)

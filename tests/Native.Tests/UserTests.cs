@@ -1,0 +1,101 @@
+using System;
+using System.Data.SqlClient;
+using LORRITOR.Sitekeeper.ManagedInterface;
+using LORRITOR.Sitekeeper.SKDefs;
+using Xunit;
+
+namespace Native.Tests
+{
+	/// <summary>
+	/// SKDB's database entry points through 011, against the SQL Server stand-in
+	/// (127.0.0.1,1433, sa), on a database made from the schema scripts.
+	/// </summary>
+	public class UserTests
+	{
+		private const string Server = "127.0.0.1,1433";
+		private const string Database = "SKNativeTests";
+
+		public UserTests()
+		{
+			NativeStore.Use();
+			Assert.Equal(0u, SKHelper.CreateKeys());
+			Assert.Equal(0u, SKDB.SetDatabaseSettings(Server, Database, "sa", "Sitekeeper1", false, LORRITOR.Sitekeeper.SKDefs.Database.DefaultDBConfigName));
+			SKDBConfig config = new SKDBConfig();
+			config.ServerName = Server;
+			config.UserName = "sa";
+			config.Password = "Sitekeeper1";
+			config.WindowsAuthentication = false;
+			config.LogonUserName = "nativetester";
+			if (!config.IsDatabaseExist(Database))
+			{
+				Assert.True(config.CreateDatabase(Database));
+			}
+		}
+
+		private static int Count(string sql, string name)
+		{
+			SqlConnection con = new SKDBSettings("", true).GetSqlConnection();
+			try
+			{
+				con.Open();
+				SqlCommand cmd = new SqlCommand(sql, con);
+				cmd.Parameters.AddWithValue("@name", name);
+				return Convert.ToInt32(cmd.ExecuteScalar());
+			}
+			finally
+			{
+				con.Close();
+			}
+		}
+
+		[Fact]
+		public void CreatingAUserTwiceGivesOneRowAndOneId()
+		{
+			string logon = "user-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			Assert.Equal(-1, SKDB.GetUserIDFromLogonName(logon));
+
+			uint first, second;
+			Assert.Equal(0u, SKDB.CreateNewUser(logon, out first));
+			Assert.Equal(0u, SKDB.CreateNewUser(logon, out second));
+			Assert.True(first > 0);
+			Assert.Equal(first, second);
+			Assert.Equal(1, Count("select count(*) from SKUser where LogonName = @name", logon));
+			Assert.Equal((int)first, SKDB.GetUserIDFromLogonName(logon));
+		}
+
+		[Fact]
+		public void ASavedCredentialIsStoredOncePerDomainWithItsPasswordEncrypted()
+		{
+			string owner = "owner-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			uint id;
+			Assert.Equal(0u, SKDB.CreateNewUser(owner, out id));
+			Credential credential = new Credential(owner, "WORKGROUP");
+			credential.UserName = "installer";
+			credential.Type = CredentialType.Workgroup;
+			credential.Password = "pw one";
+			credential.Save();
+			credential.UserName = "installer2";
+			credential.Password = "pw two";
+			credential.Save();
+
+			SqlConnection con = new SKDBSettings("", true).GetSqlConnection();
+			try
+			{
+				con.Open();
+				SqlCommand cmd = new SqlCommand("select c.UserName, c.Flags, c.Password from Credential c, SKUser u where u.UserID = c.UserID and u.LogonName = @name", con);
+				cmd.Parameters.AddWithValue("@name", owner);
+				SqlDataReader r = cmd.ExecuteReader();
+				Assert.True(r.Read());
+				Assert.Equal("installer2", r.GetString(0));
+				Assert.Equal((int)CredentialType.Workgroup, r.GetInt32(1));
+				Assert.Equal("pw two", SKDB.DecryptPasswordStr(owner, r.GetString(2)));
+				Assert.False(r.Read());
+				r.Close();
+			}
+			finally
+			{
+				con.Close();
+			}
+		}
+	}
+}
