@@ -476,7 +476,7 @@ namespace BELMEDOR.UI.UuiShell
             // and exit.
             Mutex myMutex = new Mutex(false, "UuiShellInstance");
             // A zero timeout returns at once. False means another process holds the named mutex.
-            bool alreadyExists = !myMutex.WaitOne(0, false);// Don't want to do a WaitOne() here
+            bool alreadyExists = !myMutex.WaitOne(0, false) || !InstanceLock.Acquire("UuiShellInstance");// Don't want to do a WaitOne() here
             if (alreadyExists)
             {
                 MessageBox.Show(LocalizableResources.GetString("string.UuiShellAlreadyRunning"), LocalizableResources.GetString("string.UUITitle"), MessageBoxButtons.OK, MessageBoxIcon.Error);
