@@ -1,0 +1,132 @@
+using System;
+using System.Xml;
+using BELMEDOR.UI.Base.Tree;
+using BELMEDOR.UI.Common.Controls;
+using BELMEDOR.UI.Common.Controls.DataGrids;
+using LORRITOR.Sitekeeper.UI;
+using Xunit;
+
+namespace SKUI.Tests
+{
+	/// <summary>
+	/// The jobs of SKApp's wizards, each through its own page manager as the wizard's action button
+	/// calls it, with the data the wizard pages leave in ShareData.
+	/// </summary>
+	[Collection("database")]
+	public class JobTests
+	{
+		[Fact]
+		public void CreateReportQueuesAnInventoryScanOfTheSelectedComputers()
+		{
+			SkuiDb.Prepare();
+			SkuiDb.SelectNewComputer("PC-REPORT", (int)SKApp.TreeSlection.Inventory);
+			LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager manager = new LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager();
+			manager.ShareData["SelectComputerPage"] = new LORRITOR.Sitekeeper.UI.InventoryReporting.SelectComputersPage();
+			manager.ShareData["SelectedReportType"] = "swByComputer";
+			manager.ShareData["SelectedReportTypeDisplayName"] = "Software by Computer";
+			manager.ShareData["ReportName"] = "Nightly software";
+			manager.ShareData["ReportDescription"] = "all desks";
+			manager.ShareData["PreparedBy"] = "Ann";
+			manager.ShareData["CompanyName"] = "Fabrikam";
+			manager.ShareData["UseLiveData"] = true;
+			manager.ShareData["HistoryName"] = "Nightly scan";
+			manager.ShareData["RunNow"] = false;
+			manager.ShareData["RunOnce"] = true;
+			manager.ShareData["RunOnceDateYear"] = (short)(DateTime.Now.Year + 1);
+			manager.ShareData["RunOnceDateMonth"] = (short)2;
+			manager.ShareData["RunOnceDateDay"] = (short)3;
+			manager.ShareData["RunOnceTimeHour"] = (short)22;
+			manager.ShareData["RunOnceTimeMinute"] = (short)15;
+
+			manager.PerformCreateReport();
+
+			XmlNode job = SkuiDb.QueuedJob(1, "Nightly scan");
+			Assert.NotNull(job);
+			XmlDocument info = new XmlDocument();
+			info.LoadXml(job.SelectSingleNode("ai").InnerText);
+			Assert.Equal("Nightly software", info.SelectSingleNode("//ReportName").InnerText);
+			Assert.Equal("swByComputer", info.SelectSingleNode("//ReportType").InnerText);
+			Assert.Equal("Fabrikam", info.SelectSingleNode("//CompanyName").InnerText);
+			Assert.Equal((DateTime.Now.Year + 1) + "/02/03 22:15", job.SelectSingleNode("JobSpecificData/@NextScheduleTime").Value);
+			// The scan targets a saved group holding the selected computer.
+			Assert.Equal("PC-REPORT;", SkuiDb.ComputersOfGroup(int.Parse(job.SelectSingleNode("gid").InnerText)));
+		}
+
+		[Fact]
+		public void InstallSoftwareQueuesAPushInstallOfThePackageOnTheSelectedComputers()
+		{
+			SkuiDb.Prepare();
+			SkuiDb.SelectNewComputer("PC-DEPLOY", (int)SKApp.TreeSlection.PushInstall);
+			LORRITOR.Sitekeeper.UI.SoftwareDeployment.InstallSoftware.AppPageManager manager = new LORRITOR.Sitekeeper.UI.SoftwareDeployment.InstallSoftware.AppPageManager();
+			manager.ShareData["SelectComputerPage"] = new LORRITOR.Sitekeeper.UI.SoftwareDeployment.InstallSoftware.SelectComputersPage();
+			SelectedSoftware software = new SelectedSoftware();
+			software.SharePath = @"\\files\apps";
+			software.InstallExe = "editor-setup.exe";
+			software.InstallCommandLine = "/quiet";
+			software.ShareDomain = "CORP";
+			software.ShareUser = "deployer";
+			software.SharePassword = "pw";
+			manager.ShareData["selectedSoftware"] = software;
+			manager.ShareData["JobName"] = "Roll out editor";
+			manager.ShareData["JobDescription"] = "text editor";
+
+			manager.PerformOperation();
+
+			XmlNode job = SkuiDb.QueuedJob(2, "Roll out editor");
+			Assert.NotNull(job);
+			XmlNode package = job.SelectSingleNode("JobSpecificData/Task");
+			Assert.Equal(@"\\files\apps\editor-setup.exe", package.Attributes["Package"].Value);
+			Assert.Equal("/quiet", package.Attributes["CommandLine"].Value);
+			Assert.Equal("0", package.Attributes["Flags"].Value);
+			Assert.Equal("<AI><Description>text editor</Description></AI>", job.SelectSingleNode("ai").InnerText);
+			Assert.Equal("PC-DEPLOY;", SkuiDb.ComputersOfGroup(int.Parse(job.SelectSingleNode("gid").InnerText)));
+		}
+
+		[Fact]
+		public void InstallAgentSchedulesTheAgentSetupOnTheCheckedComputers()
+		{
+			SkuiDb.Prepare();
+			SkuiDb.SelectNewComputer("PC-AGENT", (int)SKApp.TreeSlection.AgentManagement);
+			new LORRITOR.Sitekeeper.UI.Configure.ManageAgentComputersPage();
+			ComputerTreeView tree = SKApp.ManageLicnnseControl.ComputerTreeView;
+			tree.ShowTree(ComputerViewType.Grouping);
+			ComputerTreeNode node = FindNode(tree.Nodes, "PC-AGENT");
+			Assert.NotNull(node);
+			tree.SetNodeState(node, NodeState.CHECKED_STATE);
+			SKApp.bInstall = true;
+			LORRITOR.Sitekeeper.UI.SKAgentManagement.InstallSKAgent.AppPageManager manager = new LORRITOR.Sitekeeper.UI.SKAgentManagement.InstallSKAgent.AppPageManager();
+			SelectedSoftware agent = new SelectedSoftware();
+			agent.SharePath = @"\\files\agent";
+			agent.InstallExe = "setup.exe";
+			manager.ShareData["selectedSoftware"] = agent;
+			manager.ShareData["JobName"] = "Agent roll-out";
+
+			manager.PerformOperation();
+
+			XmlNode job = SkuiDb.QueuedJob(2, "Agent roll-out");
+			Assert.NotNull(job);
+			XmlNode package = job.SelectSingleNode("JobSpecificData/Task");
+			Assert.Equal(@"\\files\agent\setup.exe", package.Attributes["Package"].Value);
+			Assert.Equal("/s /v/qn", package.Attributes["CommandLine"].Value);
+			Assert.Equal("1073741824", package.Attributes["Flags"].Value);
+			Assert.Equal("PC-AGENT;", SkuiDb.ComputersOfGroup(int.Parse(job.SelectSingleNode("gid").InnerText)));
+		}
+
+		private static ComputerTreeNode FindNode(System.Windows.Forms.TreeNodeCollection nodes, string name)
+		{
+			foreach (System.Windows.Forms.TreeNode node in nodes)
+			{
+				if (node.Text == name)
+				{
+					return node as ComputerTreeNode;
+				}
+				ComputerTreeNode found = FindNode(node.Nodes, name);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
+		}
+	}
+}
