@@ -11,13 +11,18 @@
    - GetSQLListStr lists the SQL servers this machine knows: the configured ones.
    - VerifyPassword and ValidateShareAccess ask the host (advapi32 LogonUser, mpr
      WNetAddConnection2).
-   - ImportInventory loads an inventory data file (XML) into the inventory tables.
+   - ImportInventory loads an inventory data file into the current inventory (HistoryID 0): the
+     XML of the inventory-by-machine reports (004), <Report><M><mn/><dn/> with software
+     <P><pn/><fn/><pb/><v/></P> and hardware <H><cl/><fn/><ma/><d/><hi><ai/></hi></H>; the ids in
+     the file are those of the database it came from and are not used.
    Strings cross as UTF-16 (LPWStr); the struct's inline strings as UTF-8 (CharSet.Auto). */
 #include <ctype.h>
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <libxml/parser.h>
+#include <libxml/tree.h>
 #include <openssl/evp.h>
 #include <openssl/hmac.h>
 #include <openssl/rand.h>
@@ -295,8 +300,8 @@ uint32_t SetDatabaseSettings(const MARSHELD_DB_SETTINGS *settings, const uint16_
 	return bad ? ERROR_ACCESS_DENIED : 0;
 }
 
-/* The servers of the central database settings, then of this machine's other configurations;
-   "name,name#" as SKDB.GetServerList parses it. */
+/* The server of the central database settings, "name#" as SKDB.GetServerList parses the
+   comma-separated list. */
 uint32_t GetSQLListStr(uint16_t *list, uint32_t *length)
 {
 	MARSHELD_DB_SETTINGS s;
@@ -304,7 +309,13 @@ uint32_t GetSQLListStr(uint16_t *list, uint32_t *length)
 	size_t need;
 	text[0] = 0;
 	if (load_settings(SK_CENTRAL_DB, &s) == 0 && s.SQLServerName[0])
+	{
+		/* the list is comma separated: the default port is left out of "host,1433" */
+		char *port = strchr(s.SQLServerName, ',');
+		if (port != NULL && strcmp(port, ",1433") == 0)
+			*port = 0;
 		snprintf(text, sizeof text, "%s", s.SQLServerName);
+	}
 	strncat(text, "#", sizeof text - strlen(text) - 1);
 	need = utf8_w16_len(text) + 1;
 	*length = (uint32_t)need;
@@ -600,5 +611,172 @@ uint32_t ValidateShareAccess(const uint16_t *shareName, const uint16_t *userName
 	if (rc == 0)
 		WNetCancelConnection2A(share, 0, 1);
 	free(share); free(user); free(pwd);
+	return rc;
+}
+
+/* ---------------------------------------------------------------- inventory import */
+
+static char *child_text(xmlNode *node, const char *name)
+{
+	xmlNode *c;
+	for (c = node->children; c != NULL; c = c->next)
+		if (c->type == XML_ELEMENT_NODE && strcmp((const char *)c->name, name) == 0)
+		{
+			xmlChar *t = xmlNodeGetContent(c);
+			char *s = strdup(t ? (const char *)t : "");
+			xmlFree(t);
+			return s;
+		}
+	return strdup("");
+}
+
+/* The id of the row that find selects, added by add when there is none. */
+static uint32_t find_or_add(DBPROCESS *p, const char *find, const char *add, const char *decl,
+	const sql_param *params, int count, int32_t *id)
+{
+	int found = 0;
+	uint32_t rc = sql_run(p, find, decl, params, count, id, &found);
+	if (rc == 0 && !found)
+	{
+		rc = sql_run(p, add, decl, params, count, NULL, NULL);
+		if (rc == 0)
+			rc = sql_run(p, find, decl, params, count, id, &found);
+		if (rc == 0 && !found)
+			rc = ERROR_DATABASE_FAILURE;
+	}
+	return rc;
+}
+
+static uint32_t import_software(DBPROCESS *p, xmlNode *sw, int32_t machine)
+{
+	char *pn = child_text(sw, "pn"), *fn = child_text(sw, "fn"), *pb = child_text(sw, "pb"), *v = child_text(sw, "v");
+	sql_param params[5];
+	int32_t id = 0;
+	uint32_t rc;
+	params[0].name = "@ProductName"; params[0].text = pn;
+	params[1].name = "@DisplayName"; params[1].text = fn;
+	params[2].name = "@Publisher"; params[2].text = pb;
+	params[3].name = "@VersionString"; params[3].text = v;
+	rc = find_or_add(p,
+		"SELECT SoftwareID FROM Software WHERE ProductName = @ProductName AND DisplayName = @DisplayName "
+		"AND Publisher = @Publisher AND VersionString = @VersionString",
+		"INSERT INTO Software (ProductName, DisplayName, Publisher, VersionString) "
+		"VALUES (@ProductName, @DisplayName, @Publisher, @VersionString)",
+		"@ProductName nvarchar(256), @DisplayName nvarchar(256), @Publisher nvarchar(256), @VersionString nvarchar(256)",
+		params, 4, &id);
+	if (rc == 0)
+	{
+		params[0].name = "@SoftwareID"; params[0].text = NULL; params[0].number = id;
+		params[1].name = "@MachineID"; params[1].text = NULL; params[1].number = machine;
+		rc = sql_run(p, "INSERT INTO SInventory (SoftwareID, MachineID, HistoryID) VALUES (@SoftwareID, @MachineID, 0)",
+			"@SoftwareID int, @MachineID int", params, 2, NULL, NULL);
+	}
+	free(pn); free(fn); free(pb); free(v);
+	return rc;
+}
+
+static uint32_t add_hinventory(DBPROCESS *p, int32_t machine, int32_t hardware, const char *info)
+{
+	sql_param params[3];
+	params[0].name = "@MachineID"; params[0].text = NULL; params[0].number = machine;
+	params[1].name = "@HardwareID"; params[1].text = NULL; params[1].number = hardware;
+	params[2].name = "@AdditionalInfo"; params[2].text = info;
+	return sql_run(p, "INSERT INTO HInventory (HistoryID, MachineID, HardwareID, AdditionalInfo) "
+		"VALUES (0, @MachineID, @HardwareID, @AdditionalInfo)",
+		"@MachineID int, @HardwareID int, @AdditionalInfo nvarchar(1024)", params, 3, NULL, NULL);
+}
+
+static uint32_t import_hardware(DBPROCESS *p, xmlNode *hw, int32_t machine)
+{
+	char *cl = child_text(hw, "cl"), *fn = child_text(hw, "fn"), *ma = child_text(hw, "ma"), *d = child_text(hw, "d");
+	sql_param params[4];
+	xmlNode *c;
+	int32_t id = 0;
+	int items = 0;
+	uint32_t rc;
+	params[0].name = "@Class"; params[0].text = cl;
+	params[1].name = "@FriendlyName"; params[1].text = fn;
+	params[2].name = "@Manufacturer"; params[2].text = ma;
+	params[3].name = "@Description"; params[3].text = d;
+	rc = find_or_add(p,
+		"SELECT HardwareID FROM Hardware WHERE Class = @Class AND FriendlyName = @FriendlyName "
+		"AND Manufacturer = @Manufacturer AND Description = @Description",
+		"INSERT INTO Hardware (Class, FriendlyName, Manufacturer, Description) "
+		"VALUES (@Class, @FriendlyName, @Manufacturer, @Description)",
+		"@Class nvarchar(128), @FriendlyName nvarchar(256), @Manufacturer nvarchar(256), @Description nvarchar(256)",
+		params, 4, &id);
+	/* one HInventory row per <hi> (its additional information), or one without */
+	for (c = hw->children; rc == 0 && c != NULL; c = c->next)
+	{
+		if (c->type == XML_ELEMENT_NODE && strcmp((const char *)c->name, "hi") == 0)
+		{
+			char *ai = child_text(c, "ai");
+			rc = add_hinventory(p, machine, id, ai);
+			free(ai);
+			items++;
+		}
+	}
+	if (rc == 0 && items == 0)
+		rc = add_hinventory(p, machine, id, "");
+	free(cl); free(fn); free(ma); free(d);
+	return rc;
+}
+
+/* Each machine of the file (found by name and domain, or added without features) gets its
+   current inventory replaced by the file's software and hardware. */
+uint32_t ImportInventory(const uint16_t *data)
+{
+	char *text = w16_to_utf8(data);
+	xmlDoc *doc = xmlReadMemory(text, (int)strlen(text), "inventory.xml", NULL, XML_PARSE_NONET | XML_PARSE_NOBLANKS);
+	xmlNode *root, *m, *c;
+	DBPROCESS *p = NULL;
+	uint32_t rc = 0;
+	free(text);
+	if (doc == NULL || (root = xmlDocGetRootElement(doc)) == NULL)
+	{
+		if (doc != NULL)
+			xmlFreeDoc(doc);
+		return ERROR_INVALID_DATA;
+	}
+	p = open_central();
+	if (p == NULL)
+		rc = ERROR_DATABASE_FAILURE;
+	for (m = root->children; rc == 0 && m != NULL; m = m->next)
+	{
+		char *mn, *dn;
+		sql_param params[2];
+		int32_t machine = 0;
+		if (m->type != XML_ELEMENT_NODE || strcmp((const char *)m->name, "M") != 0)
+			continue;
+		mn = child_text(m, "mn");
+		dn = child_text(m, "dn");
+		params[0].name = "@MachineName"; params[0].text = mn;
+		params[1].name = "@DomainName"; params[1].text = dn;
+		rc = find_or_add(p,
+			"SELECT MachineID FROM Machine WHERE MachineName = @MachineName AND DomainName = @DomainName",
+			"INSERT INTO Machine (MachineName, DomainName) VALUES (@MachineName, @DomainName)",
+			"@MachineName nvarchar(256), @DomainName nvarchar(128)", params, 2, &machine);
+		if (rc == 0)
+		{
+			params[0].name = "@MachineID"; params[0].text = NULL; params[0].number = machine;
+			rc = sql_run(p, "DELETE FROM SInventory WHERE MachineID = @MachineID AND HistoryID = 0", "@MachineID int", params, 1, NULL, NULL);
+			if (rc == 0)
+				rc = sql_run(p, "DELETE FROM HInventory WHERE MachineID = @MachineID AND HistoryID = 0", "@MachineID int", params, 1, NULL, NULL);
+		}
+		for (c = m->children; rc == 0 && c != NULL; c = c->next)
+		{
+			if (c->type != XML_ELEMENT_NODE)
+				continue;
+			if (strcmp((const char *)c->name, "P") == 0)
+				rc = import_software(p, c, machine);
+			else if (strcmp((const char *)c->name, "H") == 0)
+				rc = import_hardware(p, c, machine);
+		}
+		free(mn);
+		free(dn);
+	}
+	if (p != NULL)
+		dbclose(p);
+	xmlFreeDoc(doc);
 	return rc;
 }

@@ -5,6 +5,8 @@ using System.IO;
 using System.Threading;
 using BELMEDOR.Net;
 using BELMEDOR.Grouping.Share.Threading;
+using LORRITOR.Sitekeeper.ManagedInterface;
+using LORRITOR.Sitekeeper.SKDefs;
 using Xunit;
 
 namespace Native.Tests
@@ -55,6 +57,33 @@ namespace Native.Tests
 
 			Assert.True(woken.WaitOne(5000));
 			listener.Dispose();
+		}
+
+		[Fact]
+		public void CredentialsAndSharesAreCheckedAgainstTheHostsAccounts()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "sk-share-" + Process.GetCurrentProcess().Id);
+			Directory.CreateDirectory(folder);
+			string accounts = Path.Combine(folder, "hostaccounts");
+			File.WriteAllText(accounts, "account WORKGROUP\\installer inst pw\nshare Packages " + folder + "\n");
+			Environment.SetEnvironmentVariable("SITEKEEPER_HOSTACCOUNTS", accounts);
+			try
+			{
+				PermissionManager permissions = new PermissionManager("tester", 2);
+				Assert.Equal(0u, permissions.ValidateCredential("WORKGROUP", "installer", "inst pw", CredentialType.Workgroup));
+				Assert.Equal(1326u, permissions.ValidateCredential("WORKGROUP", "installer", "wrong", CredentialType.Workgroup));
+				Assert.Equal(1326u, permissions.ValidateCredential("OTHERDOMAIN", "installer", "inst pw", CredentialType.Domain));
+
+				string share = "\\\\" + Environment.MachineName + "\\Packages";
+				Assert.Equal(0u, permissions.ValidateShareAccess(share, "WORKGROUP\\installer", "inst pw"));
+				Assert.Equal(1326u, permissions.ValidateShareAccess(share, "WORKGROUP\\installer", "wrong"));
+				Assert.Equal(67u, permissions.ValidateShareAccess("\\\\" + Environment.MachineName + "\\Missing", "WORKGROUP\\installer", "inst pw"));
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("SITEKEEPER_HOSTACCOUNTS", null);
+				Directory.Delete(folder, true);
+			}
 		}
 	}
 }

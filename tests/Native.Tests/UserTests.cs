@@ -97,5 +97,40 @@ namespace Native.Tests
 				con.Close();
 			}
 		}
+
+		[Fact]
+		public void AnInventoryFileReplacesTheMachinesCurrentInventory()
+		{
+			string machine = "pc-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			string data = "<Report><M><id>7</id><mn>" + machine + "</mn><dn>WORKGROUP</dn>"
+				+ "<P><id>3</id><pn>Editor</pn><fn>Editor 2</fn><pb>Example &amp; Co</pb><url></url><v>2.1</v><st>N</st><es>N</es></P>"
+				+ "<P><id>4</id><pn>Viewer</pn><fn>Viewer</fn><pb>Example &amp; Co</pb><url></url><v>1.0</v><st>N</st><es>N</es></P>"
+				+ "<H><id>9</id><cl>Processor</cl><fn>CPU</fn><ma>Example</ma><d>4 cores</d><hi><id>1</id><ai>socket 0</ai></hi></H>"
+				+ "</M></Report>";
+			SKHelper helper = new SKHelper();
+			helper.ImportDataFile(data);
+			// Imported again, the machine's current inventory is replaced, not added to.
+			helper.ImportDataFile(data);
+
+			Assert.Equal(1, Count("select count(*) from Machine where MachineName = @name", machine));
+			Assert.Equal(2, Count("select count(*) from SInventory i, Machine m where i.MachineID = m.MachineID and i.HistoryID = 0 and m.MachineName = @name", machine));
+			Assert.Equal(1, Count("select count(*) from SInventory i, Machine m, Software s where i.MachineID = m.MachineID and s.SoftwareID = i.SoftwareID and s.Publisher = 'Example & Co' and s.VersionString = '2.1' and m.MachineName = @name", machine));
+			Assert.Equal(1, Count("select count(*) from HInventory i, Machine m where i.MachineID = m.MachineID and i.AdditionalInfo = 'socket 0' and m.MachineName = @name", machine));
+			// An imported machine is not licensed for any feature.
+			Assert.Equal(0, Count("select EnabledFeatures from Machine where MachineName = @name", machine));
+		}
+
+		[Fact]
+		public void TheServerListNamesTheConfiguredServer()
+		{
+			Assert.Equal(new string[] { "127.0.0.1" }, ToArray(SKDB.GetServerList()));
+		}
+
+		private static string[] ToArray(System.Collections.Specialized.StringCollection list)
+		{
+			string[] items = new string[list.Count];
+			list.CopyTo(items, 0);
+			return items;
+		}
 	}
 }
