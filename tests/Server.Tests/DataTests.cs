@@ -138,13 +138,40 @@ namespace Server.Tests
 		}
 
 		[Fact]
+		public void DomainCredentialIsSavedAndItsTypeChanged()
+		{
+			SKSession session = ServerDb.Session();
+			ServerDb.AddMachine(ServerDb.AddGroup("Branch"), "BRANCH", "PC-BRANCH", 2);
+
+			LORRITOR.Sitekeeper.SKAPI.PermissionManager permissions = session.NewPermissionManager(2);
+			Credential credential = permissions.Credentials["BRANCH"];
+			Assert.False(credential.HasPermissionSet());
+			Assert.True(permissions.NeedUpdatePermission());
+			credential.UserName = "pushadmin";
+			credential.Password = "pw";
+			credential.Type = CredentialType.Domain;
+			permissions.Save();
+
+			permissions = session.NewPermissionManager(2);
+			credential = permissions.Credentials["BRANCH"];
+			Assert.True(credential.HasPermissionSet());
+			Assert.Equal("pushadmin", credential.UserName);
+			Assert.Equal(CredentialType.Domain, credential.Type);
+			// A type change alone updates the stored credential.
+			credential.Type = CredentialType.Workgroup;
+			permissions.Save();
+
+			Assert.Equal(CredentialType.Workgroup, session.NewPermissionManager(2).Credentials["BRANCH"].Type);
+		}
+
+		[Fact]
 		public void HistoryIsDeletedByIdAndIdZeroIsRefused()
 		{
 			SKSession session = ServerDb.Session();
-			ServerDb.Scalar("insert into History (HistoryID, HistoryName, TargetID, ScanDateTime) values (@p0, @p1, 0, @p2)", 4242, "Old scan", DateTime.Now);
+			int id = Convert.ToInt32(ServerDb.Scalar("insert into History (HistoryName, TargetID, ScanDateTime) values (@p0, 0, @p1); select cast(scope_identity() as int)", "Old scan", DateTime.Now));
 			HistoryManager history = session.NewHistoryManager(null);
-			history.DeleteHistory(4242);
-			Assert.Equal(0, Convert.ToInt32(ServerDb.Scalar("select count(*) from History where HistoryID = @p0", 4242)));
+			history.DeleteHistory(id);
+			Assert.Equal(0, Convert.ToInt32(ServerDb.Scalar("select count(*) from History where HistoryID = @p0", id)));
 
 			// The current scan (0) is never deleted.
 			Assert.Throws<SKException>(delegate { history.DeleteHistory(0); });

@@ -87,6 +87,41 @@ namespace Server.Tests
 		}
 
 		[Fact]
+		public void DueJobIsHandedToTheEngineForTheLicensedMachinesOfItsTarget()
+		{
+			SKSession session = ServerDb.Session();
+			int office = ServerDb.AddGroup("Office");
+			int licensed = ServerDb.AddMachine(office, "CORP", "PC-ONE", 1);
+			ServerDb.AddMachine(office, "CORP", "PC-REVOKED", 0);
+
+			// A one-time trigger without a begin date is due at once.
+			LORRITOR.Sitekeeper.SKAPI.InventoryScanTask task = session.NewInventoryScanTask();
+			task.TargetID = (uint)office;
+			uint jobID = AddJob(session, session.NewTriggerOnce(), task, "Scan now");
+
+			XmlNode queued = QueuedJob(session, 1, jobID);
+			for (int i = 0; i < 100 && queued.SelectSingleNode("status").InnerText != "3"; i++)
+			{
+				System.Threading.Thread.Sleep(200);
+				queued = QueuedJob(session, 1, jobID);
+			}
+			Assert.Equal("3", queued.SelectSingleNode("status").InnerText);
+			Assert.Equal("Inventory Completed", queued.SelectSingleNode("e").InnerText);
+			Assert.Equal(Never, NextRun(queued));
+			Assert.NotEqual("", queued.SelectSingleNode("JobSpecificData/@LastRunTime").Value);
+
+			XmlDocument status = ServerDb.ReadReport(session.NewScanStatus((int)jobID, 0, null));
+			XmlNodeList machines = status.SelectNodes("Report/M");
+			Assert.Equal(1, machines.Count);
+			Assert.Equal(licensed.ToString(), machines[0].SelectSingleNode("id").InnerText);
+			Assert.Equal("3", machines[0].SelectSingleNode("s").InnerText);
+			Assert.Equal("0", machines[0].SelectSingleNode("ec").InnerText);
+			Assert.Equal("100", machines[0].SelectSingleNode("pc").InnerText);
+
+			session.NewJobScheduler().DeleteJob(jobID);
+		}
+
+		[Fact]
 		public void DailyAndWeeklyTriggersRunNextAtTheirTimeAfterNow()
 		{
 			SKSession session = ServerDb.Session();

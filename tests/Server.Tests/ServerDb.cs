@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.IO;
 using System.Xml;
 using LORRITOR.Sitekeeper.SKAPI;
 using LORRITOR.Sitekeeper.SKDefs;
@@ -44,6 +45,12 @@ namespace Server.Tests
 				{
 					return;
 				}
+				// A settings store of this run (shared by Mono's registry and the native libraries),
+				// with the keys the service creates when it starts.
+				string store = Path.Combine(Path.GetTempPath(), "sk-server-tests-" + System.Diagnostics.Process.GetCurrentProcess().Id);
+				Directory.CreateDirectory(store);
+				Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", store);
+				Assert.Equal(0u, SKHelper.CreateKeys());
 				UseSettings(Name);
 				LORRITOR.Sitekeeper.ManagedInterface.SKDBConfig config = new LORRITOR.Sitekeeper.ManagedInterface.SKDBConfig();
 				config.ServerName = Server;
@@ -51,10 +58,14 @@ namespace Server.Tests
 				config.Password = Password;
 				config.WindowsAuthentication = false;
 				config.LogonUserName = Logon;
-				if (!config.IsDatabaseExist(Name))
+				if (config.IsDatabaseExist(Name))
 				{
-					Assert.True(config.CreateDatabase(Name), "schema scripts ran");
+					SqlConnection master = new SqlConnection("server=" + Server + "; database=master; user id=" + User + "; password=" + Password);
+					master.Open();
+					new SqlCommand("drop database " + Name, master).ExecuteNonQuery();
+					master.Close();
 				}
+				Assert.True(config.CreateDatabase(Name), "schema scripts ran");
 				_ready = true;
 			}
 		}
@@ -84,6 +95,24 @@ namespace Server.Tests
 			{
 				con.Close();
 			}
+		}
+
+		/// <summary>
+		/// A machine in a group, as the group tree stores it: a machine node under the group and
+		/// the machine with its licensed features (bit 0 inventory, bit 1 push install).
+		/// </summary>
+		public static int AddMachine(int groupID, string domain, string name, int enabledFeatures)
+		{
+			int node = Convert.ToInt32(Scalar("insert into GroupInfo (GroupName, GroupType) values (@p0, 4096); select cast(scope_identity() as int)", name));
+			Scalar("insert into GroupTree (ParentGroupID, GroupID, Depth, SeqNum) values (@p0, @p1, 1, 0)", groupID, node);
+			int machine = Convert.ToInt32(Scalar("insert into Machine (MachineName, DomainName, EnabledFeatures, AssociatedFeatures) values (@p0, @p1, @p2, @p2); select cast(scope_identity() as int)", name, domain, enabledFeatures));
+			Scalar("insert into MachineGroup (GroupID, MachineID) values (@p0, @p1)", node, machine);
+			return machine;
+		}
+
+		public static int AddGroup(string name)
+		{
+			return Convert.ToInt32(Scalar("insert into GroupInfo (GroupName, GroupType) values (@p0, 1); select cast(scope_identity() as int)", name));
 		}
 
 		/// <summary>

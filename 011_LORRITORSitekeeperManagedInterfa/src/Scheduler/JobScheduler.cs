@@ -85,16 +85,12 @@ namespace LORRITOR.Sitekeeper.Scheduler
 					job.SetDefaultBegin(now);
 					string ownerName = GetOwnerName(con, job.OwnerID);
 
-					SqlCommand cmd = new SqlCommand("select max(JobID) from ScheduleJob", con);
-					object maxID = cmd.ExecuteScalar();
-					uint jobID = (maxID == null || maxID is DBNull) ? 1u : (uint)(Convert.ToInt32(maxID) + 1);
-
-					cmd = new SqlCommand("insert into ScheduleJob (JobID, UserID, TriggerData, JobData) values (@jobID, @userID, @triggerData, @jobData)", con);
-					cmd.Parameters.Add("@jobID", SqlDbType.Int).Value = (int)jobID;
+					SqlCommand cmd = new SqlCommand("insert into ScheduleJob (UserID, TriggerData, JobData) values (@userID, @triggerData, @jobData);"
+						+ "select cast(scope_identity() as int)", con);
 					cmd.Parameters.Add("@userID", SqlDbType.Int).Value = (int)job.OwnerID;
 					cmd.Parameters.Add("@triggerData", SqlDbType.NText).Value = job.GetTriggerData();
 					cmd.Parameters.Add("@jobData", SqlDbType.NText).Value = job.GetJobData(job.GetNextRunTime(now, true), "", ownerName);
-					cmd.ExecuteNonQuery();
+					uint jobID = (uint)Convert.ToInt32(cmd.ExecuteScalar());
 
 					for (int i = 0; i < job.Tasks.Count; i++)
 					{
@@ -359,13 +355,16 @@ namespace LORRITOR.Sitekeeper.Scheduler
 			cmd.Parameters.Add("@taskID", SqlDbType.Int).Value = (int)taskID;
 			cmd.ExecuteNonQuery();
 
-			// Only machines whose licensed feature is enabled are listed by procLoadMachineGroups.
+			// Only machines licensed for the task's feature (bit feature-1 of EnabledFeatures, which
+			// the licence server revokes) are handed to the engine.
 			ArrayList machines = new ArrayList();
 			cmd = new SqlCommand("create table #Groups(GroupID int);exec procLoadMachineGroups @targetID, @feature;"
 				+ "select distinct m.MachineID, m.DomainName, m.MachineName from Machine as m, machinegroup as mg, #groups as tg "
-				+ "where mg.GroupID = tg.GroupID and m.MachineID = mg.MachineID;drop table #Groups", con);
+				+ "where mg.GroupID = tg.GroupID and m.MachineID = mg.MachineID and (m.EnabledFeatures & @featureBit) = @featureBit;"
+				+ "drop table #Groups", con);
 			cmd.Parameters.Add("@targetID", SqlDbType.Int).Value = (int)task.TargetID;
 			cmd.Parameters.Add("@feature", SqlDbType.Int).Value = (int)task.FeatureNumber;
+			cmd.Parameters.Add("@featureBit", SqlDbType.Int).Value = 1 << ((int)task.FeatureNumber - 1);
 			SqlDataReader r = cmd.ExecuteReader();
 			while (r.Read())
 			{
