@@ -38,6 +38,25 @@ namespace Reports.Tests
 		}
 
 		[Fact]
+		public void ReportsArriveInBatchesOfWholeTopLevelRecords()
+		{
+			SKSession session = ReportDb.Session();
+			// as the console pages a report: each batch is a document of whole machines
+			LORRITOR.Sitekeeper.Reports.GroupReport report = session.NewSoftwareInventoryByMachine(ReportDb.Office, 1, ReportDb.Scan, null);
+			XmlDocument doc = new XmlDocument();
+			Assert.Equal(1, report.Fetch(1));
+			doc.LoadXml(report.GetData());
+			Assert.Equal("PC-ANNA", ReportDb.Text(doc, "Report/M/mn"));
+			Assert.Equal(2, doc.SelectNodes("Report/M/P").Count);
+			Assert.Equal(1, report.Fetch(1));
+			doc.LoadXml(report.GetData());
+			Assert.Equal(1, doc.SelectNodes("Report/M").Count);
+			Assert.Equal("PC-BOB", ReportDb.Text(doc, "Report/M/mn"));
+			Assert.Equal(0, report.Fetch(1));
+			report.Dispose();
+		}
+
+		[Fact]
 		public void SoftwareByProgramCountsEachMachineOnceThoughItIsInTwoGroups()
 		{
 			SKSession session = ReportDb.Session();
