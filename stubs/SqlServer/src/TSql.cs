@@ -304,6 +304,8 @@ namespace SqlServerStandIn
 				return (first.Is("UPDATE") && !seenSet) || first.Is("ALTER");
 			if (c.Is("UPDATE") || c.Is("DELETE"))
 				return prev.Is("ON");
+			if (c.Is("ALTER") || c.Is("DROP"))
+				return first.Is("ALTER") && cur.Count == 3 && cur[1].Is("TABLE");
 			return false;
 		}
 
