@@ -17,6 +17,7 @@
      the file are those of the database it came from and are not used.
    Strings cross as UTF-16 (LPWStr); the struct's inline strings as UTF-8 (CharSet.Auto). */
 #include <ctype.h>
+#include <pthread.h>
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -339,25 +340,31 @@ static int err_handler(DBPROCESS *p, int sev, int dberr, int oserr, char *dberrs
 	return INT_CANCEL;
 }
 
+static pthread_once_t db_library_once = PTHREAD_ONCE_INIT;
+static int db_library_ready;
+
+static void init_db_library(void)
+{
+	if (dbinit() == FAIL)
+		return;
+	dbmsghandle(msg_handler);
+	dberrhandle(err_handler);
+	dbsetlogintime(15);
+	db_library_ready = 1;
+}
+
 /* Opens the central database named by the settings store. */
 static DBPROCESS *open_central(void)
 {
-	static int initialised;
 	MARSHELD_DB_SETTINGS s;
 	LOGINREC *login;
 	DBPROCESS *p;
 	char server[160], *c;
 	if (load_settings(SK_CENTRAL_DB, &s) != 0 || s.SQLServerName[0] == 0)
 		return NULL;
-	if (!initialised)
-	{
-		if (dbinit() == FAIL)
-			return NULL;
-		dbmsghandle(msg_handler);
-		dberrhandle(err_handler);
-		dbsetlogintime(15);
-		initialised = 1;
-	}
+	pthread_once(&db_library_once, init_db_library);
+	if (!db_library_ready)
+		return NULL;
 	/* "host,port" and "(local)" as SqlClient writes them; FreeTDS takes "host:port" */
 	if (strcmp(s.SQLServerName, "(local)") == 0 || strcmp(s.SQLServerName, ".") == 0)
 		snprintf(server, sizeof server, "localhost");
