@@ -108,9 +108,10 @@ namespace Reports.Tests
 				+ "insert into HInventory (HistoryID, MachineID, HardwareID) values (0, @p1, @p3);"
 				+ "insert into HInventory (HistoryID, MachineID, HardwareID) values (0, @p1, @p3)", ScanID, Anna, Bob, Display, Nic);
 
-			// Anna's machine scanned, Bob's refused
+			// Anna's machine scanned, Bob's refused; Bob's in the current inventory
 			Run("insert into MachineStatus values (@p0, @p2, 1, 3, null, 0, 100, '2024-03-04 10:35:00');"
-				+ "insert into MachineStatus values (@p1, @p2, 1, 4, 'Access is denied.', 5, 20, '2024-03-04 10:36:00')", Anna, Bob, ScanID);
+				+ "insert into MachineStatus values (@p1, @p2, 1, 4, 'Access is denied.', 5, 20, '2024-03-04 10:36:00');"
+				+ "insert into MachineStatus values (@p1, 0, 1, 3, null, 0, 100, '2024-03-05 09:00:00')", Anna, Bob, ScanID);
 
 			ScanJob = Id("insert into ScheduleJob (UserID, TriggerData, JobData) values (@p0, '<tr>once</tr>', '<jd>scan</jd>')", (int)session.UserID);
 			PushJob = Id("insert into ScheduleJob (UserID, TriggerData, JobData) values (@p0, '<tr>daily</tr>', '<jd>push</jd>')", (int)session.UserID);

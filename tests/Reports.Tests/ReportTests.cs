@@ -173,6 +173,11 @@ namespace Reports.Tests
 			Assert.Equal("5", ReportDb.Text(machines[1], "ec"));
 			Assert.Equal("Access is denied.", ReportDb.Text(machines[1], "em"));
 
+			// by group: the current inventory's status
+			machines = ReportDb.Read(session.NewScanStatus(ReportDb.Office, null)).SelectNodes("Report/M");
+			Assert.Equal(1, machines.Count);
+			Assert.Equal("PC-BOB", ReportDb.Text(machines[0], "mn"));
+
 			doc = ReportDb.Read(session.NewScanStatus(ReportDb.ScanJob, 0, null));
 			machines = doc.SelectNodes("Report/M");
 			Assert.Equal(1, machines.Count);
@@ -205,7 +210,7 @@ namespace Reports.Tests
 			Assert.Equal("2", ReportDb.Text(scans[0], "rc"));
 			Assert.Equal(50m, decimal.Parse(ReportDb.Text(scans[0], "ss")));
 			Assert.Equal(Inventory.DefaultScanName, ReportDb.Text(scans[1], "hn"));
-			Assert.Equal(0m, decimal.Parse(ReportDb.Text(scans[1], "ss")));
+			Assert.Equal(100m, decimal.Parse(ReportDb.Text(scans[1], "ss")));
 		}
 
 		[Fact]
