@@ -197,6 +197,7 @@ int PulseEvent(void *handle)
 	if (ev == NULL)
 		return 0;
 	lock(ev);
+	ev->signaled = 0;
 	if (ev->waiters > 0)
 	{
 		if (ev->manual)
@@ -205,8 +206,6 @@ int PulseEvent(void *handle)
 			ev->signaled = 1;
 		pthread_cond_broadcast(&ev->cond);
 	}
-	else if (ev->manual)
-		ev->signaled = 0;
 	pthread_mutex_unlock(&ev->mutex);
 	return 1;
 }
