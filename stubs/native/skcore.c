@@ -1,5 +1,6 @@
 /* Stand-in for SKCore.dll, the product's native engine that scans machines and pushes installs
-   (a server that commands other machines; 011 SKCore). Start and stop do not do that work.
+   (a server that commands other machines; 011 SKCore). Start and stop do not do that work, and
+   RunTask, the scheduler's hand-over of a task for one machine, answers without doing it.
    GetLSInfo / GetBuyURL / GetUpdateURL report what the licence server (lsapi) gives, with the URLs
    from the settings store (values BuyURL and UpdateURL of HKLM\Software\Fabrikam Ltd.\Sitekeeper).
    SetRemoteMachineConfig keeps each group's configuration string in the settings store and
@@ -15,6 +16,7 @@
 #define ERROR_FILE_NOT_FOUND 2u
 #define ERROR_INVALID_HANDLE 6u
 #define ERROR_MORE_DATA 234u
+#define ERROR_INVALID_PARAMETER 87u
 #define URL_CAPACITY 2048u
 #define SK_CONFIG_KEY SK_REGKEY "\\RemoteMachineConfig"
 #define LS_PORT 31052u
@@ -48,6 +50,16 @@ uint32_t StartLicensingServer(void)
 uint32_t StopLicensingServer(void)
 {
 	licensing_running = 0;
+	return 0;
+}
+
+/* Task types (SKDefs): 0 inventory scan, 1 push install, 2 agent scan. */
+uint32_t RunTask(uint32_t jobId, uint32_t taskId, uint32_t taskType, const uint16_t *domainName,
+	const uint16_t *machineName, const uint16_t *taskData)
+{
+	(void)jobId; (void)taskId; (void)domainName; (void)taskData;
+	if (taskType > 2 || machineName == NULL || machineName[0] == 0)
+		return ERROR_INVALID_PARAMETER;
 	return 0;
 }
 
