@@ -16,10 +16,7 @@ namespace Native.Tests
 	/// </summary>
 	public class NetworkTests
 	{
-		// Skipped until 002 NetworkNeighborhood.GetNextResource adds the entry offset to the
-		// buffer address as a 64-bit value: ToInt32() cuts a 64-bit heap address and the read
-		// crashes the test host.
-		[Fact(Skip = "needs 002 NetworkNeighborhood: buffer address as ToInt64()")]
+		[Fact]
 		public void NetworkNeighborhoodListsTheWorkgroupAndThisMachine()
 		{
 			string network = NetworkNeighborhood.GetWinNetwork();

@@ -467,10 +467,8 @@ namespace BELMEDOR.Net
 					while (enumHandle.entryIdx < enumHandle.numEntries)
 					{
 						// Each NETRESOURCE entry sits NETRESOURCE_SIZE bytes apart in the buffer,
-						// so entry 3 starts at base + 3 * NETRESOURCE_SIZE. The address is built
-						// as a 32-bit int, so the arithmetic assumes the buffer lies below the
-						// 32-bit address range.
-						int ptrVal = enumHandle.winResourceBuffPtr.ToInt32() +
+						// so entry 3 starts at base + 3 * NETRESOURCE_SIZE.
+						long ptrVal = enumHandle.winResourceBuffPtr.ToInt64() +
 							BELMEDOR.WinAPI.WinAPIFunction.NETRESOURCE_SIZE *
 							enumHandle.entryIdx;
 
