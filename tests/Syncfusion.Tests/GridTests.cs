@@ -150,6 +150,40 @@ namespace Syncfusion.Tests
 			}
 		}
 
+		[Fact]
+		public void HeaderBorderDoubleClickFitsTheColumnUnlessItsTagForbidsResizing()
+		{
+			using (Form form = new Form())
+			{
+				SoftwareInventoryByProgramReportGrid grid = Shown(form, new SoftwareInventoryByProgramReportGrid());
+				grid.PopulateGridData(ByProgramXml, true);
+				Point border = grid.ViewLayout.RowColToPoint(0, 4);
+				MouseEventArgs at = new MouseEventArgs(MouseButtons.Left, 1, border.X, grid.RowHeights[0] / 2, 0);
+
+				// Software Title is 200 wide; its widest text is far narrower.
+				Invoke(grid, "OnMouseDoubleClick", at);
+				int fitted = grid.ColWidths[3];
+				Assert.True(fitted > 20 && fitted < 200, "width " + fitted);
+
+				// Dragging the border widens it.
+				border = grid.ViewLayout.RowColToPoint(0, 4);
+				at = new MouseEventArgs(MouseButtons.Left, 1, border.X, at.Y, 0);
+				Invoke(grid, "OnMouseDown", at);
+				Invoke(grid, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, border.X + 40, at.Y, 0));
+				Invoke(grid, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, border.X + 40, at.Y, 0));
+				Assert.Equal(fitted + 40, grid.ColWidths[3]);
+
+				// A header tag that forbids resizing stops both.
+				grid[0, 3].Tag = new GridCustomData(false, false);
+				border = grid.ViewLayout.RowColToPoint(0, 4);
+				at = new MouseEventArgs(MouseButtons.Left, 1, border.X, at.Y, 0);
+				Invoke(grid, "OnMouseDoubleClick", at);
+				Invoke(grid, "OnMouseDown", at);
+				Invoke(grid, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, border.X + 40, at.Y, 0));
+				Assert.Equal(fitted + 40, grid.ColWidths[3]);
+			}
+		}
+
 		private static T Editor<T>(GridControl grid) where T : Control
 		{
 			foreach (Control c in grid.Controls)
