@@ -7,7 +7,6 @@ using System.Globalization;
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
-using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
 namespace SqlServerStandIn
@@ -200,7 +199,6 @@ namespace SqlServerStandIn
 		{
 			db.Close();
 			db = Databases.Open(loginDb);
-			string old = dbName;
 			dbName = loginDb;
 			inTran = false;
 			noCount = fmtOnly = browse = false;
