@@ -28,7 +28,15 @@ namespace SqlServerStandIn
 			Databases.Init(folder);
 
 			TcpListener listener = new TcpListener(IPAddress.Parse(address), port);
-			listener.Start();
+			try
+			{
+				listener.Start();
+			}
+			catch (SocketException e)
+			{
+				Console.Error.WriteLine("SQL Server stand-in: cannot listen on " + address + "," + port + ": " + e.Message);
+				return 1;
+			}
 			Console.WriteLine("SQL Server stand-in listening on " + address + "," + port + ", data in " + folder);
 			while (true)
 			{
