@@ -256,8 +256,12 @@ namespace Syncfusion.Tests
 
 				grid.CurrentCell.MoveTo(1, 5);
 				grid.CurrentCell.BeginEdit();
-				Assert.Equal('*', Editor<TextBox>(grid).PasswordChar);
-				grid.CurrentCell.CancelEdit();
+				TextBox password = Editor<TextBox>(grid);
+				Assert.Equal('*', password.PasswordChar);
+				password.Text = "changed";
+				// The window losing activation cancels the edit.
+				Invoke(form, "OnDeactivate", EventArgs.Empty);
+				Assert.False(grid.CurrentCell.IsEditing);
 				Assert.Equal("secret", grid[1, 5].Text);
 
 				// Name is read-only.
