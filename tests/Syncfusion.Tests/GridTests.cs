@@ -234,6 +234,34 @@ namespace Syncfusion.Tests
 		}
 
 		[Fact]
+		public void RenameEditsTheSoftwareTitleInPlaceAndRestoresRowSelection()
+		{
+			using (Form form = new Form())
+			{
+				BELMEDOR.UI.Common.Controls.AppPageComponents.ManageRenameControl control = new BELMEDOR.UI.Common.Controls.AppPageComponents.ManageRenameControl();
+				form.Size = new Size(900, 600);
+				control.Dock = DockStyle.Fill;
+				form.Controls.Add(control);
+				SoftwareInventoryByProgramReportGrid grid = control._softwareInventoryByProgramReportGrid;
+				grid.PopulateGridData(ByProgramXml, true);
+				form.Show();
+				Click(grid, 2, 2);
+
+				control.EditSoftware(null);
+				Assert.True(grid.CurrentCell.IsEditing);
+				Assert.Equal(new int[] { 2, 3 }, new int[] { grid.CurrentCell.RowIndex, grid.CurrentCell.ColIndex });
+				Assert.Equal(GridSelectionFlags.None, grid.AllowSelection);
+				Editor<TextBox>(grid).Text = "Paint Pro";
+
+				grid.EndEdit();
+				Assert.False(grid.CurrentCell.IsEditing);
+				Assert.Equal("Paint Pro", grid[2, 3].Text);
+				Assert.Equal(GridSelectionFlags.Any, grid.AllowSelection);
+				Assert.Equal(SelectionMode.One, grid.ListBoxSelectionMode);
+			}
+		}
+
+		[Fact]
 		public void PermissionTypeIsChosenFromItsListAndPasswordIsMasked()
 		{
 			using (Form form = new Form())
