@@ -57,6 +57,7 @@ namespace LORRITOR.Sitekeeper.SKeeper
 				Sitekeeper.ManagedInterface.SKCore.StartLicensingServer();
 				StartCommHandler();
 				Sitekeeper.ManagedInterface.SKCore.StartServer(ref handle, bWait);
+				Sitekeeper.Scheduler.JobScheduler.GetInstance();
 			}
 			catch(Exception e) 
             {
