@@ -501,6 +501,7 @@ uint32_t GetUserIdFromUserName(const uint16_t *userName, uint32_t *userId)
 uint32_t CreateNewUser(const uint16_t *userName, uint32_t *userId)
 {
 	char *user = w16_to_utf8(userName);
+	MARSHELD_DB_SETTINGS s;
 	DBPROCESS *p;
 	int32_t id = 0;
 	int found = 0;
@@ -510,6 +511,12 @@ uint32_t CreateNewUser(const uint16_t *userName, uint32_t *userId)
 	{
 		free(user);
 		return ERROR_INVALID_PARAMETER;
+	}
+	/* no central database configured yet: the user is registered when one is (SKDBConfig.Commit) */
+	if (load_settings(SK_CENTRAL_DB, &s) == ERROR_FILE_NOT_FOUND)
+	{
+		free(user);
+		return 0;
 	}
 	p = open_central();
 	if (p == NULL)
