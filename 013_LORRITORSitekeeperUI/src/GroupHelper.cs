@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Specialized;
 using System.Windows.Forms;
 
@@ -50,17 +51,9 @@ namespace LORRITOR.Sitekeeper.UI
 		public static StringCollection GetSelectedComputers(TreeViewEx tree, GroupContainer groupContainer, int groupType, bool checkedNodesOnly)
 		{
 			StringCollection names = new StringCollection();
-			if(checkedNodesOnly || groupContainer == null)
+			foreach(GroupEntry computer in GetSelectedEntries(tree, groupContainer, checkedNodesOnly))
 			{
-				AddCheckedComputers(tree, tree.Nodes, names);
-			}
-			else
-			{
-				int selectionNumber = ((ComputerTreeView)tree).SelectionNumber;
-				foreach(GroupEntry root in groupContainer.GetRootEntries())
-				{
-					AddSelectedComputers(root, selectionNumber, names);
-				}
+				names.Add(computer.Name);
 			}
 			return names;
 		}
@@ -77,7 +70,7 @@ namespace LORRITOR.Sitekeeper.UI
 
 		public static GroupEntry CreateTempGroup(TreeViewEx tree, GroupContainer groupContainer, int groupType, bool checkedNodesOnly)
 		{
-			StringCollection names = GetSelectedComputers(tree, groupContainer, groupType, checkedNodesOnly);
+			ArrayList computers = GetSelectedEntries(tree, groupContainer, checkedNodesOnly);
 
 			GroupEntry systemRoot = groupContainer.GetRootEntry(GroupTypeEnum.SYSTEM);
 			if(systemRoot == null)
@@ -87,9 +80,9 @@ namespace LORRITOR.Sitekeeper.UI
 
 			GroupEntry tempGroup = groupContainer.NewGroup(TempGroupPrefix + DateTime.Now.ToString("yyyyMMddHHmmssfff"), systemRoot);
 			tempGroup.SetGroupType(GroupTypeEnum.TEMPORARY, true);
-			foreach(string name in names)
+			foreach(GroupEntry computer in computers)
 			{
-				groupContainer.AddMachine(name, tempGroup);
+				groupContainer.CopyGroup(computer, tempGroup);
 			}
 
 			if(groupType > 0)
@@ -124,7 +117,7 @@ namespace LORRITOR.Sitekeeper.UI
 			foreach(TreeNode node in nodes)
 			{
 				ComputerTreeNode computerNode = node as ComputerTreeNode;
-				if(computerNode != null && computerNode.GroupEntry != null && computerNode.GroupEntry.Machine != null
+				if(computerNode != null && computerNode.GroupEntry != null && computerNode.GroupEntry.IsGroupType(GroupTypeEnum.MACHINE)
 					&& tree.IsNodeChecked(node) && !done.Contains(computerNode.GroupEntry.Name))
 				{
 					done.Add(computerNode.GroupEntry.Name);
@@ -138,29 +131,55 @@ namespace LORRITOR.Sitekeeper.UI
 			}
 		}
 
-		private static void AddCheckedComputers(TreeViewEx tree, TreeNodeCollection nodes, StringCollection names)
+		/// <summary>
+		/// The chosen computer entries, one per computer name. With checkedNodesOnly the checked
+		/// computer nodes of the tree; otherwise the container's selection under the tree's selection
+		/// number.
+		/// </summary>
+		private static ArrayList GetSelectedEntries(TreeViewEx tree, GroupContainer groupContainer, bool checkedNodesOnly)
+		{
+			ArrayList computers = new ArrayList();
+			StringCollection names = new StringCollection();
+			if(checkedNodesOnly || groupContainer == null)
+			{
+				AddCheckedComputers(tree, tree.Nodes, computers, names);
+			}
+			else
+			{
+				int selectionNumber = ((ComputerTreeView)tree).SelectionNumber;
+				foreach(GroupEntry root in groupContainer.GetRootEntries())
+				{
+					AddSelectedComputers(root, selectionNumber, computers, names);
+				}
+			}
+			return computers;
+		}
+
+		private static void AddCheckedComputers(TreeViewEx tree, TreeNodeCollection nodes, ArrayList computers, StringCollection names)
 		{
 			foreach(TreeNode node in nodes)
 			{
 				ComputerTreeNode computerNode = node as ComputerTreeNode;
-				if(computerNode != null && computerNode.GroupEntry != null && computerNode.GroupEntry.Machine != null
+				if(computerNode != null && computerNode.GroupEntry != null && computerNode.GroupEntry.IsGroupType(GroupTypeEnum.MACHINE)
 					&& tree.IsNodeChecked(node) && !names.Contains(computerNode.GroupEntry.Name))
 				{
 					names.Add(computerNode.GroupEntry.Name);
+					computers.Add(computerNode.GroupEntry);
 				}
-				AddCheckedComputers(tree, node.Nodes, names);
+				AddCheckedComputers(tree, node.Nodes, computers, names);
 			}
 		}
 
-		private static void AddSelectedComputers(GroupEntry entry, int selectionNumber, StringCollection names)
+		private static void AddSelectedComputers(GroupEntry entry, int selectionNumber, ArrayList computers, StringCollection names)
 		{
-			if(entry.Machine != null && entry.IsSelected(selectionNumber) && !names.Contains(entry.Name))
+			if(entry.IsGroupType(GroupTypeEnum.MACHINE) && entry.IsSelected(selectionNumber) && !names.Contains(entry.Name))
 			{
 				names.Add(entry.Name);
+				computers.Add(entry);
 			}
 			foreach(GroupEntry child in entry.Children)
 			{
-				AddSelectedComputers(child, selectionNumber, names);
+				AddSelectedComputers(child, selectionNumber, computers, names);
 			}
 		}
 

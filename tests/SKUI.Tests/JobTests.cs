@@ -12,13 +12,12 @@ namespace SKUI.Tests
 	/// The jobs of SKApp's wizards, each through its own page manager as the wizard's action button
 	/// calls it, with the data the wizard pages leave in ShareData.
 	/// </summary>
-	[Collection("database")]
+	[Collection("console")]
 	public class JobTests
 	{
 		[Fact]
 		public void CreateReportQueuesAnInventoryScanOfTheSelectedComputers()
 		{
-			SkuiDb.Prepare();
 			SkuiDb.SelectNewComputer("PC-REPORT", (int)SKApp.TreeSlection.Inventory);
 			LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager manager = new LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager();
 			manager.ShareData["SelectComputerPage"] = new LORRITOR.Sitekeeper.UI.InventoryReporting.SelectComputersPage();
@@ -29,7 +28,7 @@ namespace SKUI.Tests
 			manager.ShareData["PreparedBy"] = "Ann";
 			manager.ShareData["CompanyName"] = "Fabrikam";
 			manager.ShareData["UseLiveData"] = true;
-			manager.ShareData["HistoryName"] = "Nightly scan";
+			manager.ShareData["HistoryName"] = "Nightly scan" + SkuiDb.Run;
 			manager.ShareData["RunNow"] = false;
 			manager.ShareData["RunOnce"] = true;
 			manager.ShareData["RunOnceDateYear"] = (short)(DateTime.Now.Year + 1);
@@ -40,7 +39,7 @@ namespace SKUI.Tests
 
 			manager.PerformCreateReport();
 
-			XmlNode job = SkuiDb.QueuedJob(1, "Nightly scan");
+			XmlNode job = SkuiDb.QueuedJob(1, "Nightly scan" + SkuiDb.Run);
 			Assert.NotNull(job);
 			XmlDocument info = new XmlDocument();
 			info.LoadXml(job.SelectSingleNode("ai").InnerText);
@@ -55,7 +54,6 @@ namespace SKUI.Tests
 		[Fact]
 		public void InstallSoftwareQueuesAPushInstallOfThePackageOnTheSelectedComputers()
 		{
-			SkuiDb.Prepare();
 			SkuiDb.SelectNewComputer("PC-DEPLOY", (int)SKApp.TreeSlection.PushInstall);
 			LORRITOR.Sitekeeper.UI.SoftwareDeployment.InstallSoftware.AppPageManager manager = new LORRITOR.Sitekeeper.UI.SoftwareDeployment.InstallSoftware.AppPageManager();
 			manager.ShareData["SelectComputerPage"] = new LORRITOR.Sitekeeper.UI.SoftwareDeployment.InstallSoftware.SelectComputersPage();
@@ -67,12 +65,12 @@ namespace SKUI.Tests
 			software.ShareUser = "deployer";
 			software.SharePassword = "pw";
 			manager.ShareData["selectedSoftware"] = software;
-			manager.ShareData["JobName"] = "Roll out editor";
+			manager.ShareData["JobName"] = "Roll out editor" + SkuiDb.Run;
 			manager.ShareData["JobDescription"] = "text editor";
 
 			manager.PerformOperation();
 
-			XmlNode job = SkuiDb.QueuedJob(2, "Roll out editor");
+			XmlNode job = SkuiDb.QueuedJob(2, "Roll out editor" + SkuiDb.Run);
 			Assert.NotNull(job);
 			XmlNode package = job.SelectSingleNode("JobSpecificData/Task");
 			Assert.Equal(@"\\files\apps\editor-setup.exe", package.Attributes["Package"].Value);
@@ -85,11 +83,12 @@ namespace SKUI.Tests
 		[Fact]
 		public void InstallAgentSchedulesTheAgentSetupOnTheCheckedComputers()
 		{
-			SkuiDb.Prepare();
-			SkuiDb.SelectNewComputer("PC-AGENT", (int)SKApp.TreeSlection.AgentManagement);
+			// The agent computers are those licensed for inventory.
+			SKApp.GroupContainer.SetForSave(SkuiDb.SelectNewComputer("PC-AGENT", (int)SKApp.TreeSlection.AgentManagement), 1, true, false);
 			new LORRITOR.Sitekeeper.UI.Configure.ManageAgentComputersPage();
 			ComputerTreeView tree = SKApp.ManageLicnnseControl.ComputerTreeView;
-			tree.ShowTree(ComputerViewType.Grouping);
+			tree.ShowTree(ComputerViewType.NetworkNeighborhood);
+			tree.ExpandAllNodes();
 			ComputerTreeNode node = FindNode(tree.Nodes, "PC-AGENT");
 			Assert.NotNull(node);
 			tree.SetNodeState(node, NodeState.CHECKED_STATE);
@@ -99,11 +98,11 @@ namespace SKUI.Tests
 			agent.SharePath = @"\\files\agent";
 			agent.InstallExe = "setup.exe";
 			manager.ShareData["selectedSoftware"] = agent;
-			manager.ShareData["JobName"] = "Agent roll-out";
+			manager.ShareData["JobName"] = "Agent roll-out" + SkuiDb.Run;
 
 			manager.PerformOperation();
 
-			XmlNode job = SkuiDb.QueuedJob(2, "Agent roll-out");
+			XmlNode job = SkuiDb.QueuedJob(2, "Agent roll-out" + SkuiDb.Run);
 			Assert.NotNull(job);
 			XmlNode package = job.SelectSingleNode("JobSpecificData/Task");
 			Assert.Equal(@"\\files\agent\setup.exe", package.Attributes["Package"].Value);

@@ -8,12 +8,11 @@ namespace SKUI.Tests
 	/// <summary>
 	/// The branches of Create Report: a weekly schedule and a report from a saved scan.
 	/// </summary>
-	[Collection("database")]
+	[Collection("console")]
 	public class ReportRuleTests
 	{
 		private static LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager Wizard(string computer, string historyName)
 		{
-			SkuiDb.Prepare();
 			SkuiDb.SelectNewComputer(computer, (int)SKApp.TreeSlection.Inventory);
 			LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager manager = new LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager();
 			manager.ShareData["SelectComputerPage"] = new LORRITOR.Sitekeeper.UI.InventoryReporting.SelectComputersPage();
@@ -26,7 +25,7 @@ namespace SKUI.Tests
 		[Fact]
 		public void AWeeklyScanStartsOnTheFirstTickedWeekday()
 		{
-			LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager manager = Wizard("PC-WEEKLY", "Weekly scan");
+			LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager manager = Wizard("PC-WEEKLY", "Weekly scan" + SkuiDb.Run);
 			DateTime begin = new DateTime(DateTime.Now.Year + 1, 1, 1);
 			manager.ShareData["UseLiveData"] = true;
 			manager.ShareData["RunNow"] = false;
@@ -46,7 +45,7 @@ namespace SKUI.Tests
 
 			manager.PerformCreateReport();
 
-			XmlNode job = SkuiDb.QueuedJob(1, "Weekly scan");
+			XmlNode job = SkuiDb.QueuedJob(1, "Weekly scan" + SkuiDb.Run);
 			Assert.NotNull(job);
 			Assert.Equal("2", job.SelectSingleNode("TriggerSpecificData/ScheduleTrigger/@TriggerType").Value);
 			DateTime wednesday = begin.AddDays(((int)DayOfWeek.Wednesday - (int)begin.DayOfWeek + 7) % 7);
@@ -56,12 +55,12 @@ namespace SKUI.Tests
 		[Fact]
 		public void AReportFromASavedScanQueuesNoScan()
 		{
-			LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager manager = Wizard("PC-SAVED", "Saved scan of March");
+			LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager manager = Wizard("PC-SAVED", "Saved scan of March" + SkuiDb.Run);
 			manager.ShareData["UseLiveData"] = false;
 
 			manager.PerformCreateReport();
 
-			Assert.Null(SkuiDb.QueuedJob(1, "Saved scan of March"));
+			Assert.Null(SkuiDb.QueuedJob(1, "Saved scan of March" + SkuiDb.Run));
 		}
 	}
 }

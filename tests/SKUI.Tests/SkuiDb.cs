@@ -1,4 +1,8 @@
 using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Sockets;
+using System.Threading;
 using System.Xml;
 using BELMEDOR.Grouping;
 using LORRITOR.Sitekeeper.SKAPI;
@@ -9,40 +13,97 @@ using Xunit;
 namespace SKUI.Tests
 {
 	/// <summary>
-	/// SKApp's state as InitializeSession leaves it, on a test database of the SQL Server stand-in
-	/// (127.0.0.1,1433, sa): the session of the test logon and the group container.
+	/// The test database on the SQL Server stand-in (127.0.0.1,1433, sa), made the main database
+	/// of this machine's settings; the service started from bin/ on it; and the console's SKApp,
+	/// which connects to the service and loads the group container (SKApp.SKSession and
+	/// SKApp.GroupContainer, as every page reads them).
 	/// </summary>
+	public class ConsoleFixture : IDisposable
+	{
+		public SKApp App;
+		private string _lockFile;
+
+		public ConsoleFixture()
+		{
+			SkuiDb.Prepare();
+			string bin = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(ConsoleFixture).Assembly.Location), "../../../bin"));
+			_lockFile = Path.Combine(Path.GetTempPath(), "sk-skui-test.lock");
+			File.Delete(_lockFile);
+			Assert.False(Listening(), "no other service on the console's port");
+			ProcessStartInfo info = new ProcessStartInfo("mono-service", "-l:\"" + _lockFile + "\" LORRITOR.Sitekeeper.SKeeper.exe");
+			info.WorkingDirectory = bin;
+			info.UseShellExecute = false;
+			Process.Start(info).WaitForExit();
+			for (int i = 0; i < 100 && !Listening(); i++)
+			{
+				Thread.Sleep(200);
+			}
+			App = new SKApp();
+			Assert.True(App.Enabled, "SKApp reached the service");
+		}
+
+		/// <summary>
+		/// Whether the service answers on the port of the comm config file the console reads.
+		/// </summary>
+		private static bool Listening()
+		{
+			XmlDocument config = new XmlDocument();
+			config.Load(Path.Combine(Path.GetDirectoryName(typeof(ConsoleFixture).Assembly.Location), "Server Network Address"));
+			int port = int.Parse(config.SelectSingleNode("//serverPortNumber").InnerText);
+			try
+			{
+				new TcpClient("127.0.0.1", port).Close();
+				return true;
+			}
+			catch (SocketException)
+			{
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// Stops the service: mono-service runs it in the background and keeps its process id in
+		/// the lock file.
+		/// </summary>
+		public void Dispose()
+		{
+			Process.Start("kill", File.ReadAllText(_lockFile).Trim()).WaitForExit();
+			for (int i = 0; i < 50 && Listening(); i++)
+			{
+				Thread.Sleep(200);
+			}
+		}
+	}
+
+	[CollectionDefinition("console")]
+	public class ConsoleCollection : ICollectionFixture<ConsoleFixture>
+	{
+	}
+
 	public static class SkuiDb
 	{
 		public const string Server = "127.0.0.1,1433";
 		public const string Name = "SKUITests";
-		public const string Logon = "skuitester";
-
-		private static bool _ready = false;
+		/// <summary>
+		/// Makes this run's job names unique in a database kept from earlier runs.
+		/// </summary>
+		public static readonly string Run = " " + DateTime.Now.ToString("MMddHHmmss");
 
 		public static void Prepare()
 		{
-			if (!_ready)
+			// The keys the service creates when it starts (this machine's ServerID among them).
+			Assert.Equal(0u, SKHelper.CreateKeys());
+			Assert.Equal(0u, SKDB.SetDatabaseSettings(Server, Name, "sa", "Sitekeeper1", false, LORRITOR.Sitekeeper.SKDefs.Database.DefaultDBConfigName));
+			LORRITOR.Sitekeeper.ManagedInterface.SKDBConfig config = new LORRITOR.Sitekeeper.ManagedInterface.SKDBConfig();
+			config.ServerName = Server;
+			config.UserName = "sa";
+			config.Password = "Sitekeeper1";
+			config.WindowsAuthentication = false;
+			config.LogonUserName = "skuitester";
+			if (!config.IsDatabaseExist(Name))
 			{
-				// The keys the service creates when it starts (this machine's ServerID among them).
-				Assert.Equal(0u, SKHelper.CreateKeys());
-				Assert.Equal(0u, SKDB.SetDatabaseSettings(Server, Name, "sa", "Sitekeeper1", false, LORRITOR.Sitekeeper.SKDefs.Database.DefaultDBConfigName));
-				LORRITOR.Sitekeeper.ManagedInterface.SKDBConfig config = new LORRITOR.Sitekeeper.ManagedInterface.SKDBConfig();
-				config.ServerName = Server;
-				config.UserName = "sa";
-				config.Password = "Sitekeeper1";
-				config.WindowsAuthentication = false;
-				config.LogonUserName = Logon;
-				if (!config.IsDatabaseExist(Name))
-				{
-					Assert.True(config.CreateDatabase(Name), "schema scripts ran");
-				}
-				SKSession session = new SKSession();
-				session.UserName = Logon;
-				SKApp.SKSession = session;
-				_ready = true;
+				Assert.True(config.CreateDatabase(Name), "schema scripts ran");
 			}
-			SKApp.GroupContainer = LoadContainer();
 		}
 
 		public static GroupContainer LoadContainer()
@@ -53,19 +114,33 @@ namespace SKUI.Tests
 		}
 
 		/// <summary>
-		/// A new computer in My Groups, selected under the given selection number (as a check in a
-		/// wizard's computer tree leaves it).
+		/// A computer added by hand to the network neighbourhood, selected under the given selection
+		/// number (as a check in a wizard's computer tree leaves it).
 		/// </summary>
-		public static void SelectNewComputer(string name, int selectionNumber)
+		public static GroupEntry SelectNewComputer(string name, int selectionNumber)
 		{
 			GroupContainer container = SKApp.GroupContainer;
-			GroupEntry myGroups = container.GetRootEntry(GroupTypeEnum.GROUPING);
-			if (myGroups == null)
+			foreach (GroupEntry root in container.GetRootEntries())
 			{
-				myGroups = container.AddGrouping();
+				container.SetSelected(root, selectionNumber, false);
 			}
-			GroupEntry computer = container.AddMachine(name, myGroups);
+			GroupEntry neighbourhood = container.GetRootEntry(GroupTypeEnum.NETWORK_NEIGHBORHOOD);
+			if (neighbourhood == null)
+			{
+				neighbourhood = container.AddNetworkNeighborhood();
+			}
+			GroupEntry domain = neighbourhood.GetChild("TESTLAN");
+			if (domain == null)
+			{
+				domain = container.AddDomain("TESTLAN", neighbourhood);
+			}
+			GroupEntry computer = domain.GetChild(name);
+			if (computer == null)
+			{
+				computer = container.AddMachine(name, domain);
+			}
 			container.SetSelected(computer, selectionNumber, true);
+			return computer;
 		}
 
 		/// <summary>
