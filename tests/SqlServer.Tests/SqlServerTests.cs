@@ -47,6 +47,19 @@ namespace SqlServer.Tests
 		}
 	}
 
+	// The programs-by-title report over every group, reading the test database.
+	public class TestSoftwareByProgram : SoftwareByProgram
+	{
+		public TestSoftwareByProgram(int flags) : base(0, null, flags, "tester", null)
+		{
+		}
+
+		protected override SqlConnection GetConnection(string user, string configName)
+		{
+			return new SqlConnection(TestHistoryList.ConnectionString);
+		}
+	}
+
 	// Uses the stand-in .ci/run started on 127.0.0.1,1433, or starts bin/SqlServer.exe itself,
 	// and creates one database from the scripts for the tests.
 	public class ServerFixture : IDisposable
@@ -240,6 +253,32 @@ namespace SqlServer.Tests
 			report.Fetch(10);
 			Assert.Contains("<ss>77.78</ss>", report.GetData());
 			report.Dispose();
+		}
+
+		[Fact]
+		public void ProgramReportFiltersTheCurrentInventoryOfTheMachineGroups()
+		{
+			using (SqlConnection conn = fx.Open())
+			{
+				string[] seed = {
+					"insert into Machine (MachineName, DomainName) values ('PC40', 'LAB')",
+					"insert into GroupInfo (GroupName, GroupType) values ('PC40', 8388608)",
+					"insert into MachineGroup select g.GroupID, m.MachineID from GroupInfo g, Machine m where g.GroupName = 'PC40' and m.MachineName = 'PC40'",
+					"insert into GroupTree select 0, GroupID, 1, 0 from GroupInfo where GroupName = 'PC40'",
+					"insert into Software (Publisher, DisplayName, ProductName, VersionString, Flags) values ('', 'Old Tool', 'Old Tool', '1.0', 4)",
+					"insert into Software (Publisher, DisplayName, ProductName, VersionString, Flags) values ('Acme', 'New Tool', 'New Tool', '2.0', 0)",
+					"insert into SInventory (SoftwareID, MachineID, HistoryID, LicenseUsage) select s.SoftwareID, m.MachineID, 0, 2 from Software s, Machine m where s.ProductName like '% Tool' and m.MachineName = 'PC40'" };
+				foreach (string sql in seed)
+					new SqlCommand(sql, conn).ExecuteNonQuery();
+			}
+			// hidden no and legacy yes: the filters are glued as "= 0and s.Flags & 4 > 0"
+			TestSoftwareByProgram report = new TestSoftwareByProgram(0x0001 | 0x0008);
+			report.Fetch(10);
+			string xml = report.GetData();
+			report.Dispose();
+			Assert.Contains("<pb>zzzzz</pb><pn>Old Tool</pn>", xml);
+			Assert.Contains("<st>L</st><es>N</es><lu>2</lu>", xml);
+			Assert.DoesNotContain("New Tool", xml);
 		}
 
 		[Fact]
