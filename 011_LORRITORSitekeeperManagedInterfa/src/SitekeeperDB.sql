@@ -317,17 +317,27 @@ AS
 	EXEC procLoadGroups @groupID
 GO
 
-/* The distinct domains of the machines below a group (0 means all) that have a feature enabled. */
+/* The distinct domains of the machines below a group (0 means all) that have a feature enabled.
+   Feature numbers are 1-based bit positions of EnabledFeatures; feature 0 (any) matches all. */
 CREATE PROCEDURE procGroupDomainsSelect
 	@id int,
 	@feature smallint
 AS
 	SET NOCOUNT ON
+	DECLARE @bit int
+	SET @bit = 0
+	IF @feature > 0
+		SET @bit = 1
+	WHILE @feature > 1
+	BEGIN
+		SET @bit = @bit * 2
+		SET @feature = @feature - 1
+	END
 	CREATE TABLE #Groups (GroupID int)
 	EXEC procLoadGroups @id
 	SELECT DISTINCT m.DomainName FROM Machine m, MachineGroup mg, #Groups g
 		WHERE mg.GroupID = g.GroupID AND m.MachineID = mg.MachineID
-		AND (m.EnabledFeatures & @feature) = @feature
+		AND (m.EnabledFeatures & @bit) = @bit
 		ORDER BY m.DomainName
 	DROP TABLE #Groups
 GO
