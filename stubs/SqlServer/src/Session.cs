@@ -284,20 +284,20 @@ namespace SqlServerStandIn
 			}
 			p += 2;
 			List<ProcArg> args = new List<ProcArg>();
-			while (p < m.Length && m[p] != 0x80 && m[p] != 0xFF)
-			{
-				ProcArg a = new ProcArg();
-				int nl = m[p++];
-				a.Name = Encoding.Unicode.GetString(m, p, nl * 2);
-				p += nl * 2;
-				a.Output = (m[p++] & 1) != 0;
-				a.Value = ReadParam(m, ref p, out a.Type);
-				args.Add(a);
-			}
 			bool error = false;
 			int status = 0;
 			try
 			{
+				while (p < m.Length && m[p] != 0x80 && m[p] != 0xFF)
+				{
+					ProcArg a = new ProcArg();
+					int nl = m[p++];
+					a.Name = Encoding.Unicode.GetString(m, p, nl * 2);
+					p += nl * 2;
+					a.Output = (m[p++] & 1) != 0;
+					a.Value = ReadParam(m, ref p, out a.Type);
+					args.Add(a);
+				}
 				if (name == "sp_executesql")
 				{
 					Scope sc = new Scope();
