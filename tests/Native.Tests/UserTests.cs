@@ -63,6 +63,26 @@ namespace Native.Tests
 			Assert.Equal((int)first, SKDB.GetUserIDFromLogonName(logon));
 		}
 
+		// Before any database is configured the session's user is accepted, to be registered later.
+		[Fact]
+		public void BeforeADatabaseIsConfiguredAUserIsAcceptedWithoutAnId()
+		{
+			string store = Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
+			string empty = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "sk-empty-" + Guid.NewGuid().ToString("N"));
+			System.IO.Directory.CreateDirectory(empty);
+			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", empty);
+			try
+			{
+				uint id;
+				Assert.Equal(0u, SKDB.CreateNewUser("early", out id));
+				Assert.Equal(0u, id);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", store);
+			}
+		}
+
 		[Fact]
 		public void ASavedCredentialIsStoredOncePerDomainWithItsPasswordEncrypted()
 		{
