@@ -14,7 +14,6 @@ namespace LORRITOR.Sitekeeper.UI.Configure
 	public class AboutSitekeeperPage : UuiAppPage
 	{
 		protected AppPageDialogPanel	_pageDialogPanel;
-		protected Label					_aboutLabel;
 
 		public AboutSitekeeperPage()
 		{
@@ -24,21 +23,14 @@ namespace LORRITOR.Sitekeeper.UI.Configure
 		private void MyInitialization()
 		{
 			this._pageDialogPanel = new AppPageDialogPanel();
-			this._aboutLabel = new Label();
 			this._pageDialogPanel.SuspendLayout();
 			this.SuspendLayout();
-			// 
-			// _aboutLabel
-			// 
-			this._aboutLabel.Dock = System.Windows.Forms.DockStyle.Fill;
-			this._aboutLabel.TextAlign = ContentAlignment.TopLeft;
-			this._aboutLabel.Text = LocalizableResources.GetString("SKApp.appName") + Environment.NewLine
-				+ SKDefs.Version.VersionString;
 			// 
 			// _pageDialogPanel
 			// 
 			this._pageDialogPanel.HeaderImage = (Image)LocalizableResources.GetObject("Image.Sitekeeper");
-			this._pageDialogPanel.InnerPanel.Controls.Add(this._aboutLabel);
+			this._pageDialogPanel.DescriptionText = LocalizableResources.GetString("SKApp.appName") + Environment.NewLine
+				+ SKDefs.Version.VersionString;
 			this._pageDialogPanel.OkButtonVisible = false;
 			this._pageDialogPanel.CancelButtonVisible = false;
 			// 
