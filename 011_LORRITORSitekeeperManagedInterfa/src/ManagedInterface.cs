@@ -227,6 +227,10 @@ namespace LORRITOR.Sitekeeper.ManagedInterface
 				e.ToString();
 				throw new SKException( SKException.Error.ErrorMSDENotInstalled );
 			}
+			catch( System.NotImplementedException )
+			{
+				// Mono lists no services on this platform, so no engine service is installed here.
+			}
 
 			return installed;
 		}
