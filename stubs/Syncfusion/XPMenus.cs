@@ -145,8 +145,14 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
 		protected void Attach(ToolStripItem stripItem, bool inMenu, BarManager manager)
 		{
 			// The manager's image list is kept with the strip item; menus show no images. Tool bar
-			// buttons show image and text (the image before the text: Mono draws no image above it).
+			// buttons show image and text, with large icons the image above the text at the list's
+			// own size (Mono scales a fitted image to 16 pixels).
 			stripItem.Tag = inMenu ? null : manager;
+			if (!inMenu && manager.LargeImageListShown != null)
+			{
+				stripItem.TextImageRelation = TextImageRelation.ImageAboveText;
+				stripItem.ImageScaling = ToolStripItemImageScaling.None;
+			}
 			stripItem.Click += new EventHandler(OnStripItemClick);
 			_stripItems.Add(stripItem);
 			Apply(stripItem);
@@ -380,6 +386,17 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
 			{
 				_strip.Items.Add(item.CreateStripItem(asMenu, _manager));
 			}
+			ImageList large = _manager.LargeImageListShown;
+			if (!asMenu && large != null)
+			{
+				// Mono keeps a tool strip 25 pixels high whatever its items need: the strip is made
+				// as high as a button with a large image above a line of text.
+				ToolStripButton probe = new ToolStripButton("X", new Bitmap(large.ImageSize.Width, large.ImageSize.Height));
+				probe.TextImageRelation = TextImageRelation.ImageAboveText;
+				probe.ImageScaling = ToolStripItemImageScaling.None;
+				_strip.AutoSize = false;
+				_strip.Height = probe.GetPreferredSize(Size.Empty).Height + probe.Margin.Vertical + _strip.Padding.Vertical;
+			}
 			return _strip;
 		}
 
@@ -552,6 +569,11 @@ namespace Syncfusion.Windows.Forms.Tools.XPMenus
 		internal ImageList ToolBarImageList
 		{
 			get { return (_largeIcons && _largeImageList != null) ? _largeImageList : _imageList; }
+		}
+
+		internal ImageList LargeImageListShown
+		{
+			get { return _largeIcons ? _largeImageList : null; }
 		}
 
 		/// <summary>

@@ -97,6 +97,20 @@ namespace Syncfusion.Tests
 		}
 
 		[Fact]
+		public void ClearingTheSoftwareListWhenItIsEmptyKeepsTheColumnHeaders()
+		{
+			using (Form form = new Form())
+			{
+				// The Install Software page clears the list before filling it: Rows(1, 0) holds no row.
+				SelectSoftwareGrid grid = Shown(form, new SelectSoftwareGrid());
+				grid.ClearAll();
+
+				Assert.Equal(0, grid.RowCount);
+				Assert.Equal("Software Title", grid[0, 3].Text);
+			}
+		}
+
+		[Fact]
 		public void HeaderClickSortsNumberColumnByValueAndTheNextClickReverses()
 		{
 			using (Form form = new Form())

@@ -459,7 +459,9 @@ namespace BELMEDOR.UI.Common.Controls
 
         private void UpdateWidth()
 		{
-            Graphics g = this.CreateGraphics();
+            // Measured on a bitmap: CreateGraphics would create the handle before the item has a
+            // parent, and Mono then leaves a hidden item's window outside the task bar.
+            Graphics g = Graphics.FromImage(new Bitmap(1, 1));
             Font font = null;
             if (Selected)
                 font = UIManager.Font.TaskItemSelected;

@@ -28,7 +28,8 @@ namespace Syncfusion.Windows.Forms.Grid
         public static GridRangeInfo Cell(int row, int col) { return new GridRangeInfo(GridRangeKind.Cells, row, col, row, col); }
         public static GridRangeInfo Cells(int top, int left, int bottom, int right) { return new GridRangeInfo(GridRangeKind.Cells, top, left, bottom, right); }
         public static GridRangeInfo Row(int row) { return new GridRangeInfo(GridRangeKind.Rows, row, 0, row, 0); }
-        public static GridRangeInfo Rows(int top, int bottom) { return new GridRangeInfo(GridRangeKind.Rows, top, 0, bottom, 0); }
+        // Rows(1, 0), the body of a grid without rows, holds no row (the header row stays out).
+        public static GridRangeInfo Rows(int top, int bottom) { return top > bottom ? Empty : new GridRangeInfo(GridRangeKind.Rows, top, 0, bottom, 0); }
         public static GridRangeInfo Col(int col) { return new GridRangeInfo(GridRangeKind.Cols, 0, col, 0, col); }
         internal static GridRangeInfo Cols(int left, int right) { return new GridRangeInfo(GridRangeKind.Cols, 0, left, 0, right); }
         internal static readonly GridRangeInfo Empty = new GridRangeInfo(GridRangeKind.Empty, -1, -1, -1, -1);
