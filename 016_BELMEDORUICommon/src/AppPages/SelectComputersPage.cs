@@ -196,6 +196,11 @@ namespace BELMEDOR.UI.Common.AppPages
 			UpdateControlState();
 			UpdateComputerViewTaskItems();
 			this.selectComputers.ComputerTreeView.RefreshTree();
+			// Both trees made their windows before they had a parent, and Mono stacks such windows
+			// in the order they were parented: moving the current tree back and to the front again
+			// puts its window above the other tree's.
+			this.selectComputers.ComputerTreeView.SendToBack();
+			this.selectComputers.ComputerTreeView.BringToFront();
 		}
 
 		/// <summary>
