@@ -80,6 +80,7 @@ namespace Native.Tests
 			finally
 			{
 				Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", store);
+				System.IO.Directory.Delete(empty, true);
 			}
 		}
 

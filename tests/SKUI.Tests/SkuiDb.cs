@@ -14,7 +14,7 @@ namespace SKUI.Tests
 {
 	/// <summary>
 	/// The test database on the SQL Server stand-in (127.0.0.1,1433, sa), made the main database
-	/// of this machine's settings; the service started from bin/ on it; and the console's SKApp,
+	/// of a settings store of this run; the service started from bin/ on it; and the console's SKApp,
 	/// which connects to the service and loads the group container (SKApp.SKSession and
 	/// SKApp.GroupContainer, as every page reads them).
 	/// </summary>
@@ -72,6 +72,7 @@ namespace SKUI.Tests
 			{
 				Thread.Sleep(200);
 			}
+			Directory.Delete(SkuiDb.Store, true);
 		}
 	}
 
@@ -88,9 +89,16 @@ namespace SKUI.Tests
 		/// Makes this run's job names unique in a database kept from earlier runs.
 		/// </summary>
 		public static readonly string Run = " " + DateTime.Now.ToString("MMddHHmmss");
+		/// <summary>
+		/// The settings store of this run (Mono's registry files, shared by the native libraries and
+		/// the service started from here), so that none is left behind for the program.
+		/// </summary>
+		public static readonly string Store = Path.Combine(Path.GetTempPath(), "sk-skui-tests-" + Process.GetCurrentProcess().Id);
 
 		public static void Prepare()
 		{
+			Directory.CreateDirectory(Store);
+			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Store);
 			// The keys the service creates when it starts (this machine's ServerID among them).
 			Assert.Equal(0u, SKHelper.CreateKeys());
 			Assert.Equal(0u, SKDB.SetDatabaseSettings(Server, Name, "sa", "Sitekeeper1", false, LORRITOR.Sitekeeper.SKDefs.Database.DefaultDBConfigName));
