@@ -2,8 +2,12 @@
    from this machine: named events shared between processes (CreateEventA, SetEvent, ResetEvent,
    PulseEvent, WaitForSingleObject, CloseHandle), GetComputerNameEx, FormatMessage, GetLastError.
    Strings cross as UTF-8, as Mono passes CharSet.Auto on Linux.
-   A named event is a POSIX shared-memory object holding a process-shared mutex and condition. */
+   A named event is a POSIX shared-memory object holding a process-shared robust mutex and a
+   sequence number that waiters sleep on as a futex (no condition variable, whose shared state a
+   waiter killed while waiting would leave blocking every later SetEvent). */
 #include <errno.h>
+#include <limits.h>
+#include <linux/futex.h>
 #include <fcntl.h>
 #include <pthread.h>
 #include <stdint.h>
@@ -12,6 +16,7 @@
 #include <string.h>
 #include <sys/mman.h>
 #include <sys/stat.h>
+#include <sys/syscall.h>
 #include <time.h>
 #include <unistd.h>
 
@@ -36,7 +41,7 @@ typedef struct
 	uint32_t dead;
 	uint64_t pulses;
 	pthread_mutex_t mutex;
-	pthread_cond_t cond;
+	uint32_t seq;
 } shared_event;
 
 typedef struct
@@ -55,6 +60,13 @@ static void lock(shared_event *ev)
 {
 	if (pthread_mutex_lock(&ev->mutex) == EOWNERDEAD)
 		pthread_mutex_consistent(&ev->mutex);
+}
+
+/* Wakes every waiter (called with the mutex held, after the state changed). */
+static void wake_all(shared_event *ev)
+{
+	ev->seq++;
+	syscall(SYS_futex, &ev->seq, FUTEX_WAKE, INT_MAX, NULL, NULL, 0);
 }
 
 static void shm_name_of(const char *name, char *out, size_t cap)
@@ -98,15 +110,10 @@ static shared_event *open_event(const char *shm, int manual, int initial, int *e
 		if (!*existed)
 		{
 			pthread_mutexattr_t ma;
-			pthread_condattr_t ca;
 			pthread_mutexattr_init(&ma);
 			pthread_mutexattr_setpshared(&ma, PTHREAD_PROCESS_SHARED);
 			pthread_mutexattr_setrobust(&ma, PTHREAD_MUTEX_ROBUST);
 			pthread_mutex_init(&ev->mutex, &ma);
-			pthread_condattr_init(&ca);
-			pthread_condattr_setpshared(&ca, PTHREAD_PROCESS_SHARED);
-			pthread_condattr_setclock(&ca, CLOCK_MONOTONIC);
-			pthread_cond_init(&ev->cond, &ca);
 			ev->manual = manual ? 1 : 0;
 			ev->signaled = initial ? 1 : 0;
 			ev->refs = 1;
@@ -174,7 +181,7 @@ int SetEvent(void *handle)
 		return 0;
 	lock(ev);
 	ev->signaled = 1;
-	pthread_cond_broadcast(&ev->cond);
+	wake_all(ev);
 	pthread_mutex_unlock(&ev->mutex);
 	return 1;
 }
@@ -204,7 +211,7 @@ int PulseEvent(void *handle)
 			ev->pulses++;
 		else
 			ev->signaled = 1;
-		pthread_cond_broadcast(&ev->cond);
+		wake_all(ev);
 	}
 	pthread_mutex_unlock(&ev->mutex);
 	return 1;
@@ -216,6 +223,7 @@ uint32_t WaitForSingleObject(void *handle, uint32_t milliseconds)
 	struct timespec until;
 	uint64_t pulses;
 	uint32_t result = WAIT_OBJECT_0;
+	int timedOut = 0;
 	if (ev == NULL)
 		return WAIT_FAILED;
 	clock_gettime(CLOCK_MONOTONIC, &until);
@@ -231,16 +239,17 @@ uint32_t WaitForSingleObject(void *handle, uint32_t milliseconds)
 	ev->waiters++;
 	while (!ev->signaled && ev->pulses == pulses)
 	{
-		int rc = (milliseconds == INFINITE) ? pthread_cond_wait(&ev->cond, &ev->mutex)
-			: pthread_cond_timedwait(&ev->cond, &ev->mutex, &until);
-		if (rc == EOWNERDEAD)
-			pthread_mutex_consistent(&ev->mutex);
-		else if (rc == ETIMEDOUT)
+		uint32_t seq = ev->seq;
+		if (timedOut)
 		{
-			if (!ev->signaled && ev->pulses == pulses)
-				result = WAIT_TIMEOUT;
+			result = WAIT_TIMEOUT;
 			break;
 		}
+		pthread_mutex_unlock(&ev->mutex);
+		/* FUTEX_WAIT_BITSET takes the absolute CLOCK_MONOTONIC time */
+		timedOut = syscall(SYS_futex, &ev->seq, FUTEX_WAIT_BITSET, seq,
+			(milliseconds == INFINITE) ? NULL : &until, NULL, FUTEX_BITSET_MATCH_ANY) != 0 && errno == ETIMEDOUT;
+		lock(ev);
 	}
 	ev->waiters--;
 	if (result == WAIT_OBJECT_0 && ev->signaled && !ev->manual)

@@ -35,10 +35,22 @@ namespace Native.Tests
 			Assert.Contains(Environment.MachineName.ToLower(), computers.ToArray());
 		}
 
+		// Also after a listener in another process was killed while it waited (a service stopped).
 		[Fact]
 		public void AnEventPulsedInAnotherProcessWakesTheListener()
 		{
 			string name = "native-tests-" + Process.GetCurrentProcess().Id;
+			ProcessStartInfo listen = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EventPulser.exe") + "\" " + name + " listen");
+			listen.UseShellExecute = false;
+			listen.RedirectStandardOutput = true;
+			Process killed = Process.Start(listen);
+			Assert.Equal("listening", killed.StandardOutput.ReadLine());
+			Thread.Sleep(300);
+			killed.Kill();
+			killed.WaitForExit();
+			Assert.True(SystemEvent.Pulse(name));
+			Assert.True(SystemEvent.Pulse(name));
+
 			ManualResetEvent woken = new ManualResetEvent(false);
 			SystemEvent listener = new SystemEvent(name, false);
 			Assert.True(listener.Create());
