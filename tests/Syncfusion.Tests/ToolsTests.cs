@@ -130,5 +130,25 @@ namespace Syncfusion.Tests
 				Assert.Equal("25.10..", control.StartIPAddress);
 			}
 		}
+
+		[Fact]
+		public void IPAddressTypedWithDotsOrAsDigitsAloneGivesThatAddress()
+		{
+			using (AddIPAddressControl control = new AddIPAddressControl(null, 0))
+			{
+				foreach (char c in "127.0.0.1")
+				{
+					Invoke(control.StartIPEditBox, "OnKeyPress", new KeyPressEventArgs(c));
+				}
+				foreach (char c in "127000000003")
+				{
+					Invoke(control.EndIPEditBox, "OnKeyPress", new KeyPressEventArgs(c));
+				}
+				// A dot closes the octet, leaving prompt spaces; a fourth digit goes on into the next octet.
+				Assert.Equal("127.0  .0  .1  ", control.StartIPEditBox.FormattedText);
+				Assert.Equal("127.0.0.1", control.StartIPAddress);
+				Assert.Equal("127.000.000.003", control.EndIPAddress);
+			}
+		}
 	}
 }
