@@ -3,7 +3,8 @@
 // Written on plain System.Windows.Forms. Masks: '#' takes a digit, '\x' is the literal x, any
 // other character is a literal. The text always holds the literals, with the prompt character in
 // empty places ("   .   .   .   " for an empty IP address with a space prompt). Typed digits
-// overwrite in place; the MaskCustomValidate handler may accept or refuse each one.
+// overwrite in place, an empty group filling from its left; the MaskCustomValidate handler may
+// accept or refuse each one.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -375,6 +376,12 @@ namespace Syncfusion.Windows.Forms.Tools
 			if (place >= _editable.Length)
 			{
 				return;
+			}
+			// Groups align left: a digit goes to the first empty place of its group (a click may
+			// have left the caret further in).
+			while (place > 0 && _editable[place - 1] && _chars[place - 1] == '\0')
+			{
+				place--;
 			}
 			MaskCustomValidateArgs args = new MaskCustomValidateArgs(place, c);
 			if (MaskCustomValidate != null)

@@ -140,6 +140,8 @@ namespace Syncfusion.Tests
 				{
 					Invoke(control.StartIPEditBox, "OnKeyPress", new KeyPressEventArgs(c));
 				}
+				// A click has left the caret inside the empty first octet.
+				control.EndIPEditBox.SelectionStart = 2;
 				foreach (char c in "127000000003")
 				{
 					Invoke(control.EndIPEditBox, "OnKeyPress", new KeyPressEventArgs(c));
