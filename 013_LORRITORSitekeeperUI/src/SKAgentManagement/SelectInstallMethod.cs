@@ -109,7 +109,7 @@ namespace LORRITOR.Sitekeeper.UI.SKAgentManagement
                 this.PerformTaskItemClick("SKAgentManagement.InstallSpecifySharePage"); // share page
             }
             else
-                this.PerformTaskItemClick("SKAgentManagement.UnstallSpecifySharePage"); // share page
+                this.PerformTaskItemClick("SKAgentManagement.UnInstallSpecifySharePage"); // share page
 
         }
 

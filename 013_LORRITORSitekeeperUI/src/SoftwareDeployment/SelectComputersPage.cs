@@ -99,7 +99,7 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment
 					if (_bInstall)
 						PerformTaskItemClick("SoftwareDeployment.InstallSoftware.SelectSoftware.SpecifyShare");
 					else
-						PerformTaskItemClick("SoftwareDeployment.UnInstallSoftware.SelectSoftware.SpecifyShare");
+						PerformTaskItemClick("SoftwareDeployment.UninstallSoftware.SelectSoftware.SpecifyShare");
 					bRet = true;
 				}
 			}
