@@ -114,6 +114,10 @@ namespace LORRITOR.Sitekeeper.UI.Configure
 			_manageLicensedComputersControl.SelectComputerView(ComputerViewType.NetworkNeighborhood);
 			_manageLicensedComputersControl.SelectComputerView(ComputerViewType.IPNetwork);
 			_manageLicensedComputersControl.ComputerTreeView.RefreshTree();
+			// As on Select Computers: Mono stacks the two trees' windows in the order they were
+			// parented, so the licensed-only tree is moved back and to the front above the other.
+			_manageLicensedComputersControl.ComputerTreeView.SendToBack();
+			_manageLicensedComputersControl.ComputerTreeView.BringToFront();
 		}
 		private void parentApp_AppChanged(object sender, EventArgs e)
 		{

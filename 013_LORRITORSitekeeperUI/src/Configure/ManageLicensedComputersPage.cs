@@ -127,6 +127,10 @@ namespace LORRITOR.Sitekeeper.UI.Configure
 			// Sets the Remove Licence state for the initial selection before the tree is rebuilt.
 			UpdateControls();
 			_manageLicensedComputersControl.ComputerTreeView.RefreshTree();
+			// As on Select Computers: Mono stacks the two trees' windows in the order they were
+			// parented, so the licensed-only tree is moved back and to the front above the other.
+			_manageLicensedComputersControl.ComputerTreeView.SendToBack();
+			_manageLicensedComputersControl.ComputerTreeView.BringToFront();
 		}
 		private void parentApp_AppChanged(object sender, EventArgs e)
 		{
