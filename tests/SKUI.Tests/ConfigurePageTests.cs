@@ -35,26 +35,22 @@ namespace SKUI.Tests
 				form.Controls.Add(page);
 				page.LoadPage();
 				Application.DoEvents();
-				ComputerTreeView[] trees = new ComputerTreeView[2];
-				trees[0] = FindTree(page, null);
-				trees[1] = FindTree(page, trees[0]);
-				// The tree whose window is stacked higher is the one a user sees: a tree's Handle is
+				// The tree whose window is stacked highest is the one a user sees: a tree's Handle is
 				// the client window inside that window, and XQueryTree lists children bottom up.
-				IntPtr root, parent, children;
-				int count;
-				IntPtr[] windows = new IntPtr[2];
-				for (int i = 0; i < 2; i++)
-				{
-					XQueryTree(display, trees[i].Handle, out root, out windows[i], out children, out count);
-				}
-				XQueryTree(display, trees[0].Parent.Handle, out root, out parent, out children, out count);
+				Control panel = FindTree(page).Parent;
+				IntPtr root, window, children, unused;
+				int count, none;
+				XQueryTree(display, panel.Handle, out root, out window, out children, out count);
 				ComputerTreeView shown = null;
 				for (int i = 0; i < count; i++)
 				{
-					IntPtr window = Marshal.ReadIntPtr(children, i * IntPtr.Size);
-					if (window == windows[0] || window == windows[1])
+					foreach (Control tree in panel.Controls)
 					{
-						shown = window == windows[0] ? trees[0] : trees[1];
+						XQueryTree(display, tree.Handle, out root, out window, out unused, out none);
+						if (window == Marshal.ReadIntPtr(children, i * IntPtr.Size))
+						{
+							shown = tree as ComputerTreeView;
+						}
 					}
 				}
 				Assert.True(shown.CheckBoxes, page.GetType().Name + " shows the tree without check boxes");
@@ -63,14 +59,14 @@ namespace SKUI.Tests
 			XCloseDisplay(display);
 		}
 
-		private static ComputerTreeView FindTree(Control control, ComputerTreeView other)
+		private static ComputerTreeView FindTree(Control control)
 		{
 			foreach (Control child in control.Controls)
 			{
 				ComputerTreeView tree = child as ComputerTreeView;
-				if (tree == null || tree == other)
+				if (tree == null)
 				{
-					tree = FindTree(child, other);
+					tree = FindTree(child);
 				}
 				if (tree != null)
 				{
