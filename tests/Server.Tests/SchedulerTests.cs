@@ -122,6 +122,33 @@ namespace Server.Tests
 		}
 
 		[Fact]
+		public void ScanJobRecordsEachMachinesStatusInTheScanItNames()
+		{
+			SKSession session = ServerDb.Session();
+			int lab = ServerDb.AddGroup("Lab");
+			int machine = ServerDb.AddMachine(lab, "CORP", "PC-LAB", 1);
+			LORRITOR.Sitekeeper.SKAPI.InventoryScanTask task = session.NewInventoryScanTask();
+			task.TargetID = (uint)lab;
+			task.AdditionalInfo = "<AI><ReportName>Lab</ReportName><HistoryName>Lab scan</HistoryName></AI>";
+			uint jobID = AddJob(session, session.NewTriggerOnce(), task, "Scan the lab");
+			for (int i = 0; i < 100 && QueuedJob(session, 1, jobID).SelectSingleNode("status").InnerText != "3"; i++)
+			{
+				System.Threading.Thread.Sleep(200);
+			}
+
+			// The scan's status report, read by its name, and the scan list show the machine's result.
+			XmlNodeList machines = ServerDb.ReadReport(session.NewScanStatus("Lab scan", null)).SelectNodes("Report/M");
+			Assert.Equal(1, machines.Count);
+			Assert.Equal(machine.ToString(), machines[0].SelectSingleNode("id").InnerText);
+			Assert.Equal("3", machines[0].SelectSingleNode("s").InnerText);
+			XmlNode scan = ServerDb.ReadReport(session.NewHistoryList()).SelectSingleNode("Report/H[hn='Lab scan']");
+			Assert.NotEqual("", scan.SelectSingleNode("dt").InnerText);
+			Assert.Equal(100m, decimal.Parse(scan.SelectSingleNode("ss").InnerText));
+
+			session.NewJobScheduler().DeleteJob(jobID);
+		}
+
+		[Fact]
 		public void DailyAndWeeklyTriggersRunNextAtTheirTimeAfterNow()
 		{
 			SKSession session = ServerDb.Session();

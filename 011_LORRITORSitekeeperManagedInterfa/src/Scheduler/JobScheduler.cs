@@ -16,7 +16,8 @@ namespace LORRITOR.Sitekeeper.Scheduler
 	/// <summary>
 	/// Keeps the scheduled jobs in the main database (ScheduleJob, ScheduleTask, TaskResult) and,
 	/// once per check period, hands the tasks of every due job to the engine (SKCore.RunTask),
-	/// machine by machine, recording each machine's result and the task status as it moves
+	/// machine by machine, recording each machine's result (for a scan also in the History row
+	/// its AdditionalInfo names, as the machine's MachineStatus) and the task status as it moves
 	/// (idle, running, completed, or suspended when terminated). One checker runs per process;
 	/// every JobScheduler object works on the same jobs.
 	/// </summary>
@@ -320,13 +321,14 @@ namespace LORRITOR.Sitekeeper.Scheduler
 			string ownerName = GetOwnerName(con, job.OwnerID);
 
 			ArrayList tasks = new ArrayList();
-			SqlCommand cmd = new SqlCommand("select TaskID, TaskType, TargetID from ScheduleTask where JobID = @jobID order by TaskID", con);
+			SqlCommand cmd = new SqlCommand("select TaskID, TaskType, TargetID, AdditionalInfo from ScheduleTask where JobID = @jobID order by TaskID", con);
 			cmd.Parameters.Add("@jobID", SqlDbType.Int).Value = (int)jobID;
 			SqlDataReader r = cmd.ExecuteReader();
 			while (r.Read())
 			{
 				BaseTask task = NewTask((TaskType)r.GetInt32(1));
 				task.TargetID = (uint)r.GetInt32(2);
+				task.AdditionalInfo = r.GetString(3);
 				XmlNode taskNode = jobData.SelectSingleNode("JobSpecificData/Task[@TaskID='" + r.GetInt32(0) + "']");
 				if (taskNode != null)
 				{
@@ -380,6 +382,7 @@ namespace LORRITOR.Sitekeeper.Scheduler
 			xmlWriter.WriteEndElement();
 			xmlWriter.Close();
 			string taskData = sb.ToString();
+			int historyID = (task.Type == TaskType.Inventory) ? GetHistoryID(con, task) : -1;
 
 			bool stopped = false;
 			foreach (object[] machine in machines)
@@ -405,8 +408,14 @@ namespace LORRITOR.Sitekeeper.Scheduler
 					errorMessage = "Error 0x" + errorCode.ToString("X8");
 				}
 
+				// A scan's machine status in its history is the machine's task result.
 				cmd = new SqlCommand("insert into TaskResult (JobID, TaskID, MachineID, Status, ErrorMessage, ErrorCode, PercentageCompleted, UpdateTime) "
-					+ "values (@jobID, @taskID, @machineID, @status, @errorMessage, @errorCode, @percentage, @updateTime)", con);
+					+ "values (@jobID, @taskID, @machineID, @status, @errorMessage, @errorCode, @percentage, @updateTime)"
+					+ ((historyID < 0) ? "" : ";delete from MachineStatus where MachineID = @machineID and HistoryID = @historyID and FeatureNumber = @feature;"
+					+ "insert into MachineStatus (MachineID, HistoryID, FeatureNumber, Status, ErrorMessage, ErrorCode, PercentageCompleted, Time) "
+					+ "values (@machineID, @historyID, @feature, @status, @errorMessage, @errorCode, @percentage, @updateTime)"), con);
+				cmd.Parameters.Add("@historyID", SqlDbType.Int).Value = historyID;
+				cmd.Parameters.Add("@feature", SqlDbType.Int).Value = (int)task.FeatureNumber;
 				cmd.Parameters.Add("@jobID", SqlDbType.Int).Value = (int)jobID;
 				cmd.Parameters.Add("@taskID", SqlDbType.Int).Value = (int)taskID;
 				cmd.Parameters.Add("@machineID", SqlDbType.Int).Value = (int)machine[0];
@@ -463,6 +472,41 @@ namespace LORRITOR.Sitekeeper.Scheduler
 			cmd.Parameters.Add("@userID", SqlDbType.Int).Value = (int)ownerID;
 			object name = cmd.ExecuteScalar();
 			return (name is string) ? (string)name : "";
+		}
+
+		/// <summary>
+		/// The History row of the scan that the task's AdditionalInfo names (&lt;AI&gt;&lt;HistoryName/&gt;),
+		/// added for the task's target group when there is none; its scan time is now. -1 when the
+		/// task names no scan.
+		/// </summary>
+		private static int GetHistoryID(SqlConnection con, BaseTask task)
+		{
+			XmlNode name = null;
+			try
+			{
+				name = LoadXml(task.AdditionalInfo).SelectSingleNode("AI/HistoryName");
+			}
+			catch (XmlException)
+			{
+			}
+			if (name == null || name.InnerText == "")
+			{
+				return -1;
+			}
+			SqlCommand cmd = new SqlCommand("select HistoryID from History where HistoryName = @historyName", con);
+			cmd.Parameters.Add("@historyName", SqlDbType.NVarChar).Value = name.InnerText;
+			object historyID = cmd.ExecuteScalar();
+			cmd.Parameters.Add("@scanDateTime", SqlDbType.DateTime).Value = DateTime.Now;
+			if (historyID == null)
+			{
+				cmd.CommandText = "insert into History (HistoryName, TargetID, ScanDateTime) values (@historyName, @targetID, @scanDateTime);"
+					+ "select cast(scope_identity() as int)";
+				cmd.Parameters.Add("@targetID", SqlDbType.Int).Value = (int)task.TargetID;
+				return Convert.ToInt32(cmd.ExecuteScalar());
+			}
+			cmd.CommandText = "update History set ScanDateTime = @scanDateTime where HistoryName = @historyName";
+			cmd.ExecuteNonQuery();
+			return (int)historyID;
 		}
 
 		private static void SetTaskStatus(SqlConnection con, uint jobID, uint taskID, TaskStatus status)
