@@ -1,6 +1,8 @@
 using System;
 using System.Xml;
+using System.Windows.Forms;
 using BELMEDOR.UI.Base.Tree;
+using BELMEDOR.UI.Common.AppPageComponents;
 using BELMEDOR.UI.Common.Controls;
 using BELMEDOR.UI.Common.Controls.DataGrids;
 using LORRITOR.Sitekeeper.UI;
@@ -15,6 +17,37 @@ namespace SKUI.Tests
 	[Collection("console")]
 	public class JobTests
 	{
+		private ConsoleFixture _fixture;
+
+		public JobTests(ConsoleFixture fixture)
+		{
+			_fixture = fixture;
+		}
+
+		[Fact]
+		public void CreateReportNowLoadsTheReportOnceTheScanIsDone()
+		{
+			SkuiDb.SelectNewComputer("PC-NOW", (int)SKApp.TreeSlection.Inventory);
+			LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager manager = new LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager();
+			manager.ParentApp = _fixture.App;
+			manager.ShareData["SelectComputerPage"] = new LORRITOR.Sitekeeper.UI.InventoryReporting.SelectComputersPage();
+			manager.ShareData["SelectedReportType"] = "swByComputer";
+			manager.ShareData["ReportName"] = "Software now" + SkuiDb.Run;
+			manager.ShareData["HistoryName"] = "Scan now" + SkuiDb.Run;
+
+			manager.PerformCreateReport();
+
+			// View Reports follows the scan in the report's tab; the report loads there once the job is done.
+			ReportTabPage tab = FindTab(_fixture.App.TaskNavigator.GetTaskItem("InventoryReporting.ViewReports").LinkedObject as Control, "Software now" + SkuiDb.Run);
+			Assert.NotNull(tab);
+			for (int i = 0; i < 150 && tab.SelectedGrid == null; i++)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(100);
+			}
+			Assert.NotNull(tab.SelectedGrid);
+		}
+
 		[Fact]
 		public void CreateReportQueuesAnInventoryScanOfTheSelectedComputers()
 		{
@@ -109,6 +142,23 @@ namespace SKUI.Tests
 			Assert.Equal("/s /v/qn", package.Attributes["CommandLine"].Value);
 			Assert.Equal("1073741824", package.Attributes["Flags"].Value);
 			Assert.Equal("PC-AGENT;", SkuiDb.ComputersOfGroup(int.Parse(job.SelectSingleNode("gid").InnerText)));
+		}
+
+		private static ReportTabPage FindTab(Control parent, string name)
+		{
+			foreach (Control control in parent.Controls)
+			{
+				ReportTabPage tab = control as ReportTabPage;
+				if (tab == null)
+				{
+					tab = FindTab(control, name);
+				}
+				if (tab != null && tab.Text == name)
+				{
+					return tab;
+				}
+			}
+			return null;
 		}
 
 		private static ComputerTreeNode FindNode(System.Windows.Forms.TreeNodeCollection nodes, string name)

@@ -211,7 +211,8 @@ namespace LORRITOR.Sitekeeper.UI.InventoryReporting
 
 		/// <summary>
 		/// Opens the report in a new tab of View Reports: a running scan (jobID above 0) is followed
-		/// there, a saved scan is loaded from its history.
+		/// there until its job is done, then its report loads; a saved scan is loaded from its
+		/// history.
 		/// </summary>
 		private void ShowReport(ReportData reportData, int jobID)
 		{
@@ -233,12 +234,44 @@ namespace LORRITOR.Sitekeeper.UI.InventoryReporting
 			if(jobID > 0)
 			{
 				reportsPage.DoStatusUpdate(reportData.HistoryName, reportData.GroupId, jobID);
+				MyTimer scanTimer = new MyTimer();
+				scanTimer.ReportPage = tabPage;
+				scanTimer.Tag = jobID;
+				scanTimer.Interval = 5000;
+				scanTimer.Tick += new EventHandler(ScanTimer_Tick);
+				scanTimer.Start();
 			}
 			else
 			{
 				reportsPage.DoStatusUpdate(reportData.HistoryName);
 				reportsPage.LoadReportData(tabPage);
 			}
+		}
+
+		/// <summary>
+		/// Reads the followed job's task status from the report job queue; once the scan is
+		/// completed or stopped (or its job is gone) the timer stops and the report loads in the
+		/// scan's tab.
+		/// </summary>
+		private void ScanTimer_Tick(object sender, EventArgs e)
+		{
+			MyTimer scanTimer = (MyTimer)sender;
+			LORRITOR.Sitekeeper.Reports.JobQueueStatus jobStatus = SKApp.SKSession.NewJobQueueStatus(1, null);
+			jobStatus.Fetch(0);
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml(jobStatus.GetData());
+			jobStatus.Dispose();
+			SKApp.SKSession.DeleteObject(jobStatus);
+
+			XmlNode status = doc.SelectSingleNode("Report/J[jid='" + scanTimer.Tag + "']/status");
+			if(status != null && (status.InnerText == ((int)SKDefs.TaskStatus.Idle).ToString() || status.InnerText == ((int)SKDefs.TaskStatus.Running).ToString()))
+				return;
+
+			scanTimer.Stop();
+			scanTimer.Dispose();
+			ViewReportsPage reportsPage = scanTimer.ReportPage.OriginalTabControl.ParentAppPage as ViewReportsPage;
+			if(reportsPage != null)
+				reportsPage.LoadReportData(scanTimer.ReportPage);
 		}
 		#endregion //Private Methods
 	}
