@@ -675,7 +675,8 @@ static uint32_t import_software(DBPROCESS *p, xmlNode *sw, int32_t machine)
 		"SELECT SoftwareID FROM Software WHERE ProductName = @ProductName AND DisplayName = @DisplayName "
 		"AND Publisher = @Publisher AND VersionString = @VersionString",
 		"INSERT INTO Software (ProductName, DisplayName, Publisher, VersionString) "
-		"VALUES (@ProductName, @DisplayName, @Publisher, @VersionString)",
+		"VALUES (@ProductName, @DisplayName, @Publisher, @VersionString); "
+		"INSERT INTO SoftwareEx (SoftwareID) VALUES (SCOPE_IDENTITY())",
 		"@ProductName nvarchar(256), @DisplayName nvarchar(256), @Publisher nvarchar(256), @VersionString nvarchar(256)",
 		params, 4, &id);
 	if (rc == 0)
@@ -737,7 +738,8 @@ static uint32_t import_hardware(DBPROCESS *p, xmlNode *hw, int32_t machine)
 }
 
 /* Each machine of the file (found by name and domain, or added without features) gets its
-   current inventory replaced by the file's software and hardware. */
+   MachineEx row when it has none and its current inventory replaced by the file's software
+   (a new program with its SoftwareEx row, as procSoftwareInsert adds) and hardware. */
 uint32_t ImportInventory(const uint16_t *data)
 {
 	char *text = w16_to_utf8(data);
@@ -773,7 +775,10 @@ uint32_t ImportInventory(const uint16_t *data)
 		if (rc == 0)
 		{
 			params[0].name = "@MachineID"; params[0].text = NULL; params[0].number = machine;
-			rc = sql_run(p, "DELETE FROM SInventory WHERE MachineID = @MachineID AND HistoryID = 0", "@MachineID int", params, 1, NULL, NULL);
+			rc = sql_run(p, "INSERT INTO MachineEx (MachineID) SELECT @MachineID "
+				"WHERE NOT EXISTS (SELECT * FROM MachineEx WHERE MachineID = @MachineID)", "@MachineID int", params, 1, NULL, NULL);
+			if (rc == 0)
+				rc = sql_run(p, "DELETE FROM SInventory WHERE MachineID = @MachineID AND HistoryID = 0", "@MachineID int", params, 1, NULL, NULL);
 			if (rc == 0)
 				rc = sql_run(p, "DELETE FROM HInventory WHERE MachineID = @MachineID AND HistoryID = 0", "@MachineID int", params, 1, NULL, NULL);
 		}

@@ -270,7 +270,8 @@ AS
 	SELECT @id AS GroupID
 GO
 
-/* Adds a machine; the new id comes back in @id. */
+/* Adds a machine; the new id comes back in @id. A machine of that name and domain already in the
+   table (added by an inventory import) is taken instead, with the given values. */
 CREATE PROCEDURE procMachineInsert
 	@id int OUTPUT,
 	@machineName nvarchar(256),
@@ -287,11 +288,21 @@ CREATE PROCEDURE procMachineInsert
 	@osServicePackDesc nvarchar(64),
 	@macAddress char(12)
 AS
-	INSERT INTO Machine (MachineName, DomainName, DnsHostName, EnabledFeatures, AssociatedFeatures, Flags,
-			OSVerInfo, OSVerMajor, OSVerMinor, OSVerBuild, OSServicePack, OSServicePackDesc, MACAddress, CreatedTime)
-		VALUES (@machineName, @domainName, @dnsHostName, @enabledFeatures, @associatedFeatures, @flags,
-			@osVerInfo, @osVerMajor, @osVerMinor, @osVerBuild, @osServicePack, @osServicePackDesc, @macAddress, GETDATE())
-	SET @id = SCOPE_IDENTITY()
+	SET @id = NULL
+	SELECT @id = MachineID FROM Machine WHERE MachineName = @machineName AND DomainName = @domainName
+	IF @id IS NULL
+	BEGIN
+		INSERT INTO Machine (MachineName, DomainName, DnsHostName, EnabledFeatures, AssociatedFeatures, Flags,
+				OSVerInfo, OSVerMajor, OSVerMinor, OSVerBuild, OSServicePack, OSServicePackDesc, MACAddress, CreatedTime)
+			VALUES (@machineName, @domainName, @dnsHostName, @enabledFeatures, @associatedFeatures, @flags,
+				@osVerInfo, @osVerMajor, @osVerMinor, @osVerBuild, @osServicePack, @osServicePackDesc, @macAddress, GETDATE())
+		SET @id = SCOPE_IDENTITY()
+	END
+	ELSE
+		UPDATE Machine SET DnsHostName = @dnsHostName, EnabledFeatures = @enabledFeatures, AssociatedFeatures = @associatedFeatures,
+				Flags = @flags, OSVerInfo = @osVerInfo, OSVerMajor = @osVerMajor, OSVerMinor = @osVerMinor, OSVerBuild = @osVerBuild,
+				OSServicePack = @osServicePack, OSServicePackDesc = @osServicePackDesc, MACAddress = @macAddress
+			WHERE MachineID = @id
 GO
 
 /* Fills the caller's #Groups with a group and all groups below it; 0 means every group. */

@@ -165,6 +165,22 @@ namespace Server.Tests
 		}
 
 		[Fact]
+		public void ImportedInventoryShowsInTheSoftwareReportOfItsMachine()
+		{
+			SKSession session = ServerDb.Session();
+			int desk = ServerDb.AddGroup("Desk");
+			ServerDb.AddMachine(desk, "CORP", "PC-DESK", 1);
+			SKHelper helper = session.NewSKHelper();
+			helper.ImportDataFile("<Report><M><mn>PC-DESK</mn><dn>CORP</dn>"
+				+ "<P><pn>Paint</pn><fn>Paint 3</fn><pb>Fabrikam</pb><v>3.0</v></P><P><pn>Notes</pn><fn>Notes</fn><pb>Fabrikam</pb><v>1.2</v></P></M></Report>");
+
+			System.Xml.XmlNodeList programs = ServerDb.ReadReport(session.NewSoftwareInventoryByMachine(desk, 1, null, null)).SelectNodes("Report/M/P");
+			Assert.Equal(2, programs.Count);
+			Assert.Equal("Paint", programs[0].SelectSingleNode("pn").InnerText);
+			Assert.Equal("Notes", programs[1].SelectSingleNode("pn").InnerText);
+		}
+
+		[Fact]
 		public void HistoryIsDeletedByIdAndIdZeroIsRefused()
 		{
 			SKSession session = ServerDb.Session();
