@@ -6,9 +6,10 @@ INSERT INTO Config (DBVersion) VALUES (201)
 GO
 
 /* The default scan (Inventory.DefaultScanName): HistoryID 0, the current inventory that the
-   reports read when no other scan is named. */
+   reports read when no other scan is named. It is dated: the console's scan list (HistoryGrid)
+   leaves out a scan without a date. */
 SET IDENTITY_INSERT History ON
-INSERT INTO History (HistoryID, HistoryName, TargetID, ScanDateTime) VALUES (0, N'Sitekeeper Default Scan', 0, NULL)
+INSERT INTO History (HistoryID, HistoryName, TargetID, ScanDateTime) VALUES (0, N'Sitekeeper Default Scan', 0, GETDATE())
 SET IDENTITY_INSERT History OFF
 GO
 

@@ -210,6 +210,8 @@ namespace Reports.Tests
 			Assert.Equal("2", ReportDb.Text(scans[0], "rc"));
 			Assert.Equal(50m, decimal.Parse(ReportDb.Text(scans[0], "ss")));
 			Assert.Equal(Inventory.DefaultScanName, ReportDb.Text(scans[1], "hn"));
+			// dated, or the console's scan list leaves it out
+			Assert.NotEqual("", ReportDb.Text(scans[1], "dt"));
 			Assert.Equal(100m, decimal.Parse(ReportDb.Text(scans[1], "ss")));
 		}
 
