@@ -85,6 +85,30 @@ namespace SKUI.Tests
 		}
 
 		[Fact]
+		public void CreateReportFromTheDefaultScanShowsTheImportedProgramsOfTheSelectedComputer()
+		{
+			_fixture.App.ImportReport("<Report><M><mn>PC-IMPORTED</mn><dn>TESTLAN</dn>"
+				+ "<P><pn>Paint</pn><fn>Paint 3</fn><pb>Fabrikam</pb><v>3.0</v></P><P><pn>Notes</pn><fn>Notes</fn><pb>Fabrikam</pb><v>1.2</v></P></M></Report>");
+			// The computer tree saves the imported computer as the one of its name, not a second one.
+			SkuiDb.SelectNewComputer("PC-IMPORTED", (int)SKApp.TreeSlection.Inventory);
+			LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager manager = new LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager();
+			manager.ParentApp = _fixture.App;
+			manager.ShareData["SelectComputerPage"] = new LORRITOR.Sitekeeper.UI.InventoryReporting.SelectComputersPage();
+			manager.ShareData["SelectedReportType"] = "swByComputer";
+			manager.ShareData["ReportName"] = "Imported software" + SkuiDb.Run;
+			manager.ShareData["UseLiveData"] = false;
+			manager.ShareData["HistoryName"] = LORRITOR.Sitekeeper.SKDefs.Inventory.DefaultScanName;
+
+			manager.PerformCreateReport();
+
+			GridControl grid = FindTab(_fixture.App.TaskNavigator.GetTaskItem("InventoryReporting.ViewReports").LinkedObject as Control, "Imported software" + SkuiDb.Run).SelectedGrid;
+			Assert.Equal(2, grid.RowCount);
+			Assert.Equal("PC-IMPORTED", grid[1, 3].Text);
+			Assert.Equal("Paint", grid[1, 5].Text);
+			Assert.Equal("Notes", grid[2, 5].Text);
+		}
+
+		[Fact]
 		public void InstallSoftwareQueuesAPushInstallOfThePackageOnTheSelectedComputers()
 		{
 			SkuiDb.SelectNewComputer("PC-DEPLOY", (int)SKApp.TreeSlection.PushInstall);
