@@ -1,6 +1,8 @@
 using System;
 using System.Xml;
+using System.Windows.Forms;
 using BELMEDOR.UI.Base.Tree;
+using BELMEDOR.UI.Common.AppPageComponents;
 using BELMEDOR.UI.Common.Controls;
 using BELMEDOR.UI.Common.Controls.DataGrids;
 using LORRITOR.Sitekeeper.UI;
@@ -15,6 +17,37 @@ namespace SKUI.Tests
 	[Collection("console")]
 	public class JobTests
 	{
+		private ConsoleFixture _fixture;
+
+		public JobTests(ConsoleFixture fixture)
+		{
+			_fixture = fixture;
+		}
+
+		[Fact]
+		public void CreateReportNowLoadsTheReportOnceTheScanIsDone()
+		{
+			SkuiDb.SelectNewComputer("PC-NOW", (int)SKApp.TreeSlection.Inventory);
+			LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager manager = new LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager();
+			manager.ParentApp = _fixture.App;
+			manager.ShareData["SelectComputerPage"] = new LORRITOR.Sitekeeper.UI.InventoryReporting.SelectComputersPage();
+			manager.ShareData["SelectedReportType"] = "swByComputer";
+			manager.ShareData["ReportName"] = "Software now" + SkuiDb.Run;
+			manager.ShareData["HistoryName"] = "Scan now" + SkuiDb.Run;
+
+			manager.PerformCreateReport();
+
+			// View Reports follows the scan in the report's tab; the report loads there once the job is done.
+			ReportTabPage tab = FindTab(_fixture.App.TaskNavigator.GetTaskItem("InventoryReporting.ViewReports").LinkedObject as Control, "Software now" + SkuiDb.Run);
+			Assert.NotNull(tab);
+			for (int i = 0; i < 150 && tab.SelectedGrid == null; i++)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(100);
+			}
+			Assert.NotNull(tab.SelectedGrid);
+		}
+
 		[Fact]
 		public void CreateReportQueuesAnInventoryScanOfTheSelectedComputers()
 		{
@@ -49,6 +82,30 @@ namespace SKUI.Tests
 			Assert.Equal((DateTime.Now.Year + 1) + "/02/03 22:15", job.SelectSingleNode("JobSpecificData/@NextScheduleTime").Value);
 			// The scan targets a saved group holding the selected computer.
 			Assert.Equal("PC-REPORT;", SkuiDb.ComputersOfGroup(int.Parse(job.SelectSingleNode("gid").InnerText)));
+		}
+
+		[Fact]
+		public void CreateReportFromTheDefaultScanShowsTheImportedProgramsOfTheSelectedComputer()
+		{
+			_fixture.App.ImportReport("<Report><M><mn>PC-IMPORTED</mn><dn>TESTLAN</dn>"
+				+ "<P><pn>Paint</pn><fn>Paint 3</fn><pb>Fabrikam</pb><v>3.0</v></P><P><pn>Notes</pn><fn>Notes</fn><pb>Fabrikam</pb><v>1.2</v></P></M></Report>");
+			// The computer tree saves the imported computer as the one of its name, not a second one.
+			SkuiDb.SelectNewComputer("PC-IMPORTED", (int)SKApp.TreeSlection.Inventory);
+			LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager manager = new LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager();
+			manager.ParentApp = _fixture.App;
+			manager.ShareData["SelectComputerPage"] = new LORRITOR.Sitekeeper.UI.InventoryReporting.SelectComputersPage();
+			manager.ShareData["SelectedReportType"] = "swByComputer";
+			manager.ShareData["ReportName"] = "Imported software" + SkuiDb.Run;
+			manager.ShareData["UseLiveData"] = false;
+			manager.ShareData["HistoryName"] = LORRITOR.Sitekeeper.SKDefs.Inventory.DefaultScanName;
+
+			manager.PerformCreateReport();
+
+			GridControl grid = FindTab(_fixture.App.TaskNavigator.GetTaskItem("InventoryReporting.ViewReports").LinkedObject as Control, "Imported software" + SkuiDb.Run).SelectedGrid;
+			Assert.Equal(2, grid.RowCount);
+			Assert.Equal("PC-IMPORTED", grid[1, 3].Text);
+			Assert.Equal("Paint", grid[1, 5].Text);
+			Assert.Equal("Notes", grid[2, 5].Text);
 		}
 
 		[Fact]
@@ -109,6 +166,23 @@ namespace SKUI.Tests
 			Assert.Equal("/s /v/qn", package.Attributes["CommandLine"].Value);
 			Assert.Equal("1073741824", package.Attributes["Flags"].Value);
 			Assert.Equal("PC-AGENT;", SkuiDb.ComputersOfGroup(int.Parse(job.SelectSingleNode("gid").InnerText)));
+		}
+
+		private static ReportTabPage FindTab(Control parent, string name)
+		{
+			foreach (Control control in parent.Controls)
+			{
+				ReportTabPage tab = control as ReportTabPage;
+				if (tab == null)
+				{
+					tab = FindTab(control, name);
+				}
+				if (tab != null && tab.Text == name)
+				{
+					return tab;
+				}
+			}
+			return null;
 		}
 
 		private static ComputerTreeNode FindNode(System.Windows.Forms.TreeNodeCollection nodes, string name)
