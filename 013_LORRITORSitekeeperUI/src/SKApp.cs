@@ -65,7 +65,7 @@ namespace LORRITOR.Sitekeeper.UI
 			// check help path
 			Module	module			= System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0];
 			string	helpFile 		= module.FullyQualifiedName;
-			string 	sep 			= "\\";
+			string 	sep 			= "\\" + System.IO.Path.DirectorySeparatorChar;
 			char[] 	sepArray 		= sep.ToCharArray();
 			int		lastMarkerPos	= helpFile.LastIndexOfAny(sepArray);
 			// Applies only when a separator exists beyond the first character. Otherwise the bare
