@@ -12,11 +12,13 @@ namespace BELMEDOR.UI.Base.Print
 	{
 		private IPrintable _printable;
 		private PrintDocument _printDocument;
+		private bool _fitted;
 
 		public PrintManager(IPrintable printable)
 		{
 			_printable = printable;
 			_printDocument = new PrintDocument();
+			_printDocument.BeginPrint += new PrintEventHandler(OnBeginPrint);
 			_printDocument.PrintPage += new PrintPageEventHandler(OnPrintPage);
 		}
 
@@ -54,8 +56,22 @@ namespace BELMEDOR.UI.Base.Print
 			previewDialog.ShowDialog();
 		}
 
+		private void OnBeginPrint(object sender, PrintEventArgs e)
+		{
+			_fitted = false;
+		}
+
+		/// <summary>
+		/// Before the first page of each run the printable measures its rows on the printer's graphics
+		/// (FitToPrint) and finds where its pages start (GetPageCount).
+		/// </summary>
 		private void OnPrintPage(object sender, PrintPageEventArgs e)
 		{
+			if (!_fitted)
+			{
+				_fitted = _printable.FitToPrint(e.Graphics, e.MarginBounds);
+				_printable.GetPageCount(e.MarginBounds);
+			}
 			e.HasMorePages = _printable.Print(e.Graphics, e.MarginBounds);
 		}
 	}
