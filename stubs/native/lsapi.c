@@ -1,6 +1,8 @@
 /* Stand-in for the licence server's client library lsapi.dll (003 Internal_LSMAPI): a licence
    server that is up and refuses every licence. Connections open; no licence is held, granted,
    inserted or enabled, and the trial is over. Nothing (setting, date or file) changes that.
+   LsShowStatus has the server (lscore.c, hosting the product's provider) revoke all use and show
+   the status.
    CharSet.Auto structs (LicenseInfo) cross with UTF-8 inline strings, as Mono lays them out on
    Linux; LPWStr strings are UTF-16. */
 #include <stdint.h>
@@ -8,6 +10,7 @@
 #include <stdlib.h>
 #include <string.h>
 #include "lsapi.h"
+#include "lscore.h"
 
 /* LorritorLicensingException.Error codes */
 #define E_ERROR_UNKNOWN 0x80004005u
@@ -96,6 +99,7 @@ uint32_t LsGetLicenseInfo(void *h, uint32_t productCode, uint32_t feature, uint3
 	info->uProductCode = productCode;
 	info->uFeatureNumber = feature;
 	info->uLSBuildNumber = LS_VERSION;
+	info->uTrailPeriod = LS_TRIAL_HOURS;
 	info->bTryBuyMode = 1;
 	info->bTryBuyExpired = 1;
 	info->bNoSufficientLicenses = 1;
@@ -182,14 +186,13 @@ uint32_t LsSendHealthPacket(void *h, uint32_t productCode)
 	return valid(h) ? 0 : E_HANDLE;
 }
 
-/* Reports the state (on standard error; no window): no licence held, trial over. */
+/* The server revokes every feature in use and its provider's message handler shows the status. */
 uint32_t LsShowStatus(void *h, uint32_t productCode, uint32_t feature, int32_t trialEndMessage)
 {
+	(void)feature;
 	if (!valid(h))
 		return E_HANDLE;
-	fprintf(stderr, "Licence server: product %u, features %u: no licence is held%s\n",
-		productCode, feature, trialEndMessage ? "; the trial period is over" : "");
-	return 0;
+	return LsServerShowStatus(productCode, trialEndMessage);
 }
 
 void *LsLockServer(uint32_t productCode, uint32_t timeout, uint32_t waitStatus)

@@ -4,7 +4,8 @@
    GetLSInfo / GetBuyURL / GetUpdateURL report what the licence server (lsapi) gives, with the URLs
    from the settings store (values BuyURL and UpdateURL of HKLM\Software\Fabrikam Ltd.\Sitekeeper).
    SetRemoteMachineConfig keeps each group's configuration string in the settings store and
-   GetRemoteMachineConfig gives it back. Strings cross as UTF-16 (LPWStr). */
+   GetRemoteMachineConfig gives it back. StartLicensingServer starts the licence server (lscore)
+   with the product's provider. Strings cross as UTF-16 (LPWStr). */
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -12,6 +13,7 @@
 #include "../../native/mreg.h"
 #include "../../native/wstr.h"
 #include "lsapi.h"
+#include "lscore.h"
 
 #define ERROR_FILE_NOT_FOUND 2u
 #define ERROR_INVALID_HANDLE 6u
@@ -19,8 +21,6 @@
 #define ERROR_INVALID_PARAMETER 87u
 #define URL_CAPACITY 2048u
 #define SK_CONFIG_KEY SK_REGKEY "\\RemoteMachineConfig"
-#define LS_PORT 31052u
-#define SK_PRODUCT_CODE 2u
 
 
 static volatile int engine_running, licensing_running;
@@ -43,14 +43,26 @@ uint32_t StopServer(uint64_t handle)
 
 uint32_t StartLicensingServer(void)
 {
-	licensing_running = 1;
-	return 0;
+	LSSInitParam param;
+	uint32_t rc;
+	memset(&param, 0, sizeof param);
+	param.MySize = sizeof param;
+	param.PortNumber = LS_PORT;
+	param.ProductCode = LS_PRODUCT_CODE;
+	param.ProviderType = 1;	/* ProviderType.Managed */
+	strcpy(param.ProviderPath, LS_PROVIDER_FILE);
+	strcpy(param.ProviderTypeName, LS_PROVIDER_TYPE);
+	strcpy(param.ProductName, "Sitekeeper");
+	strcpy(param.RegKeyName, SK_REGKEY);
+	rc = StartLicenseServer(param, 1);
+	licensing_running = rc == 0;
+	return rc;
 }
 
 uint32_t StopLicensingServer(void)
 {
 	licensing_running = 0;
-	return 0;
+	return StopLicenseServer();
 }
 
 /* Task types (SKDefs): 0 inventory scan, 1 push install, 2 agent scan. */
@@ -73,7 +85,7 @@ static uint32_t ls_state(int *tryBuy, int *hours)
 		return rc;
 	memset(&li, 0, sizeof li);
 	li.mySize = sizeof li;
-	rc = LsGetLicenseInfo(c, SK_PRODUCT_CODE, 0, sizeof li, &li);
+	rc = LsGetLicenseInfo(c, LS_PRODUCT_CODE, 0, sizeof li, &li);
 	CloseLsConnection(&c);
 	if (rc != 0)
 		return rc;

@@ -42,8 +42,6 @@ namespace Native.Tests
 			Assert.Equal(2u, info.ProductCode);
 			Assert.Equal(1u, info.FeatureNumber);
 			Assert.Contains("<AvilableLicense/>", client.LicenseInfoXML);
-			// The status after a save reports, it does not throw.
-			client.ShowStatus(3u, true);
 			client.Close();
 		}
 

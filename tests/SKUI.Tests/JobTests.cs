@@ -37,7 +37,7 @@ namespace SKUI.Tests
 			manager.ShareData["RunOnceTimeHour"] = (short)22;
 			manager.ShareData["RunOnceTimeMinute"] = (short)15;
 
-			manager.PerformCreateReport();
+			SkuiDb.Finish(manager.PerformCreateReport);
 
 			XmlNode job = SkuiDb.QueuedJob(1, "Nightly scan" + SkuiDb.Run);
 			Assert.NotNull(job);
@@ -68,7 +68,7 @@ namespace SKUI.Tests
 			manager.ShareData["JobName"] = "Roll out editor" + SkuiDb.Run;
 			manager.ShareData["JobDescription"] = "text editor";
 
-			manager.PerformOperation();
+			SkuiDb.Finish(manager.PerformOperation);
 
 			XmlNode job = SkuiDb.QueuedJob(2, "Roll out editor" + SkuiDb.Run);
 			Assert.NotNull(job);
@@ -100,7 +100,7 @@ namespace SKUI.Tests
 			manager.ShareData["selectedSoftware"] = agent;
 			manager.ShareData["JobName"] = "Agent roll-out" + SkuiDb.Run;
 
-			manager.PerformOperation();
+			SkuiDb.Finish(manager.PerformOperation);
 
 			XmlNode job = SkuiDb.QueuedJob(2, "Agent roll-out" + SkuiDb.Run);
 			Assert.NotNull(job);
@@ -109,6 +109,25 @@ namespace SKUI.Tests
 			Assert.Equal("/s /v/qn", package.Attributes["CommandLine"].Value);
 			Assert.Equal("1073741824", package.Attributes["Flags"].Value);
 			Assert.Equal("PC-AGENT;", SkuiDb.ComputersOfGroup(int.Parse(job.SelectSingleNode("gid").InnerText)));
+		}
+
+		[Fact]
+		public void TheLicenceServerRevokesTheComputerAReportIsCreatedFor()
+		{
+			SkuiDb.SelectNewComputer("PC-TRIAL", (int)SKApp.TreeSlection.Inventory);
+			LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager manager = new LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager();
+			manager.ShareData["SelectComputerPage"] = new LORRITOR.Sitekeeper.UI.InventoryReporting.SelectComputersPage();
+			manager.ShareData["SelectedReportType"] = "swByComputer";
+			manager.ShareData["HistoryName"] = "Trial scan" + SkuiDb.Run;
+			manager.ShareData["UseLiveData"] = false;
+
+			string status = SkuiDb.Finish(manager.PerformCreateReport);
+
+			Assert.Contains("Your 30-day evaluation has expired.", status);
+			// Chosen for inventory (feature 1) and revoked: no licence is held, the trial is over.
+			BELMEDOR.Grouping.Machine machine = SkuiDb.LoadContainer().GetRootEntry(BELMEDOR.Grouping.GroupTypeEnum.NETWORK_NEIGHBORHOOD).GetChild("TESTLAN").GetChild("PC-TRIAL").Machine;
+			Assert.Equal(1u, machine.AssociatedFeatures & 1u);
+			Assert.Equal(0u, machine.EnabledFeatures & 1u);
 		}
 
 		private static ComputerTreeNode FindNode(System.Windows.Forms.TreeNodeCollection nodes, string name)

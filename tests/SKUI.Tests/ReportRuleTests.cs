@@ -43,7 +43,7 @@ namespace SKUI.Tests
 			manager.ShareData["RunRecuringTimeHour"] = (short)6;
 			manager.ShareData["RunRecuringTimeMinute"] = (short)45;
 
-			manager.PerformCreateReport();
+			SkuiDb.Finish(manager.PerformCreateReport);
 
 			XmlNode job = SkuiDb.QueuedJob(1, "Weekly scan" + SkuiDb.Run);
 			Assert.NotNull(job);
@@ -58,7 +58,7 @@ namespace SKUI.Tests
 			LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager manager = Wizard("PC-SAVED", "Saved scan of March" + SkuiDb.Run);
 			manager.ShareData["UseLiveData"] = false;
 
-			manager.PerformCreateReport();
+			SkuiDb.Finish(manager.PerformCreateReport);
 
 			Assert.Null(SkuiDb.QueuedJob(1, "Saved scan of March" + SkuiDb.Run));
 		}

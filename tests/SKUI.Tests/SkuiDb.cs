@@ -165,6 +165,38 @@ namespace SKUI.Tests
 		}
 
 		/// <summary>
+		/// Runs a wizard's finish, closing the status the licence server shows (the provider's
+		/// try-and-buy dialog) when the chosen computers are saved; gives the text of the last one
+		/// shown, or null.
+		/// </summary>
+		public static string Finish(ThreadStart finish)
+		{
+			string shown = null;
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms)
+				{
+					if (form is LORRITOR.Sitekeeper.LSProv.TryandBuy)
+					{
+						shown = "";
+						foreach (System.Windows.Forms.Control control in form.Controls)
+						{
+							shown += control.Text + "|";
+						}
+						form.Close();
+						break;
+					}
+				}
+			};
+			timer.Start();
+			finish();
+			timer.Dispose();
+			return shown;
+		}
+
+		/// <summary>
 		/// Names of the computers of a saved group, read back from the database.
 		/// </summary>
 		public static string ComputersOfGroup(int groupID)
