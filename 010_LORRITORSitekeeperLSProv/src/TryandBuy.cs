@@ -166,7 +166,9 @@ namespace LORRITOR.Sitekeeper.LSProv
 
 		private void CloseButton_Clicked(object sender, System.EventArgs e)
 		{
-			Dispose();
+			// Closed, not disposed: a modal dialog disposed while shown leaves the other windows
+			// disabled under Mono.
+			Close();
 		}
 
 		private void ViewAndManageLink_Clicked(object sender, System.EventArgs e)

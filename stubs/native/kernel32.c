@@ -2,7 +2,9 @@
    from this machine: named events shared between processes (CreateEventA, SetEvent, ResetEvent,
    PulseEvent, WaitForSingleObject, CloseHandle), GetComputerNameEx, FormatMessage, GetLastError.
    Strings cross as UTF-8, as Mono passes CharSet.Auto on Linux.
-   A named event is a POSIX shared-memory object holding a process-shared mutex and condition. */
+   A named event is a POSIX shared-memory object holding a process-shared (robust) mutex; waiters
+   poll it, since a process that dies waiting on a process-shared condition blocks every later
+   broadcast (glibc). */
 #include <errno.h>
 #include <fcntl.h>
 #include <pthread.h>
@@ -23,6 +25,7 @@
 #define ERROR_ALREADY_EXISTS 183u
 #define ERROR_MORE_DATA 234u
 #define EVENT_MAGIC 0x53454B56u
+#define POLL_MICROSECONDS 20000
 
 static __thread uint32_t last_error;
 
@@ -36,7 +39,6 @@ typedef struct
 	uint32_t dead;
 	uint64_t pulses;
 	pthread_mutex_t mutex;
-	pthread_cond_t cond;
 } shared_event;
 
 typedef struct
@@ -98,15 +100,10 @@ static shared_event *open_event(const char *shm, int manual, int initial, int *e
 		if (!*existed)
 		{
 			pthread_mutexattr_t ma;
-			pthread_condattr_t ca;
 			pthread_mutexattr_init(&ma);
 			pthread_mutexattr_setpshared(&ma, PTHREAD_PROCESS_SHARED);
 			pthread_mutexattr_setrobust(&ma, PTHREAD_MUTEX_ROBUST);
 			pthread_mutex_init(&ev->mutex, &ma);
-			pthread_condattr_init(&ca);
-			pthread_condattr_setpshared(&ca, PTHREAD_PROCESS_SHARED);
-			pthread_condattr_setclock(&ca, CLOCK_MONOTONIC);
-			pthread_cond_init(&ev->cond, &ca);
 			ev->manual = manual ? 1 : 0;
 			ev->signaled = initial ? 1 : 0;
 			ev->refs = 1;
@@ -174,7 +171,6 @@ int SetEvent(void *handle)
 		return 0;
 	lock(ev);
 	ev->signaled = 1;
-	pthread_cond_broadcast(&ev->cond);
 	pthread_mutex_unlock(&ev->mutex);
 	return 1;
 }
@@ -204,7 +200,6 @@ int PulseEvent(void *handle)
 			ev->pulses++;
 		else
 			ev->signaled = 1;
-		pthread_cond_broadcast(&ev->cond);
 	}
 	pthread_mutex_unlock(&ev->mutex);
 	return 1;
@@ -213,7 +208,7 @@ int PulseEvent(void *handle)
 uint32_t WaitForSingleObject(void *handle, uint32_t milliseconds)
 {
 	shared_event *ev = event_of(handle);
-	struct timespec until;
+	struct timespec until, now;
 	uint64_t pulses;
 	uint32_t result = WAIT_OBJECT_0;
 	if (ev == NULL)
@@ -231,16 +226,16 @@ uint32_t WaitForSingleObject(void *handle, uint32_t milliseconds)
 	ev->waiters++;
 	while (!ev->signaled && ev->pulses == pulses)
 	{
-		int rc = (milliseconds == INFINITE) ? pthread_cond_wait(&ev->cond, &ev->mutex)
-			: pthread_cond_timedwait(&ev->cond, &ev->mutex, &until);
-		if (rc == EOWNERDEAD)
-			pthread_mutex_consistent(&ev->mutex);
-		else if (rc == ETIMEDOUT)
+		clock_gettime(CLOCK_MONOTONIC, &now);
+		if (milliseconds != INFINITE && (now.tv_sec > until.tv_sec
+			|| (now.tv_sec == until.tv_sec && now.tv_nsec >= until.tv_nsec)))
 		{
-			if (!ev->signaled && ev->pulses == pulses)
-				result = WAIT_TIMEOUT;
+			result = WAIT_TIMEOUT;
 			break;
 		}
+		pthread_mutex_unlock(&ev->mutex);
+		usleep(POLL_MICROSECONDS);
+		lock(ev);
 	}
 	ev->waiters--;
 	if (result == WAIT_OBJECT_0 && ev->signaled && !ev->manual)
