@@ -127,6 +127,10 @@ namespace LORRITOR.Sitekeeper.UI.Configure
 			// Sets the Remove Licence state for the initial selection before the tree is rebuilt.
 			UpdateControls();
 			_manageLicensedComputersControl.ComputerTreeView.RefreshTree();
+			// Mono stacks the trees' windows in the order they were parented: moving the current
+			// (licensed computers) tree back and to the front again puts it above the other one.
+			_manageLicensedComputersControl.ComputerTreeView.SendToBack();
+			_manageLicensedComputersControl.ComputerTreeView.BringToFront();
 		}
 		private void parentApp_AppChanged(object sender, EventArgs e)
 		{
