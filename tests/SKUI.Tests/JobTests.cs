@@ -35,7 +35,7 @@ namespace SKUI.Tests
 			manager.ShareData["ReportName"] = "Software now" + SkuiDb.Run;
 			manager.ShareData["HistoryName"] = "Scan now" + SkuiDb.Run;
 
-			manager.PerformCreateReport();
+			SkuiDb.Finish(manager.PerformCreateReport);
 
 			// View Reports follows the scan in the report's tab; the report loads there once the job is done.
 			ReportTabPage tab = FindTab(_fixture.App.TaskNavigator.GetTaskItem("InventoryReporting.ViewReports").LinkedObject as Control, "Software now" + SkuiDb.Run);
@@ -70,7 +70,7 @@ namespace SKUI.Tests
 			manager.ShareData["RunOnceTimeHour"] = (short)22;
 			manager.ShareData["RunOnceTimeMinute"] = (short)15;
 
-			manager.PerformCreateReport();
+			SkuiDb.Finish(manager.PerformCreateReport);
 
 			XmlNode job = SkuiDb.QueuedJob(1, "Nightly scan" + SkuiDb.Run);
 			Assert.NotNull(job);
@@ -99,7 +99,7 @@ namespace SKUI.Tests
 			manager.ShareData["UseLiveData"] = false;
 			manager.ShareData["HistoryName"] = LORRITOR.Sitekeeper.SKDefs.Inventory.DefaultScanName;
 
-			manager.PerformCreateReport();
+			SkuiDb.Finish(manager.PerformCreateReport);
 
 			GridControl grid = FindTab(_fixture.App.TaskNavigator.GetTaskItem("InventoryReporting.ViewReports").LinkedObject as Control, "Imported software" + SkuiDb.Run).SelectedGrid;
 			Assert.Equal(2, grid.RowCount);
@@ -125,7 +125,7 @@ namespace SKUI.Tests
 			manager.ShareData["JobName"] = "Roll out editor" + SkuiDb.Run;
 			manager.ShareData["JobDescription"] = "text editor";
 
-			manager.PerformOperation();
+			SkuiDb.Finish(manager.PerformOperation);
 
 			XmlNode job = SkuiDb.QueuedJob(2, "Roll out editor" + SkuiDb.Run);
 			Assert.NotNull(job);
@@ -157,7 +157,7 @@ namespace SKUI.Tests
 			manager.ShareData["selectedSoftware"] = agent;
 			manager.ShareData["JobName"] = "Agent roll-out" + SkuiDb.Run;
 
-			manager.PerformOperation();
+			SkuiDb.Finish(manager.PerformOperation);
 
 			XmlNode job = SkuiDb.QueuedJob(2, "Agent roll-out" + SkuiDb.Run);
 			Assert.NotNull(job);
@@ -166,6 +166,25 @@ namespace SKUI.Tests
 			Assert.Equal("/s /v/qn", package.Attributes["CommandLine"].Value);
 			Assert.Equal("1073741824", package.Attributes["Flags"].Value);
 			Assert.Equal("PC-AGENT;", SkuiDb.ComputersOfGroup(int.Parse(job.SelectSingleNode("gid").InnerText)));
+		}
+
+		[Fact]
+		public void TheLicenceServerRevokesTheComputerAReportIsCreatedFor()
+		{
+			SkuiDb.SelectNewComputer("PC-TRIAL", (int)SKApp.TreeSlection.Inventory);
+			LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager manager = new LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager();
+			manager.ShareData["SelectComputerPage"] = new LORRITOR.Sitekeeper.UI.InventoryReporting.SelectComputersPage();
+			manager.ShareData["SelectedReportType"] = "swByComputer";
+			manager.ShareData["HistoryName"] = "Trial scan" + SkuiDb.Run;
+			manager.ShareData["UseLiveData"] = false;
+
+			string status = SkuiDb.Finish(manager.PerformCreateReport);
+
+			Assert.Contains("Your 30-day evaluation has expired.", status);
+			// Chosen for inventory (feature 1) and revoked: no licence is held, the trial is over.
+			BELMEDOR.Grouping.Machine machine = SkuiDb.LoadContainer().GetRootEntry(BELMEDOR.Grouping.GroupTypeEnum.NETWORK_NEIGHBORHOOD).GetChild("TESTLAN").GetChild("PC-TRIAL").Machine;
+			Assert.Equal(1u, machine.AssociatedFeatures & 1u);
+			Assert.Equal(0u, machine.EnabledFeatures & 1u);
 		}
 
 		private static ReportTabPage FindTab(Control parent, string name)
