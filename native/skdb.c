@@ -665,26 +665,34 @@ static uint32_t import_software(DBPROCESS *p, xmlNode *sw, int32_t machine)
 {
 	char *pn = child_text(sw, "pn"), *fn = child_text(sw, "fn"), *pb = child_text(sw, "pb"), *v = child_text(sw, "v");
 	sql_param params[5];
-	int32_t id = 0;
+	int32_t id = 0, group = 0;
 	uint32_t rc;
+	params[0].name = "@Publisher"; params[0].text = pb;
+	params[1].name = "@Name"; params[1].text = pn;
+	rc = find_or_add(p, "SELECT SoftwareGroupID FROM SoftwareGroup WHERE Publisher = @Publisher AND Name = @Name",
+		"INSERT INTO SoftwareGroup (Publisher, Name) VALUES (@Publisher, @Name)",
+		"@Publisher nvarchar(256), @Name nvarchar(256)", params, 2, &group);
 	params[0].name = "@ProductName"; params[0].text = pn;
 	params[1].name = "@DisplayName"; params[1].text = fn;
 	params[2].name = "@Publisher"; params[2].text = pb;
 	params[3].name = "@VersionString"; params[3].text = v;
-	rc = find_or_add(p,
-		"SELECT SoftwareID FROM Software WHERE ProductName = @ProductName AND DisplayName = @DisplayName "
-		"AND Publisher = @Publisher AND VersionString = @VersionString",
-		"INSERT INTO Software (ProductName, DisplayName, Publisher, VersionString) "
-		"VALUES (@ProductName, @DisplayName, @Publisher, @VersionString); "
-		"INSERT INTO SoftwareEx (SoftwareID) VALUES (SCOPE_IDENTITY())",
-		"@ProductName nvarchar(256), @DisplayName nvarchar(256), @Publisher nvarchar(256), @VersionString nvarchar(256)",
-		params, 4, &id);
+	if (rc == 0)
+		rc = find_or_add(p,
+			"SELECT SoftwareID FROM Software WHERE ProductName = @ProductName AND DisplayName = @DisplayName "
+			"AND Publisher = @Publisher AND VersionString = @VersionString",
+			"INSERT INTO Software (ProductName, DisplayName, Publisher, VersionString) "
+			"VALUES (@ProductName, @DisplayName, @Publisher, @VersionString); "
+			"INSERT INTO SoftwareEx (SoftwareID) VALUES (SCOPE_IDENTITY())",
+			"@ProductName nvarchar(256), @DisplayName nvarchar(256), @Publisher nvarchar(256), @VersionString nvarchar(256)",
+			params, 4, &id);
 	if (rc == 0)
 	{
 		params[0].name = "@SoftwareID"; params[0].text = NULL; params[0].number = id;
 		params[1].name = "@MachineID"; params[1].text = NULL; params[1].number = machine;
-		rc = sql_run(p, "INSERT INTO SInventory (SoftwareID, MachineID, HistoryID) VALUES (@SoftwareID, @MachineID, 0)",
-			"@SoftwareID int, @MachineID int", params, 2, NULL, NULL);
+		params[2].name = "@SoftwareGroupID"; params[2].text = NULL; params[2].number = group;
+		rc = sql_run(p, "UPDATE Software SET SoftwareGroupID = @SoftwareGroupID WHERE SoftwareID = @SoftwareID AND SoftwareGroupID IS NULL; "
+			"INSERT INTO SInventory (SoftwareID, MachineID, HistoryID, LicenseUsage) VALUES (@SoftwareID, @MachineID, 0, 1)",
+			"@SoftwareID int, @MachineID int, @SoftwareGroupID int", params, 3, NULL, NULL);
 	}
 	free(pn); free(fn); free(pb); free(v);
 	return rc;
@@ -739,7 +747,9 @@ static uint32_t import_hardware(DBPROCESS *p, xmlNode *hw, int32_t machine)
 
 /* Each machine of the file (found by name and domain, or added without features) gets its
    MachineEx row when it has none and its current inventory replaced by the file's software
-   (a new program with its SoftwareEx row, as procSoftwareInsert adds) and hardware. */
+   (a new program with its SoftwareEx row, as procSoftwareInsert adds, a program without a group
+   put in the software group of its publisher and product name, each install one licence used)
+   and hardware. */
 uint32_t ImportInventory(const uint16_t *data)
 {
 	char *text = w16_to_utf8(data);

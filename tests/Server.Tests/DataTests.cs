@@ -172,12 +172,20 @@ namespace Server.Tests
 			ServerDb.AddMachine(desk, "CORP", "PC-DESK", 1);
 			SKHelper helper = session.NewSKHelper();
 			helper.ImportDataFile("<Report><M><mn>PC-DESK</mn><dn>CORP</dn>"
-				+ "<P><pn>Paint</pn><fn>Paint 3</fn><pb>Fabrikam</pb><v>3.0</v></P><P><pn>Notes</pn><fn>Notes</fn><pb>Fabrikam</pb><v>1.2</v></P></M></Report>");
+				+ "<P><pn>Paint</pn><fn>Paint 3</fn><pb>Fabrikam</pb><v>3.0</v></P><P><pn>Notes</pn><fn>Notes</fn><pb>Fabrikam</pb><v>1.2</v></P></M>"
+				+ "<M><mn>PC-HALL</mn><dn>CORP</dn><P><pn>Paint</pn><fn>Paint 3</fn><pb>Fabrikam</pb><v>3.0</v></P></M></Report>");
 
 			System.Xml.XmlNodeList programs = ServerDb.ReadReport(session.NewSoftwareInventoryByMachine(desk, 1, null, null)).SelectNodes("Report/M/P");
 			Assert.Equal(2, programs.Count);
 			Assert.Equal("Paint", programs[0].SelectSingleNode("pn").InnerText);
 			Assert.Equal("Notes", programs[1].SelectSingleNode("pn").InnerText);
+
+			// License Compliance: each program in the group of its publisher and name, one licence used per machine.
+			System.Xml.XmlDocument compliance = ServerDb.ReadReport(session.NewLicenseCompliance(0, null, null));
+			System.Xml.XmlNode paint = compliance.SelectSingleNode("Report/G[pb='Fabrikam' and n='Paint']");
+			Assert.Equal("Paint 3", paint.SelectSingleNode("P/pe/fn").InnerText);
+			Assert.Equal("2", paint.SelectSingleNode("lu").InnerText);
+			Assert.Equal("1", compliance.SelectSingleNode("Report/G[pb='Fabrikam' and n='Notes']/lu").InnerText);
 		}
 
 		[Fact]
