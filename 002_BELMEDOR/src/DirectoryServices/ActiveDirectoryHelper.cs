@@ -34,7 +34,7 @@ namespace BELMEDOR.DirectoryServices
 			{
 				ActiveDirectoryHelper.GetADRootDomain(domain, user, password);	
 			}
-			catch(ActiveDirectoryException ex)
+			catch(System.Exception ex)
 			{
 				return false;
 			}
