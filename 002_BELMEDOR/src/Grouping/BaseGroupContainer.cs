@@ -623,11 +623,8 @@ namespace BELMEDOR.Grouping
 				throw new BELMEDOR.Grouping.Exception.InvalidGroupOperationException(BELMEDOR.Grouping.Exception.ErrorCodeEnum.TARGET_CANNOT_BE_A_MACHINE, entry.Name);
 			}
 
-			// RemoveGroup applies the live-view checks to entry again and clears every feature
-			// flag in its subtree before the entry is reparented. Entries whose flags reach zero
-			// are disposed, so an entry that had features is reattached with cleared flags and a
-			// subtree without features loses its children.
-			RemoveGroup(entry);
+			// Setting Parent unlinks the entry from its current parent, keeping its subtree and
+			// feature flags.
 			entry.Parent = tgtParent;
 		}
 
@@ -1294,10 +1291,13 @@ namespace BELMEDOR.Grouping
 		{
 			if(name == null) name = DEFAULT_ACTIVE_DIRECTORY_ROOT;
 
-			// As in AddDomain, Exit is not in a finally block, so an exception from the directory
-			// loaders leaves _rootParent locked.
+			// Exit is in a finally block, so an exception from the directory loaders releases
+			// the lock on _rootParent.
 			Monitor.Enter(_rootParent);
-			GroupEntry entry = AddRootEntry(GroupTypeEnum.ACTIVE_DIRECTORY, name);
+			GroupEntry entry;
+			try
+			{
+			entry = AddRootEntry(GroupTypeEnum.ACTIVE_DIRECTORY, name);
 
 			ActiveDirectoryLoader[] adlist = ActiveDirectoryLoader.GetLoaders(domain, user, password);
 			foreach(ActiveDirectoryLoader adl in adlist)
@@ -1307,7 +1307,11 @@ namespace BELMEDOR.Grouping
             }
 
 			AfterAddRootGroup(entry);
-			Monitor.Exit(_rootParent);
+			}
+			finally
+			{
+				Monitor.Exit(_rootParent);
+			}
 
 			return entry;
 		}
@@ -1397,6 +1401,7 @@ namespace BELMEDOR.Grouping
 				child = new GroupEntry( GroupTypeEnum.GROUPING, name);
 				child.SetGroupType( GroupTypeEnum.ROOT_CHILD, true);
 				child.SetGroupType( GroupTypeEnum.MACHINE_GROUP, true);
+				parent.Add(child);
 			}
 
 			bool remove = false;
@@ -1407,7 +1412,7 @@ namespace BELMEDOR.Grouping
 				if(enabled)
 					remove = (childChild.Machine.Flags & flags) != flags;
 				else
-					remove = (~childChild.Machine.Flags & ~flags) != ~flags;
+					remove = (childChild.Machine.Flags & flags) != 0;
 				if(remove)
 				{
 					child.Children.RemoveAt(i);
@@ -1424,7 +1429,7 @@ namespace BELMEDOR.Grouping
 			foreach(Machine machine in _machineTable)
 			{
 				if(enabled)	success = (machine.Flags & flags) == flags;
-				else		success = (~machine.Flags & ~flags) == ~flags;
+				else		success = (machine.Flags & flags) == 0;
 
 				if( success && !child.Contains(machine.Name))
 				{
