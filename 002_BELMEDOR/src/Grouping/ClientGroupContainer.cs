@@ -131,7 +131,7 @@ namespace BELMEDOR.Grouping
 			// changes come back before local changes are accepted.
 			if ( syncBack )
 			{
-				Load( null, true, true, LoadTypeEnum.LOAD_FROM_DATASTORE );
+				Load( null, true, true, LoadTypeEnum.LOAD_FROM_DATASTORE, false );
 			}
 			
 			// Runs after the reload so the reloaded entries are also marked as unchanged.
