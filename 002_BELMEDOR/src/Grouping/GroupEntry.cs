@@ -360,6 +360,12 @@ namespace BELMEDOR.Grouping
                     return;
                 }
 
+                if ((value != null) && !value.Contains(this) && value.Contains(mName))
+                {
+                    // the new parent already has a child with this name
+                    return;
+                }
+
                 if (mParent != null)
                 {
                     // remove old parent
