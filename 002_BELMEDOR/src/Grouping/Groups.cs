@@ -642,7 +642,7 @@ namespace BELMEDOR.Grouping
 				if (! _machineTableByID.Contains(id))
 				{
 					_machineTableByID.Add(id, machine);
-					_machineTableByName.Add(machineContextName, machine);
+					_machineTableByName[machineContextName] = machine;
 				}
 				else
 				{
