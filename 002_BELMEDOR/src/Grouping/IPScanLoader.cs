@@ -41,9 +41,11 @@ namespace BELMEDOR.Grouping
         /// </summary>
         public override int LoadLive(GroupEntry parent)
         {
-            // Enter and Exit are not in a try/finally, so an exception during the scan leaves the
-            // parent locked.
+            // Enter and Exit are paired in a try/finally, so an exception during the scan still
+            // releases the parent.
             System.Threading.Monitor.Enter(parent);
+            try
+            {
             GroupEntry entry;
             Machine machine;
             foreach (IPScanResource ipResource in mIPScanner)
@@ -66,7 +68,11 @@ namespace BELMEDOR.Grouping
                     }
                 }
             }
-            System.Threading.Monitor.Exit(parent);
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(parent);
+            }
             // Returns the parent's total child count, which includes children that existed before
             // the scan.
             return parent.Children.Count;
