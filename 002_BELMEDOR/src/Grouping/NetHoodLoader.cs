@@ -40,9 +40,10 @@ namespace BELMEDOR.Grouping {
 		// Method implementing GroupEntryLoader
 		//--------------------------------------------------
 		public override int LoadLive(GroupEntry parent){
-			// The parent is locked for the whole listing. An exception before the Exit leaves it
-			// locked.
+			// The parent is locked for the whole listing. It is released even if the listing
+			// throws.
 			Monitor.Enter(parent);
+			try {
 			
 			int				resourceType = 0;
 			string			par = null;
@@ -139,8 +140,10 @@ namespace BELMEDOR.Grouping {
 				}
 			}
 			
-			Monitor.Exit(parent);
 			return parent.Children.Count;
+			} finally {
+				Monitor.Exit(parent);
+			}
 		}
 		//--------------------------------------------------
 		// Method adding a machine entry to a domain
