@@ -201,12 +201,16 @@ namespace BELMEDOR.Net
 
                 while ( !foundResponse )
                 {
-                    // Only one 200 ms wait is made before giving up. A reply that takes longer
-                    // raises PING_HOST_NOT_RESPONDING even when the timeout given is larger.
+                    // Waits for the rest of the timeout before giving up. A reply that takes
+                    // longer raises PING_HOST_NOT_RESPONDING.
                     if ( sock.Available == 0 )
                     {
-                        // wait 200 milliseconds and check again
-                        System.Threading.Thread.Sleep( 200 );
+                        // wait for the remaining time and check again
+                        int remaining = timeout - ( System.Environment.TickCount - startTicks );
+                        if ( remaining > 0 )
+                        {
+                            sock.Poll( Math.Min( remaining, int.MaxValue / 1000 ) * 1000, SelectMode.SelectRead );
+                        }
                     }
 
                     if ( sock.Available == 0 )
