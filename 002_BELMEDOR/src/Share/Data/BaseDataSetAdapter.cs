@@ -65,15 +65,11 @@ namespace BELMEDOR.Share.Data
 			}
 		}
         /// <summary>
-        /// With reset set, commands are rebuilt from the select before the connection and
+        /// With reset set, commands are rebuilt from the select after the connection and
         /// transaction are applied.
         /// </summary>
         public virtual int Load(BaseSqlAdapter adapter, SqlConnection conn, SqlTransaction tran, bool reset)
 		{
-			if (reset)
-			{
-				adapter.BuildCommands(conn);
-			}
 			if (conn != adapter.Connection)
 			{
 				adapter.Connection = conn;
@@ -81,6 +77,10 @@ namespace BELMEDOR.Share.Data
 			if (tran != adapter.Transaction)
 			{
 				adapter.Transaction = tran;
+			}
+			if (reset)
+			{
+				adapter.BuildCommands(conn);
 			}
 
             // Fills the table whose name matches the adapter's table; returns the number of rows
@@ -97,6 +97,10 @@ namespace BELMEDOR.Share.Data
 
 			foreach (BaseSqlAdapter adapter in mAdapters)
 			{
+				if (conn != null && conn != adapter.Connection)
+				{
+					adapter.Connection = conn;
+				}
                 count += (int)adapter.DataAdapter.Update(mDataSet, adapter.Table.TableName);
 			}
 
