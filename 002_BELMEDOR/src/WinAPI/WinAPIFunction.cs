@@ -192,15 +192,15 @@ namespace BELMEDOR.WinAPI
 		public struct SECURITY_ATTRIBUTES 
 		{
 			public uint   nLength;
-			public SECURITY_DESCRIPTOR lpSecurityDescriptor;
+			public IntPtr lpSecurityDescriptor;
 			public int    bInheritHandle;
 		}
 
 		[DllImport("Advapi32.dll",CharSet=CharSet.Auto)]
-		public static extern uint InitializeSecurityDescriptor([Out] SECURITY_DESCRIPTOR pSecurityDescriptor, [In] uint dwRevision);
+		public static extern uint InitializeSecurityDescriptor([Out] out SECURITY_DESCRIPTOR pSecurityDescriptor, [In] uint dwRevision);
 
 		[DllImport("Advapi32.dll",CharSet=CharSet.Auto)]
-		public static extern uint SetSecurityDescriptorDacl([In,Out]SECURITY_DESCRIPTOR pSecurityDescriptor, 
+		public static extern uint SetSecurityDescriptorDacl([In,Out]ref SECURITY_DESCRIPTOR pSecurityDescriptor, 
 			[In] int bDaclPresent, [In] IntPtr pDacl, [In] int bDaclDefaulted);
 		#endregion
 	}
