@@ -58,7 +58,7 @@ namespace LORRITOR.Sitekeeper.Reports
         "exec procLoadMachineGroups " + groupID + "," + filterType + ";" +
         "select " +
           "m.DomainName + ':' + m.MachineName + ':' + convert(varchar, m.MachineID) as SortCol1, " +
-          "hw.Class + ':' + hw.Manufacturer + ':' + convert(varchar, hw.HardwareID) as SortCol2, " +
+          "hw.Class + ':' + isnull(hw.Manufacturer, '') + ':' + convert(varchar, hw.HardwareID) as SortCol2, " +
           "m.MachineID, " +
           "m.MachineName, " +
           "m.DomainName, " +

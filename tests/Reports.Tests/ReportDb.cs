@@ -131,7 +131,7 @@ namespace Reports.Tests
 			return cmd;
 		}
 
-		private static void Run(string sql, params object[] args)
+		public static void Run(string sql, params object[] args)
 		{
 			SqlConnection con = new SKDBSettings("", true).GetSqlConnection();
 			con.Open();
@@ -145,7 +145,7 @@ namespace Reports.Tests
 			}
 		}
 
-		private static int Id(string sql, params object[] args)
+		public static int Id(string sql, params object[] args)
 		{
 			SqlConnection con = new SKDBSettings("", true).GetSqlConnection();
 			con.Open();

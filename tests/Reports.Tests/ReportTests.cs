@@ -94,6 +94,21 @@ namespace Reports.Tests
 			Assert.Equal("Net", ReportDb.Text(devices[1], "cl"));
 			Assert.Equal("", ReportDb.Text(devices[1], "d"));
 			Assert.Equal(1, machines[1].SelectNodes("H/hi").Count);
+
+			// Devices without a manufacturer stay one node each, with all their records.
+			int lab = ReportDb.Id("insert into GroupInfo (GroupName, GroupPath, GroupType) values ('Lab', '\\Lab', 1)");
+			int labNode = ReportDb.Id("insert into GroupInfo (GroupName, GroupPath, GroupType) values ('PC-LAB', '\\Lab\\PC-LAB', 4096)");
+			int labPc = ReportDb.Id("insert into Machine (MachineName, DomainName) values ('PC-LAB', 'CORP')");
+			int com1 = ReportDb.Id("insert into Hardware (Class, DeviceType, FriendlyName) values ('Ports', 1, 'COM1')");
+			int com2 = ReportDb.Id("insert into Hardware (Class, DeviceType, FriendlyName) values ('Ports', 1, 'COM2')");
+			ReportDb.Run("insert into GroupTree values (@p0, @p1, 1, 0); insert into MachineGroup values (@p1, @p2);"
+				+ "insert into HInventory (HistoryID, MachineID, HardwareID) values (@p3, @p2, @p4);"
+				+ "insert into HInventory (HistoryID, MachineID, HardwareID) values (@p3, @p2, @p5);"
+				+ "insert into HInventory (HistoryID, MachineID, HardwareID) values (@p3, @p2, @p4)", lab, labNode, labPc, ReportDb.ScanID, com1, com2);
+			devices = ReportDb.Read(session.NewHardwareInventoryByMachine(lab, ReportDb.Scan, null)).SelectNodes("Report/M/H");
+			Assert.Equal(2, devices.Count);
+			Assert.Equal("COM1", ReportDb.Text(devices[0], "fn"));
+			Assert.Equal(2, devices[0].SelectNodes("hi").Count);
 		}
 
 		[Fact]
