@@ -23,7 +23,7 @@ namespace LORRITOR.Sitekeeper.Reports
 			HIDDEN_ALL		= HIDDEN_NO | HIDDEN_YES,
 			LEGACY_NO		= 0x0004,
 			LEGACY_YES		= 0x0008,
-			LEGACY_ALL		= 0x00C0,
+			LEGACY_ALL		= LEGACY_NO | LEGACY_YES,
 		}
 
 		/// <summary>
@@ -177,7 +177,7 @@ namespace LORRITOR.Sitekeeper.Reports
 				+ " where sg2.SoftwareGroupID = sg.SoftwareGroupID and s2.SoftwareGroupID = sg2.SoftwareGroupID"
 				+ " and si2.SoftwareID = s2.SoftwareID"
 				+ " and si2.MachineID = m.MachineID and si2.HistoryID = " + HISTORY_ID
-				+ " " + sb.ToString() + " ), 0) as UsageCount, "
+				+ " " + sb.ToString().Replace( "s.", "s2." ) + " ), 0) as UsageCount, "
 				+ "isnull( (select sum(l2.NumberOfLicenses) from Licenses l2"
 				+ " where l2.SoftwareGroupID = sg.SoftwareGroupID ), 0) as NumLicenses, "
 				+ "isnull( (select count(*) from Software as s2"
