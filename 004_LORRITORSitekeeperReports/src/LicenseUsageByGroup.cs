@@ -23,7 +23,7 @@ namespace LORRITOR.Sitekeeper.Reports
 			HIDDEN_ALL		= HIDDEN_NO | HIDDEN_YES,
 			LEGACY_NO		= 0x0004,
 			LEGACY_YES		= 0x0008,
-			LEGACY_ALL		= 0x00C0,
+			LEGACY_ALL		= LEGACY_NO | LEGACY_YES,
 		}
 
 		/// <summary>
@@ -112,7 +112,7 @@ namespace LORRITOR.Sitekeeper.Reports
 				} // else if
 			} // if
 
-			if ( (flags & (int)ReportTypeEnum.LEGACY_ALL) <= 0 )
+			if ( (flags & (int)(ReportTypeEnum.LEGACY_YES | ReportTypeEnum.LEGACY_NO)) != (int)ReportTypeEnum.LEGACY_ALL )
 			{
 				if ( (flags & (int)ReportTypeEnum.LEGACY_YES) > 0 )
 				{
@@ -155,8 +155,8 @@ namespace LORRITOR.Sitekeeper.Reports
 			if ( colNo == (int)ColumnEnum.SoftwareGroupID )
 			{
 				xmlw.WriteElementString( "id",	_sqlReader.GetInt32( (int)ColumnEnum.SoftwareGroupID ).ToString() );
-				xmlw.WriteElementString( "n", GetString((int)ColumnEnum.SoftwareGroupName));
-				xmlw.WriteElementString( "lu", _sqlReader.GetInt32((int)ColumnEnum.UsageCount).ToString());
+				xmlw.WriteElementString( "n", (sourceType == 'U') ? GetString((int)ColumnEnum.SoftwareGroupName) : String.Empty);
+				xmlw.WriteElementString( "lu", (sourceType == 'U') ? _sqlReader.GetInt32((int)ColumnEnum.UsageCount).ToString() : "0");
 			} // if
 			else if ( (sourceType == 'L') && (colNo == (int)ColumnEnum.LicenseID ) )
 			{
