@@ -15,7 +15,7 @@ namespace LORRITOR.Sitekeeper.Reports
 	{
 		/// <summary>
 		/// Filter bits the caller combines into the flags argument. For each pair the constructor
-		/// tests the YES bit first, so the NO bit only matters when YES is clear.
+		/// tests the YES bit first; setting both bits of a pair applies no filter.
 		/// </summary>
 		public enum ReportTypeEnum
 		{
@@ -24,7 +24,7 @@ namespace LORRITOR.Sitekeeper.Reports
 			HIDDEN_ALL = 0x0003,
 			LEGACY_NO = 0x0004,
 			LEGACY_YES = 0x0008,
-			LEGACY_ALL = 0x00C0,
+			LEGACY_ALL = LEGACY_NO | LEGACY_YES,
 			RENAMED_NO = 0x0010,
 			RENAMED_YES = 0x0020,
 			RENAMED_ALL = RENAMED_NO | RENAMED_YES
@@ -90,27 +90,27 @@ namespace LORRITOR.Sitekeeper.Reports
 			{
 				historyName = Inventory.DefaultScanName;
 			}
-			if (0 < (flags & (int) ReportTypeEnum.HIDDEN_YES))
+			if ((flags & (int) ReportTypeEnum.HIDDEN_ALL) == (int) ReportTypeEnum.HIDDEN_YES)
 			{
 				whereClause.Append("and s.ExclusionState = 1");
 			}
-			else if (0 < (flags & (int) ReportTypeEnum.HIDDEN_NO))
+			else if ((flags & (int) ReportTypeEnum.HIDDEN_ALL) == (int) ReportTypeEnum.HIDDEN_NO)
 			{
 				whereClause.Append("and s.ExclusionState = 0");
 			}
-			if (0 < (flags & (int) ReportTypeEnum.LEGACY_YES))
+			if ((flags & (int) ReportTypeEnum.LEGACY_ALL) == (int) ReportTypeEnum.LEGACY_YES)
 			{
 				whereClause.Append("and s.Flags & ").Append(LEGACY_APPLICATION).Append(" > 0");
 			}
-			else if (0 < (flags & (int) ReportTypeEnum.LEGACY_NO))
+			else if ((flags & (int) ReportTypeEnum.LEGACY_ALL) == (int) ReportTypeEnum.LEGACY_NO)
 			{
 				whereClause.Append("and s.Flags & ").Append(LEGACY_APPLICATION).Append(" = 0");
 			}
-			if (0 < (flags & (int) ReportTypeEnum.RENAMED_YES))
+			if ((flags & (int) ReportTypeEnum.RENAMED_ALL) == (int) ReportTypeEnum.RENAMED_YES)
 			{
 				whereClause.Append("and s.Flags & ").Append(RENAMED_APPLICATION).Append(" > 0");
 			}
-			else if (0 < (flags & (int) ReportTypeEnum.RENAMED_NO))
+			else if ((flags & (int) ReportTypeEnum.RENAMED_ALL) == (int) ReportTypeEnum.RENAMED_NO)
 			{
 				whereClause.Append("and s.Flags & ").Append(RENAMED_APPLICATION).Append(" = 0");
 			}
