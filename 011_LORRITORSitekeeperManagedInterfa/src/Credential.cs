@@ -215,12 +215,15 @@ namespace LORRITOR.Sitekeeper.ManagedInterface
                     fields  += " UserName = @userName ";
                 }
                 
-                // The row is matched on domain name alone, so every row for that domain is
-                // changed, whoever owns it.
+                // The row is matched on domain name and owner logon, so only this owner's row
+                // for that domain is changed.
                 string stmt = 
                     "update credential set " +
                     fields +
-                    " where DomainName = @domainName ";
+                    " where DomainName = @domainName " +
+                    " AND UserID IN (SELECT u.UserID FROM SKUser as u " +
+                    " WHERE u.ServerID = " + GetServerId().ToString() +
+                    " AND u.LogonName = @ownerLogonName) ";
                 SKDBSettings db_settings = new SKDBSettings(_ownerLogonName, null);
                 db = db_settings.GetSqlConnection();
                 db.Open();
@@ -229,6 +232,7 @@ namespace LORRITOR.Sitekeeper.ManagedInterface
                     this.AddParameter(cmd, "@userName", SqlDbType.NVarChar, 41, this._userName);
                 }
                 this.AddParameter(cmd, "@domainName", SqlDbType.NVarChar, 41, this._domainName);
+                this.AddParameter(cmd, "@ownerLogonName", SqlDbType.NVarChar, 83, this._ownerLogonName);
                 cmd.ExecuteNonQuery();
                 // Flags are cleared only after the update runs; on an error they stay set and the
                 // next Save tries again.

@@ -157,11 +157,14 @@ namespace Server.Tests
 			Assert.True(credential.HasPermissionSet());
 			Assert.Equal("pushadmin", credential.UserName);
 			Assert.Equal(CredentialType.Domain, credential.Type);
-			// A type change alone updates the stored credential.
+			// A type change alone updates the stored credential, not another user's for the domain.
+			ServerDb.Scalar("insert into SKUser (LogonName) values ('otheruser'); "
+				+ "insert into Credential (UserID, DomainName, UserName, Flags) values (scope_identity(), 'BRANCH', 'otheradmin', @p0)", (int)CredentialType.Domain);
 			credential.Type = CredentialType.Workgroup;
 			permissions.Save();
 
 			Assert.Equal(CredentialType.Workgroup, session.NewPermissionManager(2).Credentials["BRANCH"].Type);
+			Assert.Equal((int)CredentialType.Domain, Convert.ToInt32(ServerDb.Scalar("select c.Flags from Credential c, SKUser u where c.UserID = u.UserID and u.LogonName = 'otheruser'")));
 		}
 
 		[Fact]
