@@ -397,8 +397,8 @@ namespace LORRITOR.Sitekeeper.ManagedInterface
 
 				    // Notes holds milliseconds since 1970-01-01. For example, 86400000 gives
 				    // 1/2/1970, and only month, day and year are kept. A value Int64.Parse cannot
-				    // read throws a FormatException, which the SqlException handler does not
-				    // catch.
+				    // read throws a FormatException, which the handler below treats as a failed
+				    // migration.
 				    for( int i = 0; i < LicenseIDs.Count; i++ )
 				    {
 					    DateTime	StartTime;
@@ -424,7 +424,7 @@ namespace LORRITOR.Sitekeeper.ManagedInterface
 
 				    con.Close();
 			    }
-			    catch( SqlException se )
+			    catch( Exception se )
 			    {
 				    string   exMsg = se.ToString();
 
