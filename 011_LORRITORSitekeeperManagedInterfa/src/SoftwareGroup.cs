@@ -89,14 +89,13 @@ namespace LORRITOR.Sitekeeper.ManagedInterface
                     "select name, publisher from softwaregroup where softwaregroupid = " + _softwareGroupId.ToString();
                 SqlCommand cmd = new SqlCommand(stmt, db);
                 dr = cmd.ExecuteReader();
-                // With no matching row the name and publisher stay as they were, and SQL errors
-                // are ignored too, so a failed Load is not told apart.
+                // With no matching row the name and publisher stay as they were; SQL errors
+                // are passed on to the caller.
                 if(dr.Read()) 
                 {
                     _productName = dr.GetString(0);
                     _publisherName = dr.GetString(1);
                 }
-            } catch (SqlException) {
             } finally {
                 if(dr != null) {dr.Close();}
                 if(db != null) {db.Close();}
