@@ -792,8 +792,10 @@ namespace LORRITOR.Sitekeeper.ManagedInterface
 
 				}
 			}
-			catch(SqlException)
+			catch(SqlException ex)
 			{
+				string exceptionMsg=ex.ToString();
+				throw new SKException(SKException.Error.E_DB_FAILED, exceptionMsg );
 			}
 			finally
 			{
