@@ -18,7 +18,9 @@ namespace LORRITOR.Sitekeeper.Events
 
         public void FireLocally(int num)
         {
-            eNewNumberLocal(num);
+            NewNumber handler = eNewNumberLocal;
+            if (handler != null)
+                handler(num);
         }
     }
 }
