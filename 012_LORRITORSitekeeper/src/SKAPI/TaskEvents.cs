@@ -19,7 +19,9 @@ namespace LORRITOR.Sitekeeper.SKAPI
         public void Fire(uint jobid, uint taskid, string szTaskName, string szDescrption, uint nTaskStatus, uint perCentageCompleted)
         {
             // Handlers run in order on the caller's thread.
-            eOnScanUpdate(jobid, taskid, szTaskName, szDescrption, nTaskStatus, perCentageCompleted);
+            OnScanUpdate handler = eOnScanUpdate;
+            if (handler != null)
+                handler(jobid, taskid, szTaskName, szDescrption, nTaskStatus, perCentageCompleted);
         }
     }
 }
