@@ -50,7 +50,7 @@ namespace LORRITOR.Sitekeeper.UI.Configure.Databases
 					return;
 				}
 
-				LORRITOR.Sitekeeper.ManagedInterface.SKDBConfig dbConfig = ((AppPageManager)_appPageManager).DBConfig;
+				LORRITOR.Sitekeeper.SKAPI.SKDBConfig dbConfig = ((AppPageManager)_appPageManager).DBConfig;
 				if (dbConfig == null)
 				{
 					return;
