@@ -198,8 +198,8 @@ namespace LORRITOR.Sitekeeper.UI.InventoryReporting
 			else if (relatedTaskItem.Name.Equals("Print") ||
 					   relatedTaskItem.Name.Equals("PrintPreview"))
 			{
-				// Both stay null if building the printable fails, because the catch below swallows
-				// the error before Print or PrintPreview is called.
+				// Both stay null if building the printable fails; the catch below swallows the
+				// error and nothing is printed.
 				SyncfusionGridPrintable printable=null;
 				PrintManager manager=null;
 
@@ -214,6 +214,9 @@ namespace LORRITOR.Sitekeeper.UI.InventoryReporting
 					SKApp.SKSession.DeleteObject(user);
 				}
 				catch{}
+
+				if (manager == null)
+					return;
 				
 				
 				if(relatedTaskItem.Name.Equals("Print"))
