@@ -26,11 +26,9 @@ namespace LORRITOR.Sitekeeper.UI.InventoryReporting
         protected BELMEDOR.UI.Common.Controls.TabControl _tabControl;
 
         /// <summary>
-        /// Static, so one polling timer is shared by every instance of this page; starting a scan
-        /// on one page replaces the timer reference any other page held, and disposing any page
-        /// stops it for all.
+        /// Each instance of this page owns its own polling timer; disposing the page stops it.
         /// </summary>
-        private static System.Windows.Forms.Timer timerGetJobStatus = null;
+        private System.Windows.Forms.Timer timerGetJobStatus = null;
         private string _scanName;
         private int _groupID;
         private int _jobID;
@@ -54,8 +52,8 @@ namespace LORRITOR.Sitekeeper.UI.InventoryReporting
 
 
 		/// <summary>
-		/// Finalizers run on the finalizer thread, so this stops a UI timer off the UI thread and
-		/// can clear a timer another live page started, because the field is static.
+		/// Finalizers run on the finalizer thread, so this stops a UI timer off the UI thread; it
+		/// only touches this page's own timer.
 		/// </summary>
 		~ViewReportsPage()
 		{
@@ -90,6 +88,13 @@ namespace LORRITOR.Sitekeeper.UI.InventoryReporting
 			_scanName = ScanName;
 			_groupID  = GroupID;
             _jobID    = jobID;
+
+			// release any earlier timer before creating a new one
+			if (timerGetJobStatus != null)
+			{
+				timerGetJobStatus.Stop();
+				timerGetJobStatus.Dispose();
+			}
 
 			// create timer
 			timerGetJobStatus = new Timer();
