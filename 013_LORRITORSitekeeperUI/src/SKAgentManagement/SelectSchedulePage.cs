@@ -34,6 +34,9 @@ namespace LORRITOR.Sitekeeper.UI.SKAgentManagement
 		/// </summary>
 		protected bool _bInstall = true;
 
+		// True while ReloadOldSettings restores the controls, so their handlers do not save.
+		private bool _bReloading = false;
+
 		#endregion
 
 
@@ -378,9 +381,9 @@ namespace LORRITOR.Sitekeeper.UI.SKAgentManagement
 			{
 				UpdateScheduleInformation ();// save update
 
-				// Only the time pickers are compared here. Example: begin 10:00 and end 09:00 on a
-				// later day is still raised to 10:00.
-				if(_softwareScheduleControl.EndTime.Value < _softwareScheduleControl.BeginTime.Value)
+				// The times are compared only when the end date is not after the begin date, so an
+				// earlier clock time on a later day is kept.
+				if(_softwareScheduleControl.EndDate.Value.Date <= _softwareScheduleControl.BeginDate.Value.Date && _softwareScheduleControl.EndTime.Value.TimeOfDay < _softwareScheduleControl.BeginTime.Value.TimeOfDay)
 				{
 					_softwareScheduleControl.EndTime.Value = _softwareScheduleControl.BeginTime.Value;
 				}
@@ -395,7 +398,7 @@ namespace LORRITOR.Sitekeeper.UI.SKAgentManagement
 		/// </summary>
 		private void UpdateScheduleInformation ()
 		{
-			if (_appPageManager == null)
+			if (_appPageManager == null || _bReloading)
 			{
 				return;
 			}
@@ -469,6 +472,9 @@ namespace LORRITOR.Sitekeeper.UI.SKAgentManagement
 		{
 			if (_appPageManager != null)
 			{
+				_bReloading = true;
+				try
+				{
 				// The "as string" cast makes a missing or non-string entry count as "now" rather
 				// than throw.
 				string specified = _appPageManager.ShareData["beginDateSpecified"] as string;
@@ -488,7 +494,7 @@ namespace LORRITOR.Sitekeeper.UI.SKAgentManagement
 					_softwareScheduleControl.NowRadioButton.Checked = true;
 
 					// Resetting the pickers to the current time changes their values, which fires
-					// the ValueChanged handlers, and those save back into shared data while this
+					// the ValueChanged handlers; their saves into shared data are skipped while this
 					// method is still running.
 					_softwareScheduleControl.BeginDate.Value = System.DateTime.Now;
 					_softwareScheduleControl.BeginTime.Value = System.DateTime.Now;
@@ -514,6 +520,11 @@ namespace LORRITOR.Sitekeeper.UI.SKAgentManagement
 					_softwareScheduleControl.EndTime.Value=System.DateTime.Now;
 					_softwareScheduleControl.EndDate.Enabled=false;
 					_softwareScheduleControl.EndTime.Enabled=false;
+				}
+				}
+				finally
+				{
+					_bReloading = false;
 				}
 			}
 			else //first time through
