@@ -153,6 +153,8 @@ namespace LORRITOR.Sitekeeper.UI.SKAgentManagement
             this._pageWizardPanel.BackButtonClicked += new EventHandler(this.OnBackButtonClicked);
             this._pageWizardPanel.CancelButtonClicked += new EventHandler(this.OnCancelButtonClicked);
             this._pageWizardPanel.HelpButtonClicked += new EventHandler(this._pageWizardPanel_HelpButtonClicked);
+            this._softwareOptionsControl.NameText.TextChanged += new EventHandler(this.NameText_TextChanged);
+            this._softwareOptionsControl.DescriptionText.TextChanged += new EventHandler(this.DescriptionText_TextChanged);
         }
 
         #endregion //Protected Methods
