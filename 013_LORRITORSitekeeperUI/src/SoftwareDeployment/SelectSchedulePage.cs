@@ -25,6 +25,9 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment // LORRITOR.Sitekeeper.UI.So
 		protected SoftwareScheduleControl _softwareScheduleControl;
 		protected TaskItem _selectOptionsTaskItem;
 
+		// True while ReloadOldSettings restores the controls, so their handlers do not save.
+		private bool _bReloading = false;
+
 		/// <summary>
 		/// bInstall is fixed for the life of the page; the install subclass passes true.
 		/// </summary>
@@ -376,8 +379,8 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment // LORRITOR.Sitekeeper.UI.So
 			{
 				UpdateScheduleInformation();
 
-				// Date and time are held in separate pickers and compared separately. For example,
-				// begin 10:00 and end 09:00 on a later day still resets the end time to 10:00.
+				// Date and time are held in separate pickers and compared separately. The end time is
+				// only held back to the begin time when the end date is not after the begin date.
 				if (_softwareScheduleControl.EndDate.Value < _softwareScheduleControl.BeginDate.Value)
 				{
 					_softwareScheduleControl.EndDate.Value = _softwareScheduleControl.BeginDate.Value;
@@ -392,7 +395,8 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment // LORRITOR.Sitekeeper.UI.So
 			{
 				UpdateScheduleInformation();
 
-				if (_softwareScheduleControl.EndTime.Value < _softwareScheduleControl.BeginTime.Value)
+				if (_softwareScheduleControl.EndDate.Value.Date <= _softwareScheduleControl.BeginDate.Value.Date &&
+					_softwareScheduleControl.EndTime.Value < _softwareScheduleControl.BeginTime.Value)
 				{
 					_softwareScheduleControl.EndTime.Value = _softwareScheduleControl.BeginTime.Value;
 				}
@@ -407,7 +411,7 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment // LORRITOR.Sitekeeper.UI.So
 		/// </summary>
 		private void UpdateScheduleInformation()
 		{
-			if (_appPageManager != null)
+			if (_appPageManager != null && !_bReloading)
 			{
 				/*
 				 * First the beginDateSpecified and beginDate.
@@ -491,6 +495,9 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment // LORRITOR.Sitekeeper.UI.So
 			 */
 			if (_appPageManager != null)
 			{
+				_bReloading = true;
+				try
+				{
 				/*
 				 * Start with the beginDate, which has three options.
 				 * Now, later with a date specified or later with
@@ -561,6 +568,11 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment // LORRITOR.Sitekeeper.UI.So
 					/*	TURN END DATE PANEL OFF	for No date specified */
 					_softwareScheduleControl.EndDate.Enabled = false;
 					_softwareScheduleControl.EndTime.Enabled = false;
+				}
+				}
+				finally
+				{
+					_bReloading = false;
 				}
 			}
 			/*
