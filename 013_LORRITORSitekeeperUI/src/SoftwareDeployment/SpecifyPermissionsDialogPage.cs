@@ -131,8 +131,8 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment
 					_permManager.Credentials[domainName].Type = CredentialType.Domain;
 
 				_permManager.Credentials[domainName].UserName = userName;
-				// Saves after each row; this dialog has no catch, so an unknown domain throws out
-				// to the OK handler.
+				// Saves after each row; an unknown domain throws out to the OK handler, which
+				// reports it.
 				_permManager.Save();
 			}
 		}
@@ -140,7 +140,17 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment
 		private void _pageDialogPanel_OkButtonClicked(object sender, System.EventArgs e)
 		{
 			if(_updateNeeded)
-				this.UpdatePermissionData();
+			{
+				try
+				{
+					this.UpdatePermissionData();
+				}
+				catch(Exception ex)
+				{
+					MessageBox.Show(ex.Message);
+					return;
+				}
+			}
 			_updateNeeded = true;
 			this.Close();
 		}
