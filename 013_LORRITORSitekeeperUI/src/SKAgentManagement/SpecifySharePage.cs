@@ -38,7 +38,7 @@ namespace LORRITOR.Sitekeeper.UI.SKAgentManagement
 			// decides its value for everyone else.
 			SKApp.bInstall = bInstall;
 			// These start empty, and GetShareInfo leaves them unchanged when the path is empty.
-			// The null check in UpdateShareData therefore does not catch an empty path here.
+			// UpdateShareData empties them before each call and refuses empty values.
 			_sharePath = "";
 			_shareExe = "";
 			// Initialize pieces of the main control collection
@@ -171,8 +171,10 @@ namespace LORRITOR.Sitekeeper.UI.SKAgentManagement
 
 			// The text box holds the full path of the executable. FileInfo splits it, so
 			// "\\srv\share\setup.exe" gives share "\\srv\share" and exe "setup.exe".
+			_sharePath = "";
+			_shareExe = "";
 			GetShareInfo(_specifyShareControl.sharePathText.Text);
-			if (_sharePath == null || _shareExe == null)
+			if (_sharePath == null || _shareExe == null || _sharePath == "" || _shareExe == "")
 			{
 				MessageBox.Show(LocalizableResources.GetString("string.SpecifyValidNetworkShare"),
 					LocalizableResources.GetString("string.Title.Sitekeeper"),

@@ -29,8 +29,7 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment
 		public SpecifyShareDialogPage( bool bInstall )
 		{
 			_bInstall = bInstall;
-			// Start empty rather than null so the null check after GetShareInfo only trips if a
-			// caller sets null, not on a fresh page.
+			// Start empty rather than null.
 			_sharePath = "";
 			_shareExe = "";
 			MyInitialization();
@@ -118,12 +117,13 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment
 			_selectedSoftware.SharePassword = password;
 
 			//retrieve info for share path
+			_sharePath = "";
+			_shareExe = "";
 			GetShareInfo(_specifyShareControl.sharePathText.Text);
 
 			// GetShareInfo returns early on an empty path and sets both values to "" on failure,
-			// so neither case is null. An empty path then keeps whatever values a previous attempt
-			// left.
-			if(_sharePath == null || _shareExe == null)
+			// so both cases leave empty values, which are rejected here.
+			if(_sharePath == null || _shareExe == null || _sharePath == "" || _shareExe == "")
 			{
 				//Pop up a dialog
 				MessageBox.Show(LocalizableResources.GetString("string.SpecifyValidNetworkShare"), LocalizableResources.GetString("string.Title.Sitekeeper"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
