@@ -183,6 +183,11 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment
                 }
                 catch { }
 
+                if (printManager == null)
+                {
+                    return;
+                }
+
                 if (item.Name.Equals("Print"))
                 {
                     printManager.Print();
