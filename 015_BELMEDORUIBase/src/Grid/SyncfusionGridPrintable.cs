@@ -154,7 +154,7 @@ namespace BELMEDOR.UI.Base.Grid
 
                 int heightPerRow = 0;
 
-                for (int i = row; i < TheDataGrid.RowCount; i++)
+                for (int i = row; i <= TheDataGrid.RowCount; i++)
                 {
                     // Hidden rows are skipped unless PrintAll is set, so they add neither height
                     // nor a row to the split.
@@ -238,7 +238,7 @@ namespace BELMEDOR.UI.Base.Grid
                 return nCount;
             }
             PrintRect = printRect;
-            int nRowCount = 0;
+            int nRowCount = -1;
             PageStartRows.Clear();
             PageStartRows.Add(0);
             // AdjustedColumns holds one height per grid row, indexed by row, with index 0 being
