@@ -238,8 +238,9 @@ public NodeState GetNodeState(System.Windows.Forms.TreeNode node)
 
 public Boolean IsNodeChecked(System.Windows.Forms.TreeNode node)
 {
-// TRI_STATE also counts as checked here. Only EMPTY_STATE reads as unchecked.
-return (NodeState.EMPTY_STATE == GetNodeState(node) ? false:true);
+// TRI_STATE also counts as checked here. Any other state, including no state image, reads as unchecked.
+NodeState nodeState = GetNodeState(node);
+return (nodeState == NodeState.CHECKED_STATE || nodeState == NodeState.TRI_STATE);
 }
 
 public Boolean IsNodeCheckBoxEmpty(System.Windows.Forms.TreeNode node)
