@@ -101,11 +101,20 @@ namespace SKUI.Tests
 
 			SkuiDb.Finish(manager.PerformCreateReport);
 
-			GridControl grid = FindTab(_fixture.App.TaskNavigator.GetTaskItem("InventoryReporting.ViewReports").LinkedObject as Control, "Imported software" + SkuiDb.Run).SelectedGrid;
+			ReportTabPage tab = FindTab(_fixture.App.TaskNavigator.GetTaskItem("InventoryReporting.ViewReports").LinkedObject as Control, "Imported software" + SkuiDb.Run);
+			GridControl grid = tab.SelectedGrid;
 			Assert.Equal(2, grid.RowCount);
 			Assert.Equal("PC-IMPORTED", grid[1, 3].Text);
 			Assert.Equal("Paint", grid[1, 5].Text);
 			Assert.Equal("Notes", grid[2, 5].Text);
+
+			// Saved as a CSV file (the tab's Save as CSV), the report keeps its header and both rows.
+			string csv = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "sk-report-" + SkuiDb.Run + ".csv");
+			typeof(ReportTabPage).GetMethod("SaveToCSV", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(tab, new object[] { csv });
+			string[] lines = System.IO.File.ReadAllLines(csv);
+			System.IO.File.Delete(csv);
+			Assert.Equal(3, lines.Length);
+			Assert.Contains("Notes", lines[2]);
 		}
 
 		[Fact]

@@ -873,9 +873,9 @@ namespace BELMEDOR.UI.Common.AppPageComponents
 			{
 				sw = new StreamWriter(FileName);
 				// Unlike the XML save, the CSV loop starts at grid row 0, so the header row is
-				// written first, and it stops before RowCount, so the last grid row is not
+				// written first, and it runs through RowCount, so the last grid row is also
 				// written.
-				for(int i=0; i<rows; i++)
+				for(int i=0; i<=rows; i++)
 				{
 					for(int j=0 ; j<=cnt; j++)
 					{
