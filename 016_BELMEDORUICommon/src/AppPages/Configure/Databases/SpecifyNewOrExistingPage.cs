@@ -219,6 +219,7 @@ namespace BELMEDOR.UI.Common.AppPages.Configure.Databases
             // toggles the fields; setting Checked in code leaves them as they are.
             this.rbCreateNewDbHeading.Click += new System.EventHandler(this.rbCreateNewDbHeading_Click);
             this.rbUseExistingDbHeading.Click += new System.EventHandler(this.rbUseExistingDbHeading_Click);
+            this.rbCreateNewDbHeading_Click(this.rbCreateNewDbHeading, System.EventArgs.Empty);
 
             this.InnerPanel.Controls.Add(this.pageWizardPanel);
             // The page is required and starts incomplete. Nothing in this class marks it complete.
