@@ -316,6 +316,8 @@ namespace BELMEDOR.UI.Common.Controls.AppPageComponents
             this.Controls.Add(this._cmdLineLabel);
             this.Controls.Add(this._unInstallCmdLabel);
             this.Controls.Add(this._unInstallCommandLine);
+            this.Controls.Add(this._rebootRequired);
+            this.Controls.Add(this._checkUninstallReboot);
             this.Name = "AddEditSoftwareControl";
             this.Size = new System.Drawing.Size(925, 512);
             this.ResumeLayout(false);
