@@ -56,6 +56,7 @@ namespace BELMEDOR.UI.Common.Controls.DataGrids
 		#region Public methods
 		public virtual void PopulateGridData(string reportXmlData, bool isLoadingComplete) {
 			XmlDocument doc = new XmlDocument();
+			doc.XmlResolver = null;
 			doc.LoadXml(reportXmlData);
 
 			// New rows start below whatever is already in the grid, so repeated calls append pages
