@@ -111,6 +111,21 @@ namespace Syncfusion.Tests
 		}
 
 		[Fact]
+		public void JobQueueLoadedAgainShowsOnlyTheJobsStillQueued()
+		{
+			using (Form form = new Form())
+			{
+				ReportJobQueueGrid grid = Shown(form, new ReportJobQueueGrid());
+				grid.LoadReportData("queue", "<Report><J><jid>1</jid></J><J><jid>2</jid></J></Report>", true);
+				Assert.Equal(2, grid.RowCount);
+
+				// After job 1 is deleted the queue is loaded again without it.
+				grid.LoadReportData("queue", "<Report><J><jid>2</jid></J></Report>", true);
+				Assert.Equal(new string[] { "2" }, Column(grid, 1));
+			}
+		}
+
+		[Fact]
 		public void HeaderClickSortsNumberColumnByValueAndTheNextClickReverses()
 		{
 			using (Form form = new Form())

@@ -100,7 +100,7 @@ namespace BELMEDOR.UI.Common.Controls.DataGrids
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(reportXmlData); // the report data
             // Unlike the other grids this overwrites from row 1 each call, adding rows only when
-            // the job list outgrew the grid; surplus old rows are not removed.
+            // the job list outgrew the grid; surplus old rows are removed after the loop.
             int row = 1;
 
             Enabled = false;
@@ -152,6 +152,7 @@ namespace BELMEDOR.UI.Common.Controls.DataGrids
                 this[row, 8].Text = GetXmlNodeText(rep, "./e");
                 row++;
             }
+            RowCount = row - 1;
             if (isLastPage && RowCount > 0)
             {
                 PrepareGridData();
@@ -198,7 +199,7 @@ namespace BELMEDOR.UI.Common.Controls.DataGrids
 			string strTime = "";
 			try
 			{
-				strTime = System.DateTime.ParseExact(strUStime,"yyyy/MM/dd HH:mm",null).ToString();
+				strTime = System.DateTime.ParseExact(strUStime,"yyyy/MM/dd HH:mm",System.Globalization.CultureInfo.InvariantCulture).ToString();
 			}
 			catch (System.Exception)
 			{
