@@ -295,15 +295,14 @@ namespace BELMEDOR.UI.Common.Controls
 				quickFilters[y-1].SetAllFiltersClicked += new EventHandler(GridControl_SetAllFiltersClicked);
 
 				string newValue = "";
+				strPrev = "";
 
 				for (int x = 1; x <= this.RowCount; x++)
 				{
 					newValue = (string)dataArray.GetValue(x-1, y-1);
 					
-					// strPrev is a field and is not reset between columns, so only values that
-					// differ from the one just before are added; on unsorted data the same value
-					// can be added more than once, and a value equal to the last one of the
-					// previous column is skipped.
+					// strPrev starts empty for each column, so only a value equal to the one just
+					// before is skipped here; AddItem skips any other repeat.
 					if (strPrev != newValue)
 					{
 						quickFilters[y-1].AddItem(newValue);
@@ -489,6 +488,7 @@ namespace BELMEDOR.UI.Common.Controls
 					this.BeginUpdate();
 					this.SortCol(e.ColIndex);
 					this.EndUpdate();
+					this.CopyGridToDataArray();
 					// Sorting reorders rows, so merged ranges are rebuilt afterwards.
 					this.SetCoveringOnSelectedColumns();
 					this.Refresh();
@@ -505,6 +505,16 @@ namespace BELMEDOR.UI.Common.Controls
 					this.Refresh();
 				}
 			}
+		}
+
+		// copies the body cell text back into dataArray so it follows the grid row order
+		private void CopyGridToDataArray()
+		{
+			int nRows = Math.Min(this.RowCount, dataArray.GetLength(0));
+			int nCols = Math.Min(this.ColCount, dataArray.GetLength(1));
+			for (int r = 1; r <= nRows; r++)
+				for (int c = 1; c <= nCols; c++)
+					dataArray.SetValue(this[r, c].Text, r-1, c-1);
 		}
 
 		// used by derived classes to override cell selection
