@@ -36,10 +36,14 @@ namespace BELMEDOR.UI.Common.Controls
 		/// </summary>
 		protected QuickFilterItem clearThisFilterItem;
 		/// <summary>
-		/// Shared by every QuickFilter in the process; keys are "column=text", e.g. "2=Offline", so
-		/// filters on several grids with the same column number collide.
+		/// Shared by every QuickFilter in the process; filtering itself uses the per-grid
+		/// lists in gridFilterLists.
 		/// </summary>
 		public static Hashtable FilterList = null;
+		/// <summary>
+		/// One filter list per grid; keys are "column=text", e.g. "2=Offline".
+		/// </summary>
+		private static Hashtable gridFilterLists = new Hashtable();
 		#endregion
 
 		#region public properties
@@ -212,11 +216,11 @@ namespace BELMEDOR.UI.Common.Controls
 				{
 					// Remove on a missing key does nothing, and Add on a duplicate key throws,
 					// which the empty catch swallows.
-					QuickFilter.FilterList.Remove(this.relatedGridColumn.ToString() + "=" + selectedItem.Text);
+					GridFilterList().Remove(this.relatedGridColumn.ToString() + "=" + selectedItem.Text);
 				}
 				else
 				{
-					QuickFilter.FilterList.Add(this.relatedGridColumn.ToString() + "=" + selectedItem.Text, "");
+					GridFilterList().Add(this.relatedGridColumn.ToString() + "=" + selectedItem.Text, "");
 				}
 			}
 			catch
@@ -244,7 +248,7 @@ namespace BELMEDOR.UI.Common.Controls
 							{
 								string filterListKey = colIndex.ToString() + "=" + parentGrid[rowIndex, colIndex].Text;
 
-								if(QuickFilter.FilterList.Contains(filterListKey))
+								if(GridFilterList().Contains(filterListKey))
 								{
 									HasOtherColumnFiltered = true;
 									break;
@@ -404,7 +408,7 @@ namespace BELMEDOR.UI.Common.Controls
 
 				string filterListKey = this.relatedGridColumn.ToString() + "=" + aItem.Text;
 
-				if(QuickFilter.FilterList.Contains(filterListKey))
+				if(GridFilterList().Contains(filterListKey))
 				{
 					aItem.Enabled = true;
 					continue;
@@ -430,6 +434,24 @@ namespace BELMEDOR.UI.Common.Controls
 			this.MenuItems[0].Enabled = checkedItemFound;
 			this.MenuItems[1].Enabled = uncheckedItemFound;
 
+		}
+
+		private Hashtable GridFilterList()
+		{
+			Hashtable list = (Hashtable)gridFilterLists[this.parentGrid];
+			if(list == null)
+			{
+				list = new Hashtable();
+				gridFilterLists[this.parentGrid] = list;
+				// The list goes with its grid, so a closed grid is not kept alive.
+				this.parentGrid.Disposed += new EventHandler(parentGrid_Disposed);
+			}
+			return list;
+		}
+
+		private static void parentGrid_Disposed(object sender, EventArgs e)
+		{
+			gridFilterLists.Remove(sender);
 		}
 
 		private void setThisFilterItem_Click(object sender, EventArgs e)
