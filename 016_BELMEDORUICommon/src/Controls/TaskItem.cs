@@ -461,13 +461,16 @@ namespace BELMEDOR.UI.Common.Controls
 		{
             // Measured on a bitmap: CreateGraphics would create the handle before the item has a
             // parent, and Mono then leaves a hidden item's window outside the task bar.
-            Graphics g = Graphics.FromImage(new Bitmap(1, 1));
+            Bitmap bitmap = new Bitmap(1, 1);
+            Graphics g = Graphics.FromImage(bitmap);
             Font font = null;
             if (Selected)
                 font = UIManager.Font.TaskItemSelected;
             else
                 font = UIManager.Font.TaskItem;
             SizeF size = g.MeasureString(this.Text, font);
+            g.Dispose();
+            bitmap.Dispose();
             // Width is the text width plus indent plus right padding on both sides, and it is
             // never narrower than the bar or, when there is no bar, than the navigator width.
             Width = (int)size.Width + UIManager.Measurement.TaskBarPaddingLeft * TaskLevel + UIManager.Measurement.TaskBarPaddingRight * 2;
