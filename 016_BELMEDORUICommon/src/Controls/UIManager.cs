@@ -342,11 +342,11 @@ namespace BELMEDOR.UI.Common.Controls
 			SizeF textSize = g.MeasureString(text, font, rect.Width, format);
 			
 			float x;
-			// For centred text, a 90-pixel area with 60 pixels of text gives x = 15.
+			// For centred text, a 90-pixel area with 60 pixels of text gives x = rect.Left + 15.
 			if (alignment == ContentAlignment.BottomCenter || alignment == ContentAlignment.MiddleCenter || alignment == ContentAlignment.TopCenter) 
-				x = (rect.Width - textSize.Width)/2;
+				x = rect.Left + (rect.Width - textSize.Width)/2;
 			else if (alignment == ContentAlignment.BottomRight || alignment == ContentAlignment.MiddleRight || alignment == ContentAlignment.TopRight) 
-				x = rect.Width - textSize.Width;
+				x = rect.Left + rect.Width - textSize.Width;
 			else
 				x = rect.Left;
 
