@@ -143,7 +143,7 @@ namespace BELMEDOR.UI.UuiShell
 			this._SiteKeeperWebLink.Location = new Point (80, 167);
 			this._SiteKeeperWebLink.Size = new Size (350, 20);
 			this._SiteKeeperWebLink.BackColor = Color.Transparent;	
-			this._SiteKeeperWebLink.Text  = LocalizableResources.GetString ("String.ExecutiveWebLink");
+			this._SiteKeeperWebLink.Text  = LocalizableResources.GetString ("String.SiteKeeperWebLink");
 			this._SiteKeeperWebLink.Click  += new EventHandler (this.SiteKeeperWebLink_Clicked);
 
 			_closeButton = new Button();
