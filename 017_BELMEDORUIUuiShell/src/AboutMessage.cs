@@ -190,8 +190,8 @@ namespace BELMEDOR.UI.UuiShell
 		/// </summary>
 		private void CloseButton_Clicked(object sender, System.EventArgs e)
 		{
-			// Disposing the form also closes it.
-			this.Dispose  ();
+			// Close ends ShowDialog and enables the console again.
+			this.Close  ();
 		}
 
 		/// <summary>
