@@ -2,9 +2,6 @@ using System;
 using System.Collections.Specialized;
 using System.Data.SqlClient;
 using System.Diagnostics;
-using BELMEDOR.CommHandler;
-using BELMEDOR.Grouping;
-using BELMEDOR.Grouping.Licensing;
 
 namespace BELMEDOR.API
 {
@@ -489,49 +486,5 @@ namespace BELMEDOR.API
         public virtual void AlterDatabase(string databaseName)
         {}
         #endregion
-    }
-
-
-    public class MyCounterBase : MarshalByRefObject
-    {
-        public MyCounterBase()
-        {}
-
-        public virtual int GetCount()
-        {
-            return 0;
-        }
-    }
-
-}
-
-namespace BELMEDOR.API
-{
-    /// <summary>
-    /// Each factory method registers the new object with the session through AddObject before
-    /// returning it.
-    /// </summary>
-    public class Session : BaseSession
-    {
-        public virtual GroupContainer NewGroupContainer()
-        {
-            GroupContainer grp = new MasterGroupContainer();
-            AddObject(grp);
-            return grp;
-        }
-
-        public virtual GroupLicensing NewGroupLicensing()
-        {
-            GroupLicensing grp = new GroupLicensing();
-            AddObject(grp);
-            return grp;
-        }
-
-        public virtual DBConfig NewDBConfig()
-        {
-            DBConfig obj = new DBConfig();
-            AddObject(obj);
-            return obj;
-        }
     }
 }
