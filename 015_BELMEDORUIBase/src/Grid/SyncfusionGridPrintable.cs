@@ -142,7 +142,7 @@ namespace BELMEDOR.UI.Base.Grid
             IDictionaryEnumerator enu = mergedCellHeight.GetEnumerator();
             while (enu.MoveNext())
             {
-                int height = (int)(int)enu.Value;
+                int height = (int)enu.Value;
                 // Keys have the form "row,col", so rc[0] is the row and rc[1] the column.
                 string r_c = (string)enu.Key;
 
