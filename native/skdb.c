@@ -1,4 +1,4 @@
-/* SKDB.dll: the product's database helper library (011 SKDB, SKHelper.ImportInventory).
+/* SKDB.dll: the product's database helper library (LORRITOR.Sitekeeper.ManagedInterface SKDB, SKHelper.ImportInventory).
    - GetDatabaseSettings / SetDatabaseSettings keep MARSHELD_DB_SETTINGS per key name in the
      settings store (mreg.h), under HKLM\Software\Fabrikam Ltd.\Sitekeeper\Database\<key name>,
      the password encrypted for the key name.
@@ -12,7 +12,7 @@
    - VerifyPassword and ValidateShareAccess ask the host (advapi32 LogonUser, mpr
      WNetAddConnection2).
    - ImportInventory loads an inventory data file into the current inventory (HistoryID 0): the
-     XML of the inventory-by-machine reports (004), <Report><M><mn/><dn/> with software
+     XML of the inventory-by-machine reports (LORRITOR.Sitekeeper.Reports), <Report><M><mn/><dn/> with software
      <P><pn/><fn/><pb/><v/></P> and hardware <H><cl/><fn/><ma/><d/><hi><ai/></hi></H>; the ids in
      the file are those of the database it came from and are not used.
    Strings cross as UTF-16 (LPWStr); the struct's inline strings as UTF-8 (CharSet.Auto). */

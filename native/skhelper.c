@@ -1,4 +1,4 @@
-/* SKHelper.dll / skhelper.dll: the product's helper library (011 SKHelper, 002 WinAPIFunction).
+/* SKHelper.dll / skhelper.dll: the product's helper library (LORRITOR.Sitekeeper.ManagedInterface SKHelper, BELMEDOR WinAPIFunction).
    CreateKeys makes the settings store (mreg.h) and the registry values the managed code reads;
    GetSourcePath gives the install folder (the folder of this library); ImportDBConfig checks that
    the central database settings are in the store; CreateNamedEvent creates or opens a named event

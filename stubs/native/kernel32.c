@@ -1,4 +1,4 @@
-/* Stand-in for the Windows kernel32.dll functions the code imports (002 WinAPIFunction), answered
+/* Stand-in for the Windows kernel32.dll functions the code imports (BELMEDOR WinAPIFunction), answered
    from this machine: named events shared between processes (CreateEventA, SetEvent, ResetEvent,
    PulseEvent, WaitForSingleObject, CloseHandle), GetComputerNameEx, FormatMessage, GetLastError.
    Strings cross as UTF-8, as Mono passes CharSet.Auto on Linux.

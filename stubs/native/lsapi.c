@@ -1,4 +1,4 @@
-/* Stand-in for the licence server's client library lsapi.dll (003 Internal_LSMAPI): a licence
+/* Stand-in for the licence server's client library lsapi.dll (LORRITOR.TALBEZO.Licensing Internal_LSMAPI): a licence
    server that is up and refuses every licence. Connections open; no licence is held, granted,
    inserted or enabled, and the trial is over. Nothing (setting, date or file) changes that.
    LsShowStatus has the server (lscore.c, hosting the product's provider) revoke all use and show

@@ -1,6 +1,6 @@
-/* Stand-in for the licence server's host library lscore.dll (003 Internal_LSMAPI, LsmServer): the
+/* Stand-in for the licence server's host library lscore.dll (LORRITOR.TALBEZO.Licensing Internal_LSMAPI, LsmServer): the
    licence server that hosts the product's licence provider and refuses every licence. Where the
-   server hosts 003's COM-visible LsmProvider, this one creates it in the running Mono process
+   server hosts LORRITOR.TALBEZO.Licensing's COM-visible LsmProvider, this one creates it in the running Mono process
    through Mono's embedding API: Load(ProviderPath, ProviderTypeName), Init(product code, server
    version), GetProviderInfo. Holding no licence, the trial over, it revokes every feature in use
    (GetFeatureUsage, then RevokeFeature of that many) when it starts and on every LsShowStatus
@@ -63,7 +63,7 @@ static int call(MonoObject *obj, const char *name, int argc, void **args, MonoOb
 	return 0;
 }
 
-/* Creates 003's LsmProvider in the caller's application domain, has it load the provider named by
+/* Creates LORRITOR.TALBEZO.Licensing's LsmProvider in the caller's application domain, has it load the provider named by
    the parameters (a file beside the program's assemblies) and starts it. */
 static uint32_t host(const LSSInitParam *param)
 {

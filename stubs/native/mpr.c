@@ -1,4 +1,4 @@
-/* Stand-in for the Windows mpr.dll functions the code imports (002 WinAPIFunction): the network
+/* Stand-in for the Windows mpr.dll functions the code imports (BELMEDOR WinAPIFunction): the network
    browse list, answered from this machine. WNetGetProviderName names one provider (the LAN Manager
    network); WNetOpenEnumW / WNetEnumResourceW / WNetCloseEnum list that provider, under it the
    workgroup (hostinfo.c), and in the workgroup this host plus the computers named in /etc/hosts.

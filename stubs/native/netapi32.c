@@ -1,4 +1,4 @@
-/* Stand-in for the Windows netapi32.dll functions the code imports (002 WinAPIFunction), answered
+/* Stand-in for the Windows netapi32.dll functions the code imports (BELMEDOR WinAPIFunction), answered
    from this machine: NetWkstaGetInfo level 100 (this host's name and the workgroup, which is the
    SITEKEEPER_WORKGROUP environment setting, "WORKGROUP" when unset), NetApiBufferFree and
    NetValidateName. Server names cross as UTF-16 (LPWStr); the strings returned in WKSTA_INFO_100

@@ -1,5 +1,5 @@
 /* Stand-in for SKCore.dll, the product's native engine that scans machines and pushes installs
-   (a server that commands other machines; 011 SKCore). Start and stop do not do that work, and
+   (a server that commands other machines; LORRITOR.Sitekeeper.ManagedInterface SKCore). Start and stop do not do that work, and
    RunTask, the scheduler's hand-over of a task for one machine, answers without doing it.
    GetLSInfo / GetBuyURL / GetUpdateURL report what the licence server (lsapi) gives, with the URLs
    from the settings store (values BuyURL and UpdateURL of HKLM\Software\Fabrikam Ltd.\Sitekeeper).

@@ -7,7 +7,7 @@ using BELMEDOR.UI.Common.Controls;
 using Xunit;
 
 /// <summary>
-/// Every task name the pages of 013 and 016 navigate to (PerformTaskItemClick, GetTaskItem,
+/// Every task name the pages of LORRITOR.Sitekeeper.UI and BELMEDOR.UI.Common navigate to (PerformTaskItemClick, GetTaskItem,
 /// LaunchDatabaseConfigure) against the task navigators the console builds from the task XML.
 /// </summary>
 public class TaskNameTests
@@ -26,7 +26,7 @@ public class TaskNameTests
 		{
 			UuiApp skApp = (UuiApp)h.Shell.UuiApps["SKApp"];
 			UuiApp configure = (UuiApp)h.Shell.UuiApps["ConfigureApp"];
-			foreach (string folder in new string[] { "013_LORRITORSitekeeperUI", "016_BELMEDORUICommon" })
+			foreach (string folder in new string[] { "LORRITOR.Sitekeeper.UI", "BELMEDOR.UI.Common" })
 			{
 				foreach (string file in Directory.GetFiles(Path.Combine(root, folder), "*.cs", SearchOption.AllDirectories))
 				{

@@ -3,7 +3,7 @@ using BELMEDOR.UI.Base.Tree;
 using Xunit;
 
 /// <summary>
-/// The tri-state check boxes of the computer trees (015 TreeViewEx), on Mono's TreeView.
+/// The tri-state check boxes of the computer trees (BELMEDOR.UI.Base TreeViewEx), on Mono's TreeView.
 /// </summary>
 public class TreeViewExTests
 {

@@ -6,8 +6,8 @@ using Xunit;
 namespace Native.Tests
 {
 	/// <summary>
-	/// The licence server stand-in (lsapi) through 003 LsmClient, and what SKCore reports of it
-	/// through 011 LicenseManager: every licence is refused and the trial is over.
+	/// The licence server stand-in (lsapi) through LORRITOR.TALBEZO.Licensing LsmClient, and what SKCore reports of it
+	/// through LORRITOR.Sitekeeper.ManagedInterface LicenseManager: every licence is refused and the trial is over.
 	/// </summary>
 	public class LicensingTests
 	{

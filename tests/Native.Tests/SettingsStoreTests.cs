@@ -7,7 +7,7 @@ using Xunit;
 namespace Native.Tests
 {
 	/// <summary>
-	/// SKDB.dll and SKHelper.dll through 011: the settings store, per-user encryption, the keys.
+	/// SKDB.dll and SKHelper.dll through LORRITOR.Sitekeeper.ManagedInterface: the settings store, per-user encryption, the keys.
 	/// </summary>
 	public class SettingsStoreTests
 	{

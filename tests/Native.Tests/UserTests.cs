@@ -7,7 +7,7 @@ using Xunit;
 namespace Native.Tests
 {
 	/// <summary>
-	/// SKDB's database entry points through 011, against the SQL Server stand-in
+	/// SKDB's database entry points through LORRITOR.Sitekeeper.ManagedInterface, against the SQL Server stand-in
 	/// (127.0.0.1,1433, sa), on a database made from the schema scripts.
 	/// </summary>
 	public class UserTests

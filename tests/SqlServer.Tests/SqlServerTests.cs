@@ -27,7 +27,7 @@ namespace SqlServer.Tests
 		{
 			string dir = Path.Combine(ServerFixture.Root, "bin");
 			if (!File.Exists(Path.Combine(dir, "SitekeeperDB.sql")))
-				dir = Path.Combine(ServerFixture.Root, "011_LORRITORSitekeeperManagedInterfa", "src");
+				dir = Path.Combine(ServerFixture.Root, "LORRITOR.Sitekeeper.ManagedInterface", "src");
 			return CreateADatabase(name, Path.Combine(dir, "SitekeeperDB.sql"), Path.Combine(dir, "SitekeeperData.sql"), "Version 2.01 Build: 1527");
 		}
 	}

@@ -13,8 +13,8 @@ namespace Syncfusion.Tests
 	using GridControl = BELMEDOR.UI.Common.Controls.GridControl;
 
 	/// <summary>
-	/// The Syncfusion stand-in's grid, driven through the console's own grids (016) and the grid
-	/// printer (015) the way the report pages drive them.
+	/// The Syncfusion stand-in's grid, driven through the console's own grids (BELMEDOR.UI.Common) and the grid
+	/// printer (BELMEDOR.UI.Base) the way the report pages drive them.
 	/// </summary>
 	public class GridTests
 	{

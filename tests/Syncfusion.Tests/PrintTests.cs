@@ -11,7 +11,7 @@ using Xunit;
 namespace Syncfusion.Tests
 {
 	/// <summary>
-	/// A report grid printed as the report pages' Print task prints it (015 PrintManager on the grid's
+	/// A report grid printed as the report pages' Print task prints it (BELMEDOR.UI.Base PrintManager on the grid's
 	/// SyncfusionGridPrintable) on the default printer, the PDF printer of stubs/printer/start.sh, which
 	/// writes each job as a PDF file into ~/PDF.
 	/// </summary>

@@ -11,7 +11,7 @@ namespace Syncfusion.Tests
 {
 	/// <summary>
 	/// The Syncfusion stand-in's Tools and XPMenus types, driven through the console's own classes
-	/// (016) the way the shell and its pages drive them.
+	/// (BELMEDOR.UI.Common) the way the shell and its pages drive them.
 	/// </summary>
 	public class ToolsTests
 	{
