@@ -36,7 +36,7 @@ namespace LORRITOR.Sitekeeper.UI
 		public static string			BannerText			= "";
 		public static SKSession			SKSession;
 		public static GroupContainer	GroupContainer;
-		public static ManageAgentComputersControl ManageLicnnseControl;
+		public static ManageAgentComputersControl ManageLicenseControl;
 
 
 		private bool				_containerChanged			= false;

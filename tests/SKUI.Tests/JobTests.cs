@@ -152,7 +152,7 @@ namespace SKUI.Tests
 			// The agent computers are those licensed for inventory.
 			SKApp.GroupContainer.SetForSave(SkuiDb.SelectNewComputer("PC-AGENT", (int)SKApp.TreeSlection.AgentManagement), 1, true, false);
 			new LORRITOR.Sitekeeper.UI.Configure.ManageAgentComputersPage();
-			ComputerTreeView tree = SKApp.ManageLicnnseControl.ComputerTreeView;
+			ComputerTreeView tree = SKApp.ManageLicenseControl.ComputerTreeView;
 			tree.ShowTree(ComputerViewType.NetworkNeighborhood);
 			tree.ExpandAllNodes();
 			ComputerTreeNode node = FindNode(tree.Nodes, "PC-AGENT");

@@ -67,7 +67,7 @@ namespace LORRITOR.Sitekeeper.UI.Configure
 			this.SubscribeToEvents();
 			// Publishes this control through SKApp for use elsewhere. Dispose below clears only
 			// this page's own field, not this reference.
-			SKApp.ManageLicnnseControl = _manageLicensedComputersControl;
+			SKApp.ManageLicenseControl = _manageLicensedComputersControl;
 
 		}
 		private void SubscribeToEvents()

@@ -52,14 +52,14 @@ namespace LORRITOR.Sitekeeper.UI.SKAgentManagement
 		public void PerformOperation()
 		{
 			_groupContainer=SKApp.GroupContainer;
-			_systemGroupEntry=GroupHelper.CreateTempGroup(SKApp.ManageLicnnseControl.ComputerTreeView,_groupContainer,0,true);
+			_systemGroupEntry=GroupHelper.CreateTempGroup(SKApp.ManageLicenseControl.ComputerTreeView,_groupContainer,0,true);
 			ScheduleJob();
 		}
 
 		public StringCollection GetCurrentComputerList()
 		{
 			_groupContainer=SKApp.GroupContainer;
-			return GroupHelper.GetSelectedComputers(SKApp.ManageLicnnseControl.ComputerTreeView,_groupContainer,2,true);
+			return GroupHelper.GetSelectedComputers(SKApp.ManageLicenseControl.ComputerTreeView,_groupContainer,2,true);
 		}
         
 		private void ScheduleJob()
