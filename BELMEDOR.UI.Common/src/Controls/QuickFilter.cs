@@ -36,14 +36,10 @@ namespace BELMEDOR.UI.Common.Controls
 		/// </summary>
 		protected QuickFilterItem clearThisFilterItem;
 		/// <summary>
-		/// Shared by every QuickFilter in the process; filtering itself uses the per-grid
-		/// lists in gridFilterLists.
+		/// Shared by every QuickFilter in the process: one filter list per grid, whose keys are
+		/// "column=text", e.g. "2=Offline".
 		/// </summary>
 		public static Hashtable FilterList = null;
-		/// <summary>
-		/// One filter list per grid; keys are "column=text", e.g. "2=Offline".
-		/// </summary>
-		private static Hashtable gridFilterLists = new Hashtable();
 		#endregion
 
 		#region public properties
@@ -438,11 +434,11 @@ namespace BELMEDOR.UI.Common.Controls
 
 		private Hashtable GridFilterList()
 		{
-			Hashtable list = (Hashtable)gridFilterLists[this.parentGrid];
+			Hashtable list = (Hashtable)QuickFilter.FilterList[this.parentGrid];
 			if(list == null)
 			{
 				list = new Hashtable();
-				gridFilterLists[this.parentGrid] = list;
+				QuickFilter.FilterList[this.parentGrid] = list;
 				// The list goes with its grid, so a closed grid is not kept alive.
 				this.parentGrid.Disposed += new EventHandler(parentGrid_Disposed);
 			}
@@ -451,7 +447,7 @@ namespace BELMEDOR.UI.Common.Controls
 
 		private static void parentGrid_Disposed(object sender, EventArgs e)
 		{
-			gridFilterLists.Remove(sender);
+			QuickFilter.FilterList.Remove(sender);
 		}
 
 		private void setThisFilterItem_Click(object sender, EventArgs e)
