@@ -20,13 +20,15 @@ public class ActiveDirectoryTests
 	}
 
 	// The domain's tree comes from the directory: OU, Computers container, group; computers with
-	// their OS details; the group's members.
+	// their OS details; the group's members, none for a group without members.
 	[Fact]
 	public void DomainTreeLoadsComputersAndGroupMembers()
 	{
 		MasterGroupContainer container = new MasterGroupContainer();
 		Assert.True(container.IsADAvailable());
 		GroupEntry ad = container.AddActiveDirectory();
+		// The forest's DNS application partition is no domain tree.
+		Assert.Equal(1, ad.Children.Count);
 		GroupEntry domain = ad.GetChild("sitekeeper");
 		Assert.Equal("sitekeeper.test", domain.GetString("domain"));
 		Assert.Equal(3, container.LoadLive(domain, true));
@@ -34,6 +36,9 @@ public class ActiveDirectoryTests
 		GroupEntry computers = domain.GetChild("Computers");
 		Assert.Equal((int)ADTypeEnum.AD_CN, computers.SubType);
 		Assert.Equal((int)ADTypeEnum.AD_OU, domain.GetChild("Servers").SubType);
+		GroupEntry servers = domain.GetChild("Servers");
+		container.LoadLive(servers, true);
+		Assert.Equal(0, container.LoadLive(servers.GetChild("Empty Group"), true));
 		Assert.Equal(1, container.LoadLive(computers, true));
 		GroupEntry ws01 = computers.GetChild("WS01");
 		Machine machine = ws01.Machine;

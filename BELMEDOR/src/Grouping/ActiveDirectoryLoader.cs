@@ -120,9 +120,11 @@ namespace BELMEDOR.Grouping
 				foreach (DirectoryEntry child in entry.Children)
 				{
 					s = child.Properties["nCName"].Value as string;
-					// Partitions named with DC= and with no trustParent are treated as tree roots;
-					// child domains are skipped.
-					if (s.StartsWith("DC=") && child.Properties["trustParent"].Value == null)
+					// Domain partitions (systemFlags bit 2) named with DC= and with no trustParent
+					// are treated as tree roots; child domains and application partitions are
+					// skipped.
+					if (s.StartsWith("DC=") && child.Properties["trustParent"].Value == null
+						&& (Convert.ToInt32(child.Properties["systemFlags"].Value) & 2) != 0)
 					{
 						arrayList.Add(s);
 					}
@@ -357,6 +359,12 @@ namespace BELMEDOR.Grouping
 					}
 					
 					int cnt = adEntry.Properties["member"].Count;
+					// A group without members has nothing to search for, and an empty OR filter
+					// is refused by the directory.
+					if (cnt == 0)
+					{
+						return ;
+					}
 					// Sized at roughly 128 characters per member DN.
 					StringBuilder filter = new StringBuilder(cnt * 128);
 					filter.Append("(|");
