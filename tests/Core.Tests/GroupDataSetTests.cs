@@ -30,6 +30,9 @@ public class GroupDataSetTests
 		Assert.Equal("5.2 (3790)", row["OSVerInfo"]);
 		Assert.Equal("lab", data.PropertyDataTable.Rows.Find(new object[] { entry.GroupID, "G", "owner" })["PropValue"]);
 		Assert.Equal(0, data.GroupTreeDataTable.Rows.Find(new object[] { servers.GroupID, entry.GroupID })["SeqNum"]);
+		// A top-level group is stored under parent 0.
+		data.AddUpdateGroup(servers);
+		Assert.NotNull(data.GroupTreeDataTable.Rows.Find(new object[] { 0, servers.GroupID }));
 
 		GroupEntry loaded = new GroupEntry(GroupTypeEnum.GROUPING, "Servers");
 		GroupEntry copy = data.ConvertToGroup(entry.GroupID, loaded.GroupID, loaded);

@@ -439,9 +439,8 @@ namespace BELMEDOR.Grouping.Data
 				this.StoreGroupProperties(entry);
 			}
 			
-			// This reads entry.Parent.GroupID without a null check, so Parent must be set before
-			// the tree row is stored.
-			groupRow = mGroupTreeTable.Rows.Find(new Object[] {entry.Parent.GroupID, entry.GroupID});
+			// An entry without a parent is stored under parent 0.
+			groupRow = mGroupTreeTable.Rows.Find(new Object[] {(entry.Parent != null) ? entry.Parent.GroupID : 0, entry.GroupID});
 
 			if (groupRow == null)
 			{
@@ -453,8 +452,8 @@ namespace BELMEDOR.Grouping.Data
 
 			groupRow[(int) GroupTreeDataTable.ColumnEnum.Depth] = entry.Depth;
 			// SeqNum is the entry's index among its parent's children, for example 2 for the third
-			// child.
-			groupRow[(int) GroupTreeDataTable.ColumnEnum.SeqNum] = entry.Parent.Children.IndexOf(entry);
+			// child; 0 for an entry without a parent.
+			groupRow[(int) GroupTreeDataTable.ColumnEnum.SeqNum] = (entry.Parent != null) ? entry.Parent.Children.IndexOf(entry) : 0;
 
 		}
 		private void StoreGroupProperties(GroupEntry entry)
