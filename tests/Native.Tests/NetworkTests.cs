@@ -31,8 +31,25 @@ namespace Native.Tests
 			{
 				computers.Add(server.Name);
 			}
+			int count = computers.Count;
+			// A finished walk, enumerated again, gives nothing more.
+			foreach (NetHoodResource server in servers)
+			{
+				computers.Add(server.Name);
+			}
 			servers.Dispose();
+			Assert.Equal(count, computers.Count);
 			Assert.Contains(Environment.MachineName.ToLower(), computers.ToArray());
+
+			// Networks and domains (1 | 2) give no servers.
+			ArrayList types = new ArrayList();
+			NetworkNeighborhood netsAndDomains = new NetworkNeighborhood(3);
+			foreach (NetHoodResource resource in netsAndDomains)
+			{
+				types.Add(resource.ResourceType);
+			}
+			netsAndDomains.Dispose();
+			Assert.Equal(new object[] { ResourceTypeEnum.NETWORK, ResourceTypeEnum.DOMAIN }, types.ToArray());
 		}
 
 		// Also after a listener in another process was killed while it waited (a service stopped).

@@ -441,6 +441,12 @@ namespace BELMEDOR.Net
 					// end of the enumeration list
 					if ( enumHandle.entryIdx >= enumHandle.numEntries )
 					{
+						// The root handle has no WNet handle to refill or close: with no level
+						// open above it, the enumeration is complete.
+						if ( enumHandle.parentHandle == null )
+						{
+							break;
+						}
 						// reset the index
 						enumHandle.entryIdx = 0;
 						EnumNetHoodResources( ref enumHandle );
@@ -506,6 +512,12 @@ namespace BELMEDOR.Net
 								else
 								{
 									server = enumHandle.winResourceInfo.remoteName;
+								}
+
+								// return the current value if this enumeration type is acceptable
+								if ((mEnumMode & 4) == 0)
+								{
+									break;
 								}
 								validResource = true;
 							}
