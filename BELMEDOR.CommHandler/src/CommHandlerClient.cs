@@ -241,6 +241,8 @@ namespace BELMEDOR.CommHandler
 			// The thread starts only after the poll time is known, since it reads
 			// _sessionPollTime.
 			_keepAliveThread = new Thread(new ThreadStart(this.KeepAliveThread));
+			// A background thread, so a client that is never stopped does not keep the process alive.
+			_keepAliveThread.IsBackground = true;
 			_keepAliveThread.Start();
 
 			return _onlySession;
@@ -344,7 +346,7 @@ namespace BELMEDOR.CommHandler
         private void KeepAliveThread() 
 		{
 			// This condition never becomes false, so the loop ends only when Dispose aborts the
-			// thread.
+			// thread or the process exits.
 			while (null != this) 
 			{
 				Console.WriteLine("CommHandlerClient KeepAlive Thread: Sleeping for {0} miliseconds " +

@@ -59,9 +59,11 @@ namespace LORRITOR.Sitekeeper.SKeeper
 				Sitekeeper.ManagedInterface.SKCore.StartServer(ref handle, bWait);
 				Sitekeeper.Scheduler.JobScheduler.GetInstance();
 			}
-			catch(Exception e) 
+			catch(Exception) 
             {
-				MessageBox.Show(e.ToString());
+				// A service has no desktop for a message; the failure goes back to the service
+				// host, which logs it and reports that the service did not start.
+				throw;
 			}
 		}
 

@@ -1345,13 +1345,16 @@ namespace BELMEDOR.UI.Common.Controls
 					}				
 					ExpandNode(rootNode);
 				}
-				EndUpdate();
-				_loadingRootNode = false;
 				
 			}
 			catch (Exception exception)
 			{
 				exception = exception;
+			}
+			finally
+			{
+				EndUpdate();
+				_loadingRootNode = false;
 			}
 
 			return rootNode;

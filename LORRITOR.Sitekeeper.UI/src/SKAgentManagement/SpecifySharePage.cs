@@ -360,8 +360,8 @@ namespace LORRITOR.Sitekeeper.UI.SKAgentManagement
 
 		private void RetrieveSelectedSoftware ()
 		{
-			// If loading fails the fields are cleared, but _selectedSoftware keeps its previous
-			// value, which may be null, and InitializePageData then reads it.
+			// If loading fails the fields are cleared and _selectedSoftware starts empty, so
+			// InitializePageData reads empty values.
 			try{
 				SoftwareInstallInfo installObject = SKApp.SKSession.NewSoftwareInstallInfo (null);
 				installObject.SoftwareID = 0;
@@ -379,6 +379,7 @@ namespace LORRITOR.Sitekeeper.UI.SKAgentManagement
 				
 				SKApp.SKSession.DeleteObject (installObject);
 			} catch {
+				_selectedSoftware = new SelectedSoftware();
 				_specifyShareControl.sharePathText.Text = "";
 				_specifyShareControl.userNameText.Text = "";
 			}
@@ -387,14 +388,22 @@ namespace LORRITOR.Sitekeeper.UI.SKAgentManagement
 		private void GetShareInfo (string fileName)
 		{
 			// An empty name returns early and leaves _sharePath and _shareExe as they were from
-			// the previous call.
+			// the previous call; a name that is not a valid path sets both to "".
 			if(fileName == "")
 			{
 				return;
 			}
-			FileInfo oFileInfo = new FileInfo(fileName);
-			_sharePath = oFileInfo.DirectoryName;
-			_shareExe = oFileInfo.Name;
+			try
+			{
+				FileInfo oFileInfo = new FileInfo(fileName);
+				_sharePath = oFileInfo.DirectoryName;
+				_shareExe = oFileInfo.Name;
+			}
+			catch
+			{
+				_sharePath = "";
+				_shareExe = "";
+			}
 		}
 
 		private void OnPageLoaded (object sender, EventArgs e)

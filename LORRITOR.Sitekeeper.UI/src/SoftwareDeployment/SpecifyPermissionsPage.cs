@@ -175,14 +175,13 @@ namespace LORRITOR.Sitekeeper.UI.SoftwareDeployment
 		}
 
 		/// <summary>
-		/// Casts the manager to the inventory reporting type; this throws if the manager is of
-		/// another type.
+		/// Runs the install or uninstall through the software deployment manager.
 		/// </summary>
 		private void _pageWizardPanel_ActionButtonClicked(object sender, System.EventArgs e)
 		{
 			if(_appPageManager == null)
 				return;
-			((LORRITOR.Sitekeeper.UI.InventoryReporting.AppPageManager)(object)this._appPageManager).PerformCreateReport();
+			((LORRITOR.Sitekeeper.UI.SoftwareDeployment.AppPageManager)this._appPageManager).PerformOperation();
 		}
 
 		private void _pageWizardPanel_CancelButtonClicked(object sender, System.EventArgs e)

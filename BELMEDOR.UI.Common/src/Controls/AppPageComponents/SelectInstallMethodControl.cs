@@ -306,11 +306,10 @@ namespace BELMEDOR.UI.Common.Controls.AppPageComponents
 		private void MyInitialization()
 		{
 			this.SuspendLayout();
-            // Checking auto install first disables panel3, so the copy option checked next is
-            // preselected but greyed out. The copy handler then sets ActionButtonText to "Copy"
-            // even though auto install is chosen; the auto install handler does not run again.
-            _radioAutoInstall.Checked = true;
+            // The copy option is preselected first; checking auto install next disables panel3,
+            // so the copy option stays greyed out, and leaves ActionButtonText at "Install".
             _radioCopyAgent.Checked = true;
+            _radioAutoInstall.Checked = true;
 			this.ResumeLayout();
 		}
 		#region Event handling functions
