@@ -35,8 +35,8 @@ public class ActiveDirectoryTests
 
 		GroupEntry computers = domain.GetChild("Computers");
 		Assert.Equal((int)ADTypeEnum.AD_CN, computers.SubType);
-		Assert.Equal((int)ADTypeEnum.AD_OU, domain.GetChild("Servers").SubType);
 		GroupEntry servers = domain.GetChild("Servers");
+		Assert.Equal((int)ADTypeEnum.AD_OU, servers.SubType);
 		container.LoadLive(servers, true);
 		Assert.Equal(0, container.LoadLive(servers.GetChild("Empty Group"), true));
 		Assert.Equal(1, container.LoadLive(computers, true));

@@ -440,13 +440,14 @@ namespace BELMEDOR.Grouping.Data
 			}
 			
 			// An entry without a parent is stored under parent 0.
-			groupRow = mGroupTreeTable.Rows.Find(new Object[] {(entry.Parent != null) ? entry.Parent.GroupID : 0, entry.GroupID});
+			int parentID = (entry.Parent != null) ? entry.Parent.GroupID : 0;
+			groupRow = mGroupTreeTable.Rows.Find(new Object[] {parentID, entry.GroupID});
 
 			if (groupRow == null)
 			{
 				groupRow = mGroupTreeTable.NewRow();
 				groupRow[(int) GroupTreeDataTable.ColumnEnum.GroupID] = entry.GroupID;
-				groupRow[(int) GroupTreeDataTable.ColumnEnum.ParentGroupID] = (entry.Parent != null) ? entry.Parent.GroupID : 0;
+				groupRow[(int) GroupTreeDataTable.ColumnEnum.ParentGroupID] = parentID;
 				mGroupTreeTable.Rows.Add(groupRow);
 			}
 
